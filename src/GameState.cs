@@ -1,0 +1,9 @@
+/// <summary>
+/// Declares no fields or members beyond an empty constructor.
+/// </summary>
+public class GameState
+{
+	public GameState ()
+	{
+	}
+}
