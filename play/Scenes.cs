@@ -1,0 +1,18 @@
+// The host's scene table: one method a scene, named after it (compared without regard to case).
+// Each makes the scene's root objects with the game's components and sets what the scene file would have
+// set that the code depends on; every other inspector field is a placeholder (Host.Fill).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	/// <summary>The boot scene, with the persistent singletons.</summary>
+	static void PELNOLIA()
+	{
+		Host.Object("Globals", typeof(Globals));
+		Host.Object("MusicManagement", typeof(MusicManagement));
+		GameObject splash = Host.Object("PELNOLIA", typeof(PELNOLIA), typeof(FpsScript), typeof(QuitGame));
+		splash.GetComponent<PELNOLIA>().txt_loading.text = "Loading...";
+		splash.GetComponent<PELNOLIA>().txt_loading.gameObject.SetActive(false);
+	}
+}
