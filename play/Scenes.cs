@@ -11,8 +11,22 @@ public static partial class Scenes
 	{
 		Host.Object("Globals", typeof(Globals));
 		Host.Object("MusicManagement", typeof(MusicManagement));
+		Host.Object("GooglePlayServicesManagement", typeof(GooglePlayServicesManagement));
+		Host.Object("UnityIAP", typeof(UnityIAP));
 		GameObject splash = Host.Object("PELNOLIA", typeof(PELNOLIA), typeof(FpsScript), typeof(QuitGame));
 		splash.GetComponent<PELNOLIA>().txt_loading.text = "Loading...";
 		splash.GetComponent<PELNOLIA>().txt_loading.gameObject.SetActive(false);
+	}
+
+	/// <summary>The game-services prompt.</summary>
+	static void GAMESERVICES()
+	{
+		Host.Object("GAMESERVICES", typeof(UIManagement), typeof(UIGameServices));
+	}
+
+	/// <summary>The ad screen between levels.</summary>
+	static void ADSENSE()
+	{
+		Host.Object("Adsense", typeof(UIManagement), typeof(Adsense));
 	}
 }
