@@ -227,7 +227,8 @@ public class Globals : MonoBehaviour
 	public void doSetup()
 	{
 	
-		// setup runs once per instance. Later calls return without rereading prefs.
+		// setup runs once per instance. Later calls return without rereading prefs, unless
+		// resetPlayerPrefs has cleared donesetup.
 		if (donesetup)
 		{
 			return;
@@ -577,6 +578,7 @@ public class Globals : MonoBehaviour
 	public void resetPlayerPrefs()
 	{
 		PlayerPrefs.DeleteAll ();
+		donesetup = false;
 		doSetup();
 	}
 	

@@ -51,6 +51,7 @@ public class UIMainMenuManager : MonoBehaviour
 	{
 		// Reaching this screen marks the player as no longer new, and the flag is written straight
 		// away.
+		Globals.Instance.newplayer = false;
 		Globals.Instance.SetPlayerPrefBool("NewPlayer", false);
 		Globals.Instance.SavePlayerPrefs ();
 
