@@ -53,8 +53,9 @@ public static partial class Scenes
 	static void DEFEAT() { Menu("DEFEAT", false, typeof(UIGameOverManager)); }
 	static void RATEAPP() { Menu("RATEAPP", false, typeof(UIRateAppManager)); }
 
-	/// <summary>The interlude between Play and the upgrades on a first run: sound toggles and the upgrade points text.</summary>
-	static void HOWTOPLAY() { Menu("HOWTOPLAY", false, typeof(UIIntermezzoManagement)); }
+	/// <summary>The interlude screen: sound toggles and the upgrade points text. No scene of the game loads it by name.</summary>
+	static void INTERMEZZO() { Menu("INTERMEZZO", false, typeof(UIIntermezzoManagement)); }
+	static void HOWTOPLAY() { Menu("HOWTOPLAY", false); }
 	static void CONTROLS() { Menu("CONTROLS", false); }
 	static void CREDITS() { Menu("CREDITS", false); }
 	static void FEEDBACK() { Menu("FEEDBACK", false); }

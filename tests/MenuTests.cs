@@ -206,6 +206,7 @@ public class MenuTests : GameTest
 		Assert.True(G.nosfx);
 		Run("click UIManagement.openHelp", "wait 0.1", "click UIManagement.mainMenuPlay", "wait 0.1");
 		Assert.Equal("HOWTOPLAY", Scene);
+		Run("load INTERMEZZO", "wait 0.1");
 		Assert.True(Shows("toggle toggle_sfx: False") && Shows("toggle toggle_music: False"));
 	}
 
