@@ -109,7 +109,7 @@ public class GSGun : GSIKillable {
 		return doshoot;
 	}
 	public bool doHit(GSIKillable enemy){ return false; } //interface
-	public void addScore(int val){}
+	public void addScore(int val){ GunStriker.Instance.score+=val; }
 
 	public Vector3 getPos(){ return gunpos; }
 

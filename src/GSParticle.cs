@@ -155,9 +155,8 @@ public class GSParticle {
 						if(animdelay>animdelaymax) {
 							animdelay=0;
 							anim++;
-							// animstart is added to anim here, so an explosion ends after its
-							// first step: 74+75 exceeds 85.
-							if(animstart+anim>animend) {
+							// anim starts at animstart, so the explosion shows frames 74..85.
+							if(anim>animend) {
 								active=false;
 								anim=animend-1;
 							}

@@ -44,7 +44,7 @@ public class GunStriker : MonoBehaviour
     private bool playinggame; 
     private float deltatime;
     private float playtime;
-    private int score;    
+    internal int score;    
     public GameObject game;
     public GameObject[] layers;
     public GameObject[] nr_time = new GameObject[6];//mm:ss
