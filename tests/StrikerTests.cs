@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StrikerTests : GameTest
+{
+	GunStriker gs { get { return GunStriker.Instance; } }
+
+	static string Frame(GameObject g)
+	{
+		Sprite s = g.GetComponent<SpriteRenderer>().sprite;
+		return s == null ? null : s.name.Substring(s.name.LastIndexOf('_') + 1);
+	}
+
+	/// <summary>What a HUD digit root shows: each digit child's frame less one, ':' for a child no digit is drawn on.</summary>
+	static string Digits(GameObject root)
+	{
+		return string.Concat(root.transform.Cast<Transform>().Select(c => Frame(c.gameObject) is string f ? (int.Parse(f) - 1).ToString() : ":"));
+	}
+
+	void StartGame() { Run("load STRIKER", "wait 0.1", "click GunStriker.startGame"); }
+
+	[Fact]
+	public void StartOpensThePausedMenuWithTheSettingsReadBackThenPlacesTheGame()
+	{
+		PlayerPrefs.SetInt("GSMUSIC", 0);
+		PlayerPrefs.SetInt("GSACCELERO", 0);
+		Run("wait 1.6", "click UIManagement.playStriker", "wait 0.2");
+		Assert.Equal("STRIKER", Scene);
+		Assert.True((bool)Get("GunStriker.pause"));
+		Assert.True(gs.mainmenu.activeSelf);
+		Assert.False(gs.game.activeSelf || gs.optionsmenu.activeSelf || gs.controlsinterface.activeSelf);
+		Assert.Equal(new[] { "SFX ON", "MUSIC OFF", "ACCELERO OFF" }, new[] { gs.txt_sfx.text, gs.txt_music.text, gs.txt_accelero.text });
+		Assert.False(gs.GetComponent<AudioSource>().isPlaying);
+
+		Run("click GunStriker.startGame", "wait 0.1");
+		Assert.False((bool)Get("GunStriker.pause") || gs.mainmenu.activeSelf);
+		Assert.True(gs.game.activeSelf && gs.controlsinterface.activeSelf);
+		Assert.Equal(-5f + 0.69f, gs.layers[1].transform.position.y, 3);
+		Assert.Equal(9.33f, gs.london[7].transform.position.x, 3);
+		Assert.Equal(new Vector3(0, -3.5f, 0), gs.gunbase.transform.position);
+		Assert.Equal("16", Frame(gs.gun));
+		Assert.All(gs.cloudsback.Concat(gs.cloudsfront), c => Assert.True(c.transform.position.x > 0));
+		Assert.Same(gs.hud.transform, gs.nr_score[0].transform.parent);
+		Assert.Equal("0000000", Digits(gs.nr_score[0]));
+		Assert.Equal("00:00", Digits(gs.nr_time[0]));
+	}
+
+	[Fact]
+	public void PlayMovesAimsAndFiresTheGunWhileBombsFallExplodeScoreAndHitTheCity()
+	{
+		StartGame();
+		Run("axis Horizontal 1", "wait 0.5", "axis Horizontal 0", "axis Horizontal2 1", "wait 0.1");
+		Assert.InRange(gs.gunbase.transform.position.x, 1f, 6.33f);
+		Assert.Equal("22", Frame(gs.gun));
+		Assert.Contains(gs.layers[0].transform.Cast<Transform>(), c => c.gameObject.activeSelf && Frame(c.gameObject) == "50");
+		// The player sweeps the aim to and fro, which keeps the bursts coming.
+		for (int i = 0; i < 100; i++) Run("axis Horizontal2 " + (i % 8 < 4 ? i % 4 * 0.5f - 1 : 1 - i % 4 * 0.5f), "wait 0.2");
+		int score = (int)Get("GunStriker.score");
+		Assert.True(score > 0 && score % 5 == 0);
+		Assert.Contains((float[])Get("GunStriker.londonlife"), life => life < 100);
+		Assert.Equal(score.ToString("0000000"), Digits(gs.nr_score[0]));
+		Assert.Equal("00:20", Digits(gs.nr_time[0]));
+	}
+
+	[Fact]
+	public void OptionsFlipAndSaveTheSettingsBackResumesQuitGoesThroughTheAdScreen()
+	{
+		StartGame();
+		Run("key Escape");
+		Assert.True((bool)Get("GunStriker.pause") && gs.optionsmenu.activeSelf);
+		Assert.False(gs.game.activeSelf);
+		Assert.True(gs.GetComponent<AudioSource>().isPlaying);
+		Run("click GunStriker.switchSfx true", "click GunStriker.switchMusic true", "click GunStriker.switchAccelero true");
+		Assert.Equal(new[] { "SFX OFF", "MUSIC OFF", "ACCELERO OFF" }, new[] { gs.txt_sfx.text, gs.txt_music.text, gs.txt_accelero.text });
+		Assert.False(gs.GetComponent<AudioSource>().isPlaying);
+		Run("click GunStriker.backToGame", "wait 0.1");
+		Assert.False((bool)Get("GunStriker.pause") || gs.optionsmenu.activeSelf);
+		Assert.True(gs.game.activeSelf);
+		Run("click GunStriker.openFullGame", "click GunStriker.quitGame", "wait 0.1");
+		Assert.True(Logged("[OpenURL] http://www.developer.example"));
+		Assert.Equal("ADSENSE", Scene);
+
+		Restart();
+		Run("load STRIKER", "wait 0.1");
+		Assert.Equal(new[] { "SFX OFF", "MUSIC OFF", "ACCELERO OFF" }, new[] { gs.txt_sfx.text, gs.txt_music.text, gs.txt_accelero.text });
+	}
+
+	[Fact]
+	public void ThreeBombsDestroyABuildingAndOneNearABoundaryHitsBothNeighbours()
+	{
+		StartGame();
+		gs.bombHitGround(new Vector2(-5.95f, 0));
+		Run("wait 0.1");
+		Assert.Equal(new[] { 66f, 66f, 100f }, ((float[])Get("GunStriker.londonlife")).Take(3));
+		Assert.Equal(Color.red, gs.london[0].GetComponent<SpriteRenderer>().material.color);
+		Run("wait 0.1");
+		Assert.Equal(Color.white, gs.london[0].GetComponent<SpriteRenderer>().material.color);
+		gs.bombHitGround(new Vector2(-5.95f, 0));
+		Assert.Null(Frame(gs.london[0]));
+		gs.bombHitGround(new Vector2(-5.95f, 0));
+		gs.bombHitGround(new Vector2(-5.95f, 0));
+		Assert.Equal(new[] { -2f, -2f, 100f }, ((float[])Get("GunStriker.londonlife")).Take(3));
+		Assert.Equal(new[] { "39", "40", null }, gs.london.Take(3).Select(Frame));
+	}
+
+	[Fact]
+	public void AnExplosionShowsItsTwelveFramesThenEnds()
+	{
+		StartGame();
+		GSParticleManagement.Instance.newParticle(GSUtility.Instance, null, 0, new Vector2(0, 2), Vector2.zero);
+		GameObject slot = gs.layers[0].transform.GetChild(0).gameObject;
+		string shown = "";
+		for (int i = 0; i < 40 && (i == 0 || slot.activeSelf); i++)
+		{
+			Run("wait 0.0333");
+			if (slot.activeSelf && !shown.EndsWith(Frame(slot) + " ")) shown += Frame(slot) + " ";
+		}
+		Assert.StartsWith("74 75 76 77 78 79 80 81 82 83 84 85 ", shown);
+		Assert.False(slot.activeSelf);
+	}
+
+	[Fact]
+	public void BackBeforeAnyGameGoesToTheMainMenuAndEscapeInAMenuDoesNothing()
+	{
+		Run("load STRIKER", "wait 0.1", "click GunStriker.openOptions", "key Escape", "click GunStriker.backToGame", "wait 0.1");
+		Assert.True(gs.mainmenu.activeSelf && (bool)Get("GunStriker.pause"));
+		Assert.False(gs.optionsmenu.activeSelf || gs.game.activeSelf);
+	}
+}
