@@ -249,7 +249,7 @@ public class CameraManagement {
 		return pos;
 	}
 	
-	public Vector2 getRelativePos(Vector2 post, float crashing, Vector2 reldiepos = new Vector2(), bool addrumble = true) {
+	public Vector2 getRelativePos(Vector2 post, float crashing = 0, Vector2 reldiepos = new Vector2(), bool addrumble = true) {
 		
 		
 		if(dorumble > 0 & addrumble) {
