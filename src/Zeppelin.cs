@@ -201,7 +201,7 @@ public class Zeppelin : IKillable, IMovable
         { 
             if (id == 0) waypointx = -30.0f;
             else if (id == 1) waypointx = 0.0f;
-            else if (id == 3) waypointx = 10.0f;
+            else if (id == 2) waypointx = 10.0f;
 
             waypointy = -77.0f + randomNumber(-6.0f, -6.0f);
         }
