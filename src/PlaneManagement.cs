@@ -2861,7 +2861,7 @@ public class PlaneManagement
 		} else {
 			showachievement = -1;
 		}
-		if(showachievement > 0)	{
+		if(showachievement >= 0)	{
 			go_achievement.SetActive(true);
 			go_achievement.transform.parent = hud.transform;
 			go_achievement.transform.position = hud.transform.position;
