@@ -198,8 +198,8 @@ public class ShipPart : IShootable
 	/// </summary>
 	void takeDamage(IKillable enemy, float damage)
 	{
+		beinghit = true;
 		life -= damage;
-		parent.setEnemy(enemy);
 		if (life <= 0f)
 		{
 			enemy.hasKilled(true);
@@ -216,13 +216,16 @@ public class ShipPart : IShootable
 		}
 	}
 
+	/// <summary>
+	/// A bullet's shooter becomes the ship's enemy, whom its escorts are called against.
+	/// </summary>
 	public bool doHit(IKillable enemy)
 	{
 		if (!isAlive())
 		{
 			return false;
 		}
-		beinghit = true;
+		parent.setEnemy(enemy);
 		takeDamage(enemy, enemy.getBulletDamage());
 		return true;
 	}
@@ -233,7 +236,6 @@ public class ShipPart : IShootable
 		{
 			return false;
 		}
-		beinghit = true;
 		takeDamage(enemy, enemy.getRocketDamage());
 		return true;
 	}
