@@ -1,5 +1,5 @@
 // The air battle's scene table entry (GAME): the camera with its grey effect, GameManagement with the
-// objects it hands to LevelManagement.Init, and the battle's sound effects.
+// objects it hands to LevelManagement.Init, its pause menu, and the battle's sound effects.
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 
@@ -12,6 +12,7 @@ public static partial class Scenes
 		GameObject root = Host.Object("GameManagement");
 		GameManagement gm = (GameManagement)root.AddComponent(typeof(GameManagement));
 		gm.camera = cam.GetComponent<Camera>();
+		gm.cv_pausemenu = PauseMenu(root, gm.camera);
 		Host.Fill(gm);
 		// The level's size is the landscape's scale (LevelManagement.Init); the tutorial's level is 120 by 120.
 		gm.landscape.transform.localScale = new Vector3(120f, 120f, 1f);
@@ -29,5 +30,34 @@ public static partial class Scenes
 
 		GameObject sound = Host.Object("AudioManagement", typeof(AudioManagement));
 		Host.Array(sound.GetComponent<AudioManagement>(), "clip_interactions", 15);
+	}
+
+	/// <summary>The pause menu's canvas, hidden until the game pauses: UIManagement (no quit or continue panel) and UIPauseManager on the battle's camera.</summary>
+	static Canvas PauseMenu(GameObject parent, Camera cam)
+	{
+		GameObject g = new GameObject("PauseMenu");
+		g.SetActive(false);
+		g.transform.SetParent(parent.transform, false);
+		g.AddComponent<Canvas>();
+		UIManagement ui = g.AddComponent<UIManagement>();
+		UIPauseManager pm = g.AddComponent<UIPauseManager>();
+		pm.camera = cam;
+		Host.Fill(ui);
+		Host.Fill(pm);
+		ui.go_reallyquit = null;
+		ui.go_continuesession = null;
+		NotTutorial(pm);
+		return g.GetComponent<Canvas>();
+	}
+
+	/// <summary>Outside the tutorial the pause screen has no tutorial controls (UIPauseManager tests toggle_camrot_tut).</summary>
+	static void NotTutorial(UIPauseManager pm)
+	{
+		pm.toggle_camrot_tut.gameObject.SetActive(false);
+		pm.toggle_accelero_tut.gameObject.SetActive(false);
+		pm.slider_camerazoom_tut.gameObject.SetActive(false);
+		pm.toggle_camrot_tut = null;
+		pm.toggle_accelero_tut = null;
+		pm.slider_camerazoom_tut = null;
 	}
 }
