@@ -27,6 +27,9 @@ public static partial class Scenes
 		Host.Children(gm.nr_allies, 7);
 		Host.Children(gm.nr_rockets, 2);
 		Host.Children(gm.nr_fps, 3);
+		// The touch button sets are hidden until setupTouchButtons shows the one for the device.
+		foreach (GameObject set in new[] { gm.go_touchinput, gm.go_touchinputMirror, gm.go_touchinputTablet, gm.go_touchinputMirrorTablet, gm.go_touchinputTablet9, gm.go_touchinputMirrorTablet9 })
+			set.SetActive(false);
 
 		GameObject sound = Host.Object("AudioManagement", typeof(AudioManagement));
 		Host.Array(sound.GetComponent<AudioManagement>(), "clip_interactions", 15);

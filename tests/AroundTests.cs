@@ -1,5 +1,6 @@
 // Around the battle: pause and the pause menu's settings, the SETTINGS screen, upgrades during the battle,
 // saving and continuing a session from the main menu, a level played to its debrief, touch play.
+using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,10 +21,12 @@ public class AroundTests : GameTest
 		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
 	}
 
-	/// <summary>Past the services prompt to the intro story, then level n (1..6) started as the level select does.</summary>
-	void Play(int level)
+	/// <summary>A first start through the services prompt, the intro story and play (the how-to-play screen), then level n (1..6), in die-hard mode if asked.</summary>
+	void Play(int level, bool diehard = false)
 	{
-		Run("wait 2.7", "click UIGameServices.choiseHandler true", "wait 0.1");
+		Run("wait 2.7", "click UIGameServices.choiseHandler true", "wait 3.1", "click UIManagement.openMenu", "wait 0.1", "click UIManagement.mainMenuPlay", "wait 0.1");
+		Assert.Equal("HOWTOPLAY", Scene);
+		G.diehardmode = diehard;
 		G.playinglevel = level - 1;
 		Run("load GAME", "wait 0.5");
 		Assert.Equal("GAME", Scene);
@@ -56,6 +59,8 @@ public class AroundTests : GameTest
 		Assert.True(Pause.go_reallyquit.activeSelf);
 		Run("click GameManagement.QuitGame", "wait 0.1");
 		Assert.Equal("MAINMENU", Scene);
+		Run("click UIManagement.mainMenuPlay");
+		Assert.True(((UIManagement)Host.Find("UIManagement")).go_continuesession.activeSelf);
 	}
 
 	// Job 2: the pause menu's and the SETTINGS screen's settings show the current values, change Globals
@@ -90,5 +95,192 @@ public class AroundTests : GameTest
 		Assert.Equal("light_on", Light(Pause.light_camrot));
 		Restart();
 		Assert.True(G.camerarotate && !G.touchbuttons && G.camerazoom == 150f);
+	}
+
+	// Job 3: with points left the upgrade button shows; the menu pauses and lists the stats below 8; each
+	// upgrade raises the stat for the player and the allies; the menu closes when no points are left.
+	[Fact]
+	public void UpgradesDuringTheBattleRaiseThePlayersAndAlliesStats()
+	{
+		G.upgrade_gunpower = 8;
+		G.unlockedupgradepoint = 10;
+		Play(2);
+		Assert.True(GM.btn_upgrade.gameObject.activeSelf);
+		Plane ally = ((Plane[])Field(PM, "planes"))[1];
+		float player = (float)Field(Player, "lifestart"), allylife = (float)Field(ally, "lifestart");
+		Run("click GameManagement.showUpgradeTouchMenu", "wait 0.5");
+		Assert.True(LevelManagement.Instance.pause && GM.go_upgrades.activeSelf);
+		Assert.Equal("2", GM.txt_nrupgradepointsleft.text);
+		Assert.False(GM.btn_upgrade_gun_power.gameObject.activeSelf);
+		Assert.True(GM.btn_upgrade_hull_strenght.gameObject.activeSelf && GM.btn_upgrade_missile_capacity.gameObject.activeSelf);
+		Run("click GameManagement.doUpgrade 0");
+		Assert.Equal(1, G.upgrade_hullstrenght);
+		Assert.Equal(1, PM.upgradepointsleft);
+		Assert.True((float)Field(Player, "lifestart") > player && (float)Field(ally, "lifestart") > allylife);
+		Assert.True(GM.go_upgrades.activeSelf && LevelManagement.Instance.pause);
+		Run("click GameManagement.doUpgrade 5", "wait 0.5");
+		Assert.Equal(1, G.upgrade_missilecapacity);
+		Assert.Equal(0, PM.upgradepointsleft);
+		Assert.False(GM.go_upgrades.activeSelf || GM.btn_upgrade.gameObject.activeSelf || LevelManagement.Instance.pause);
+		Assert.Equal(1, Player.getRockets());
+	}
+
+	// Job 4: pausing saves the session; at the next start the main menu offers it and ContinueGame brings the
+	// battle back as it was: planes, zeppelins, bombers, V2s, London, scores and Globals.
+	[Fact]
+	public void ASavedSessionIsOfferedAtTheNextStartAndContinuesWhereItStopped()
+	{
+		Play(6);
+		Run("hold Fire1", "wait 2", "key Escape");
+		Assert.True(G.gamesaved && PlayerPrefs.GetInt("LevelSaved") == 5 && G.bulletsshot > 0);
+		var before = State();
+		Run("click GameManagement.QuitGame", "wait 0.1");
+		Restart();
+		Run("wait 2");
+		Assert.Equal("MAINMENU", Scene);
+		Assert.True(((UIManagement)Host.Find("UIManagement")).go_continuesession.activeSelf);
+		Run("release Fire1", "click UIManagement.ContinueGame", "wait 0.0667");
+		Assert.Equal("GAME", Scene);
+		var after = State();
+		Assert.Equal(before.shot, after.shot);
+		Assert.Equal(before.score, after.score);
+		Assert.Equal(before.london, after.london);
+		Assert.InRange(after.time - before.time, 0f, 0.05f);
+		Assert.All(before.pos.Zip(after.pos), p => Assert.InRange((p.First - p.Second).magnitude, 0f, 0.5f));
+	}
+
+	(int shot, int score, float london, float time, Vector2[] pos) State()
+	{
+		Vector2[] pos = ((Plane[])Field(PM, "planes")).Select(p => p.getPos())
+			.Concat(((Zeppelin[])Field(PM, "zep")).Select(z => z.getPos()))
+			.Concat(((Xb35[])Field(PM, "xb35")).Select(x => x.getPos()))
+			.Concat(((V2rocket[])Field(PM, "v2rockets")).Select(v => v.getPos())).ToArray();
+		return (G.bulletsshot, Player.getScore(), PM.getLondonLife(), (float)Field(PM, "playtime"), pos);
+	}
+
+	// Job 5 from a real level end: the won level lands in LEVELDEBRIEF, the counted-up total is the level
+	// score saved, the next level unlocks, and continue goes on to the upgrades.
+	[Fact]
+	public void AWonLevelEndsInItsDebriefWithTheScoreSaved()
+	{
+		Play(1);
+		Run("click GameManagement.doGameOver", "wait 5.1");
+		Assert.Equal("LEVELDEBRIEF", Scene);
+		Run("wait 60");
+		Assert.Equal(G.levelscore[0].ToString(), ((Text)Host.Get("UILevelDebriefManager.txt_total")).text);
+		Assert.True(G.levelscore[0] > 0 && G.levelunlocked == 1);
+		Run("click UIManagement.openOutroStory", "wait 0.1");
+		Assert.Equal("UPGRADES", Scene);
+		Restart();
+		Assert.True(G.levelscore[0] > 0 && G.levelunlocked == 1);
+	}
+
+	// Job 7: on a handheld the touch set for the screen shows with the joystick anchored by the touch-buttons
+	// setting; the joystick steers and boosts, and the touch buttons fire and evade.
+	[Fact]
+	public void TouchPlayOnAHandheldSteersFiresAndEvades()
+	{
+		SystemInfo.deviceType = DeviceType.Handheld;
+		Restart();
+		Play(1);
+		UltimateJoystick joy = GM.go_joystick.GetComponentInChildren<UltimateJoystick>();
+		Assert.True(GM.go_joystick.activeSelf && GM.go_touchinputTablet9.activeSelf && !GM.go_touchinputMirrorTablet9.activeSelf);
+		Assert.True(joy.anchor == UltimateJoystick.Anchor.Right && joy.dynamicPositioning);
+		Run("key Escape", "wait 0.1", "click UIPauseManager.toggleTouchButtonsPause", "click UIPauseManager.toggleAcceleroPause", "key Escape");
+		Assert.True(GM.go_touchinputMirrorTablet9.activeSelf && !GM.go_touchinputTablet9.activeSelf);
+		Assert.True(joy.anchor == UltimateJoystick.Anchor.Left && !joy.dynamicPositioning && Pause.go_warning.activeSelf);
+		float angle = Player.getAngle();
+		UltimateJoystick.SetPosition("JoyStick1", new Vector2(1, 0.8f));
+		Run("wait 0.5");
+		UltimateJoystick.SetPosition("JoyStick1", Vector2.zero);
+		Assert.NotEqual(angle, Player.getAngle());
+		Assert.True((bool)Field(Player, "boost"));
+		Run("click GameManagement.setFire1 true", "wait 0.5", "click GameManagement.setFire1 false");
+		Assert.True(G.bulletsshot > 0);
+		Run("wait 1", "click GameManagement.setDoubleTap true", "wait 0.0333");
+		Assert.True((int)Field(Player, "evade") > 0);
+	}
+
+	// A session saved on the UFO level brings the UFO back where it flew.
+	[Fact]
+	public void TheUfoComesBackWithTheSession()
+	{
+		Play(5);
+		Run("click GameManagement.activateUfo", "wait 1", "key Escape");
+		Ufo ufo = (Ufo)Field(PM, "ufo");
+		Assert.True(ufo.getActive());
+		Vector2 pos = ufo.getPos();
+		Restart();
+		Run("wait 2", "click UIManagement.ContinueGame", "wait 0.0667");
+		ufo = (Ufo)Field(PM, "ufo");
+		Assert.True(ufo.getActive());
+		Assert.InRange((ufo.getPos() - pos).magnitude, 0f, 1f);
+	}
+
+	// A session file whose battle checksum no longer matches leads to SAVEFILECORRUPT and clears the saved flag.
+	[Fact]
+	public void AnAlteredSessionFileIsRefusedAndForgotten()
+	{
+		Play(1);
+		Run("key Escape");
+		string save = Path.Combine(Application.persistentDataPath, "wow.dat");
+		byte[] bytes = File.ReadAllBytes(save);
+		// the battle's block ends with its MD5 string: length 32, then 32 hex digits
+		int at = Enumerable.Range(0, bytes.Length - 33).First(i => bytes[i] == 32 && bytes.Skip(i + 1).Take(32).All(b => Uri.IsHexDigit((char)b)));
+		bytes[at + 1] = (byte)(bytes[at + 1] == (byte)'0' ? '1' : '0');
+		File.WriteAllBytes(save, bytes);
+		Restart();
+		Run("wait 2", "click UIManagement.ContinueGame", "wait 0.2");
+		Assert.Equal("SAVEFILECORRUPT", Scene);
+		Assert.False(G.gamesaved);
+		Restart();
+		Assert.False(G.gamesaved);
+	}
+
+	// Pausing after the level is decided saves nothing and clears the saved flag.
+	[Fact]
+	public void PausingAfterTheEndSavesNothing()
+	{
+		Play(1);
+		Run("key Escape", "key Escape");
+		Assert.True(G.gamesaved);
+		Run("click GameManagement.doGameOver", "wait 0.1", "key Escape");
+		Assert.False(G.gamesaved);
+		Assert.Equal(0, PlayerPrefs.GetInt("GameSaved"));
+	}
+
+	// In die-hard mode the points left count both pools against the die-hard stats, an upgrade raises the
+	// die-hard twin, and the session is saved under its own flag.
+	[Fact]
+	public void DieHardUpgradesRaiseTheirTwinsAndSaveUnderTheirOwnFlag()
+	{
+		G.diehardunlocked = true;
+		G.unlockedupgradepointdiehardmode = 2;
+		G.upgrade_gunpower = 3;
+		Play(1, true);
+		Assert.Equal(5, PM.upgradepointsleft);
+		Run("click GameManagement.showUpgradeTouchMenu", "click GameManagement.doUpgrade 3", "key Escape");
+		Assert.True(G.upgrade_gunpower_dh == 1 && G.upgrade_gunpower == 3);
+		Assert.Equal(4, PM.upgradepointsleft);
+		Assert.True(G.gamesaveddiehard && !G.gamesaved);
+		Assert.True(PlayerPrefs.GetInt("GameSavedDieHard") == 1 && !PlayerPrefs.HasKey("GameSaved"));
+	}
+
+	// The touch set follows the screen's size: a phone's set, or a 7-inch tablet's, with the joystick sized for it.
+	[Theory]
+	[InlineData(440, "go_touchinput", 2.71f)]
+	[InlineData(290, "go_touchinputTablet", 2.3f)]
+	public void TheTouchSetFollowsTheScreenSize(float dpi, string set, float size)
+	{
+		float was = Screen.dpi;
+		Screen.dpi = dpi;
+		SystemInfo.deviceType = DeviceType.Handheld;
+		Restart();
+		G.playinglevel = 0;
+		Run("load GAME", "wait 0.1");
+		Screen.dpi = was;
+		Assert.True(((GameObject)Field(GM, set)).activeSelf);
+		Assert.Equal(1, new[] { GM.go_touchinput, GM.go_touchinputTablet, GM.go_touchinputTablet9 }.Count(g => g.activeSelf));
+		Assert.Equal(size, GM.go_joystick.GetComponentInChildren<UltimateJoystick>().joystickSize);
 	}
 }
