@@ -81,13 +81,14 @@ public class AroundTests : GameTest
 		Assert.False(MusicManagement.Instance.GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(60, Application.targetFrameRate);
 		Assert.Equal(7f, Camera.main.orthographicSize);
-		Assert.Equal(1, G.graphicdetaillevel);
+		Assert.True(G.graphicdetaillevel == 1 && !GM.clouds2.activeSelf);
 		Restart();
 		Assert.True(G.nosfx && G.nomusic && !G.battery && !G.camerarotate && G.touchbuttons && G.useaccelero);
 		Assert.Equal(60, Application.targetFrameRate);
 		Assert.Equal(100f, G.camerazoom);
 		Assert.Equal(50f, G.graphicdetail);
-		Run("load SETTINGS", "wait 0.1");
+		Run("wait 2", "click UIManagement.openSettings", "wait 0.1");
+		Assert.Equal("SETTINGS", Scene);
 		Assert.Equal(new[] { "toggle_sfx: False", "toggle_music: False", "toggle_battery: False", "toggle_camrot: False",
 			"toggle_touch: True", "toggle_accelero: True", "slider_camerazoom: 100", "slider_graphicdetail: 50" },
 			Host.Show().Skip(1).Select(l => l.Substring(l.IndexOf(' ', 2) + 1)).ToArray());
