@@ -17,7 +17,7 @@ public static class Host
 	static readonly Assembly engine = typeof(GameObject).Assembly;
 	static readonly List<GameObject> built = new List<GameObject>();
 
-	/// <summary>A new start: fresh engine state, prefs read from their file, and the boot scene.</summary>
+	/// <summary>A new start: fresh engine state, no instance of the game's classes left, prefs read from their file, and the boot scene.</summary>
 	public static void Boot()
 	{
 		quit = false;
@@ -26,7 +26,7 @@ public static class Host
 		foreach (Type t in game.GetTypes().Concat(engine.GetTypes()))
 		{
 			PropertyInfo p = t.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-			if (p != null && p.CanWrite && typeof(UnityEngine.Object).IsAssignableFrom(p.PropertyType)) p.SetValue(null, null);
+			if (p != null && p.CanWrite && (t.Assembly == game || typeof(UnityEngine.Object).IsAssignableFrom(p.PropertyType))) p.SetValue(null, null);
 			FieldInfo f = t.GetField("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f != null && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		}
