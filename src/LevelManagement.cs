@@ -111,6 +111,9 @@ public class LevelManagement {
     Camera cameraval
     ) {
 
+    // A battle after the tutorial is no longer the tutorial.
+    Globals.Instance.istutorial = false;
+
     // Level dimensions come from the landscape object's scale, so that object must be scaled to
     // the world size.
     levelWidth = landscape.transform.localScale.x;

@@ -161,6 +161,9 @@ public class TutorialTests : GameTest
 		Assert.Equal("TUTORIAL", Scene);
 		Run("wait 0.6");
 		Assert.Equal(back, Scene);
+		// a battle played after the tutorial has its radio voices again
+		Run("load GAME", "wait 0.1");
+		Assert.False(Globals.Instance.istutorial);
 	}
 
 	// Job 4: Escape pauses (menu shown, engine stopped, lessons held, nothing saved); the tutorial's own
