@@ -16,17 +16,7 @@ public static partial class Scenes
 		Host.Fill(gm);
 		// The level's size is the landscape's scale (LevelManagement.Init); the tutorial's level is 120 by 120.
 		gm.landscape.transform.localScale = new Vector3(120f, 120f, 1f);
-		// Each HUD number root holds one digit child fewer than PlaneManagement's array for it.
-		Host.Children(gm.nr_hull, 4);
-		Host.Children(gm.nr_time, 5);
-		Host.Children(gm.nr_london, 4);
-		Host.Children(gm.nr_boost, 4);
-		Host.Children(gm.nr_overheat, 4);
-		Host.Children(gm.nr_score, 7);
-		Host.Children(gm.nr_enemies, 7);
-		Host.Children(gm.nr_allies, 7);
-		Host.Children(gm.nr_rockets, 2);
-		Host.Children(gm.nr_fps, 3);
+		HudDigits(gm.nr_hull, gm.nr_time, gm.nr_london, gm.nr_boost, gm.nr_overheat, gm.nr_score, gm.nr_enemies, gm.nr_allies, gm.nr_rockets, gm.nr_fps);
 		// The touch button sets are hidden until setupTouchButtons shows the one for the device.
 		foreach (GameObject set in new[] { gm.go_touchinput, gm.go_touchinputMirror, gm.go_touchinputTablet, gm.go_touchinputMirrorTablet, gm.go_touchinputTablet9, gm.go_touchinputMirrorTablet9 })
 			set.SetActive(false);
@@ -62,5 +52,24 @@ public static partial class Scenes
 		pm.toggle_camrot_tut = null;
 		pm.toggle_accelero_tut = null;
 		pm.slider_camerazoom_tut = null;
+	}
+
+	/// <summary>
+	/// The HUD number roots of the battle and the tutorial: each holds one digit child fewer than
+	/// (Tutorial)PlaneManagement's array for it.
+	/// </summary>
+	static void HudDigits(GameObject hull, GameObject time, GameObject london, GameObject boost, GameObject overheat,
+		GameObject score, GameObject enemies, GameObject allies, GameObject rockets, GameObject fps)
+	{
+		Host.Children(hull, 4);
+		Host.Children(time, 5);
+		Host.Children(london, 4);
+		Host.Children(boost, 4);
+		Host.Children(overheat, 4);
+		Host.Children(score, 7);
+		Host.Children(enemies, 7);
+		Host.Children(allies, 7);
+		Host.Children(rockets, 2);
+		Host.Children(fps, 3);
 	}
 }

@@ -18,17 +18,7 @@ public static partial class Scenes
 		menu.transform.SetParent(root.transform, false);
 		gm.go_pausemenu = menu;
 		Host.Fill(gm);
-		// Each HUD number root holds one digit child fewer than TutorialPlaneManagement's array for it.
-		Host.Children(gm.nr_hull, 4);
-		Host.Children(gm.nr_time, 5);
-		Host.Children(gm.nr_london, 4);
-		Host.Children(gm.nr_boost, 4);
-		Host.Children(gm.nr_overheat, 4);
-		Host.Children(gm.nr_score, 7);
-		Host.Children(gm.nr_enemies, 7);
-		Host.Children(gm.nr_allies, 7);
-		Host.Children(gm.nr_rockets, 2);
-		Host.Children(gm.nr_fps, 3);
+		HudDigits(gm.nr_hull, gm.nr_time, gm.nr_london, gm.nr_boost, gm.nr_overheat, gm.nr_score, gm.nr_enemies, gm.nr_allies, gm.nr_rockets, gm.nr_fps);
 
 		UIManagement ui = menu.AddComponent<UIManagement>();
 		UIPauseManager pm = menu.AddComponent<UIPauseManager>();

@@ -16,11 +16,6 @@ public class AroundTests : GameTest
 	Plane Player { get { return PM.getPlayer(); } }
 	UIPauseManager Pause { get { return (UIPauseManager)Host.Find("UIPauseManager"); } }
 
-	static object Field(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-	}
-
 	/// <summary>A first start through the services prompt, the intro story and play (the how-to-play screen), then level n (1..6), in die-hard mode if asked.</summary>
 	void Play(int level, bool diehard = false)
 	{

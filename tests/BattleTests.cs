@@ -11,11 +11,6 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-	static object Field(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-	}
-
 	PlaneManagement PM { get { return PlaneManagement.Instance; } }
 	Plane Player { get { return PM.getPlayer(); } }
 	AudioManagement Sound { get { return AudioManagement.Instance; } }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,11 @@ public abstract class GameTest : IDisposable
 
 	protected void Run(params string[] commands) { foreach (string c in commands) Host.Run(c); }
 	protected object Get(string spec) { return Host.Get(spec); }
+	/// <summary>A field of the game's object, private ones included.</summary>
+	protected static object Field(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+	}
 	protected string Scene { get { return Engine.activeScene; } }
 	protected bool Logged(string text) { return log.Any(l => l.Contains(text)); }
 

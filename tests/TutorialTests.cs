@@ -11,11 +11,6 @@ using Xunit;
 
 public class TutorialTests : GameTest
 {
-	static object Field(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-	}
-
 	TutorialPlaneManagement TPM { get { return TutorialPlaneManagement.Instance; } }
 	TutorialGameManagement TGM { get { return TutorialGameManagement.Instance; } }
 	int Step { get { return (int)Field(TPM, "tutorial"); } }
