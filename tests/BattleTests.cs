@@ -22,18 +22,6 @@ public class BattleTests : GameTest
 		Run("load GAME", "wait 0.1");
 	}
 
-	/// <summary>A number on the HUD, read from its digit sprites (frame = digit + 1).</summary>
-	int Hud(GameObject[] digits, int start, int count)
-	{
-		int value = 0;
-		for (int i = 1; i <= count; i++)
-		{
-			string name = digits[start + i].GetComponent<SpriteRenderer>().sprite.name;
-			value = value * 10 + int.Parse(name.Substring(name.LastIndexOf('_') + 1)) - 1;
-		}
-		return value;
-	}
-
 	IEnumerable<ShipPart> Parts(object ship)
 	{
 		return ((ShipPart[])Field(ship, "engine")).Concat((ShipPart[])Field(ship, "gun"));

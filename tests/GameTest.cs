@@ -41,6 +41,18 @@ public abstract class GameTest : IDisposable
 
 	protected void Run(params string[] commands) { foreach (string c in commands) Host.Run(c); }
 	protected object Get(string spec) { return Host.Get(spec); }
+	/// <summary>A number on the HUD, read from its digit sprites (frame = digit + 1).</summary>
+	protected static int Hud(GameObject[] digits, int start, int count)
+	{
+		int value = 0;
+		for (int i = 1; i <= count; i++)
+		{
+			string name = digits[start + i].GetComponent<SpriteRenderer>().sprite.name;
+			value = value * 10 + int.Parse(name.Substring(name.LastIndexOf('_') + 1)) - 1;
+		}
+		return value;
+	}
+
 	/// <summary>A field of the game's object, private ones included.</summary>
 	protected static object Field(object o, string name)
 	{

@@ -23,18 +23,6 @@ public class TutorialTests : GameTest
 		get { return TPM.go_interaction.activeInHierarchy ? TPM.go_interaction.GetComponent<SpriteRenderer>().sprite.name : null; }
 	}
 
-	/// <summary>A number on the HUD, read from its digit sprites (frame = digit + 1).</summary>
-	int Hud(GameObject[] digits, int start, int count)
-	{
-		int value = 0;
-		for (int i = 1; i <= count; i++)
-		{
-			string name = digits[start + i].GetComponent<SpriteRenderer>().sprite.name;
-			value = value * 10 + int.Parse(name.Substring(name.LastIndexOf('_') + 1)) - 1;
-		}
-		return value;
-	}
-
 	/// <summary>Starts the tutorial as a screen's button does: UIManagement.StartTutorial from that scene.</summary>
 	void Begin(string from, bool atbeginning)
 	{
