@@ -3685,6 +3685,7 @@ public class PlaneManagement
         try {
 			loadPlaneManagementVars(br);
 			globals.loadGlobalVars(br);
+			upgradepointsleft = GameManagement.Instance.getPointsLeft();
 			if(planes.Length < aplanes)	{
 				planes = new Plane[aplanes];
 				for(int ctr = 0 ; ctr < aplanes ; ctr++)	{

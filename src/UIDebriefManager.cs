@@ -385,6 +385,7 @@ public class UIDebriefManager : MonoBehaviour
             {
                 if (!textactivated)
                 {
+                    textactivated = true;
                     lbl_time.gameObject.SetActive(true);
                     txt_time.gameObject.SetActive(true);
                     lbl_pts3.gameObject.SetActive(true);
@@ -420,6 +421,7 @@ public class UIDebriefManager : MonoBehaviour
             {
                 if (!textactivated)
                 {
+                    textactivated = true;
                     lbl_london.gameObject.SetActive(true);
                     nr_london.gameObject.SetActive(true);
                     txt_london.gameObject.SetActive(true);
@@ -453,6 +455,7 @@ public class UIDebriefManager : MonoBehaviour
             {
                 if (!textactivated)
                 {
+                    textactivated = true;
                     lbl_accuracy.gameObject.SetActive(true);
                     txt_accuracy.gameObject.SetActive(true);
                     lbl_hit.gameObject.SetActive(true);

@@ -293,10 +293,9 @@ public class UILevelDebriefManager : MonoBehaviour
 		{
 			if (ctr>CTR)
 			{
-                // textactivated is never set in this branch, so this block, and the achievement
-                // calls in it, run again on every frame until the accuracy count ends.
                 if (!textactivated)
                 {
+                    textactivated = true;
                     lbl_accuracy.gameObject.SetActive(true);
                     txt_accuracy.gameObject.SetActive(true);
                     lbl_hit.gameObject.SetActive(true);

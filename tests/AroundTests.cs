@@ -145,6 +145,21 @@ public class AroundTests : GameTest
 		Assert.All(before.pos.Zip(after.pos), p => Assert.InRange((p.First - p.Second).magnitude, 0f, 0.5f));
 	}
 
+	// A continued session counts its upgrade points from the upgrades it brings back: none, when all were spent.
+	[Fact]
+	public void AContinuedSessionKeepsItsSpentUpgradePoints()
+	{
+		G.unlockedupgradepoint = 3;
+		Play(1);
+		Run("click GameManagement.showUpgradeTouchMenu", "click GameManagement.doUpgrade 3", "click GameManagement.doUpgrade 3",
+			"click GameManagement.doUpgrade 3", "wait 0.1", "key Escape", "click GameManagement.QuitGame", "wait 0.1");
+		Restart();
+		Run("wait 2", "click UIManagement.ContinueGame", "wait 0.5");
+		Assert.Equal(3, G.upgrade_gunpower);
+		Assert.Equal(0, PM.upgradepointsleft);
+		Assert.False(GM.btn_upgrade.gameObject.activeSelf);
+	}
+
 	(int shot, int score, float london, float time, Vector2[] pos) State()
 	{
 		Vector2[] pos = ((Plane[])Field(PM, "planes")).Select(p => p.getPos())

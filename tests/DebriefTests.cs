@@ -56,7 +56,7 @@ public class DebriefTests : GameTest
 	}
 
 	[Fact]
-	public void FinalDebriefPostsTheCampaignTotalAndGoesOnToTheOutro()
+	public void FinalDebriefCountsUpPostsTheCampaignTotalAndGoesOnToTheOutro()
 	{
 		Run("wait 2.7", "click UIGameServices.choiseHandler true");
 		Globals g = Globals.Instance;
@@ -66,7 +66,9 @@ public class DebriefTests : GameTest
 		g.londonlife = 50;
 		g.cr32down = 4;
 		g.zepdown = 2; g.zepenginedown = 3; g.zepgundown = 4;
-		Run("load DEBRIEF", "wait 0.1", "click UIDebriefManager.quickShow");
+		Run("load DEBRIEF", "wait 60");
+		// the time achievement's event is sent once, when its line shows
+		Assert.Equal(1u, PlayGamesPlatform.Instance.events["CgkIpMrLtsMbEAIQhQE"]);
 		// 5000 campaign + 6000 time + 10000 London + 25000 victory + 1000 planes + 1150 zeppelins
 		Assert.Equal("48150", Text("UIDebriefManager.txt_total"));
 		Assert.Equal("50%", Text("UIDebriefManager.nr_london"));
