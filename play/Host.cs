@@ -22,6 +22,13 @@ public static class Host
 	{
 		quit = false;
 		Engine.Reset();
+		// A handheld start: HANDHELD_SCREEN "DPI WIDTHxHEIGHT" (e.g. "440 2340x1080") is a phone or tablet of that screen; else a desktop's.
+		string hand = Environment.GetEnvironmentVariable("HANDHELD_SCREEN");
+		string[] screen = (string.IsNullOrEmpty(hand) ? "96 1920x1080" : hand).Split(' ', 'x');
+		SystemInfo.deviceType = string.IsNullOrEmpty(hand) ? DeviceType.Desktop : DeviceType.Handheld;
+		Screen.dpi = float.Parse(screen[0], CultureInfo.InvariantCulture);
+		Screen.width = int.Parse(screen[1]);
+		Screen.height = int.Parse(screen[2]);
 		PlayerPrefs.Reload();
 		foreach (Type t in game.GetTypes().Concat(engine.GetTypes()))
 		{
@@ -90,6 +97,8 @@ public static class Host
 		{
 			GameObject p = new GameObject(name) { placeholder = true };
 			p.transform.SetParent(owner.transform, false);
+			// A screen's loading panel is hidden until a scene change shows it.
+			if (name == "loading") p.SetActive(false);
 			if (type == typeof(GameObject)) return p;
 			return p.GetComponent(type);
 		}
@@ -193,7 +202,10 @@ public static class Host
 		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The scene's name and what its screen holds: each active Text, Toggle and Slider.</summary>
+	/// <summary>
+	/// The scene's name and what its screen holds: each active Text, Toggle, Slider and InputField; for each of the
+	/// game's components, the buttons and panels of its inspector fields that are up; and each HUD digit row (nr_*).
+	/// </summary>
 	public static List<string> Show()
 	{
 		List<string> lines = new List<string> { "scene " + Engine.activeScene };
@@ -206,9 +218,42 @@ public static class Host
 				else if (c is Toggle tg) lines.Add("  toggle " + g.name + ": " + tg.isOn);
 				else if (c is Slider s) lines.Add("  slider " + g.name + ": " + Format(s.value));
 				else if (c is InputField i) lines.Add("  field " + g.name + ": " + i.text);
+				else if (c.GetType().Assembly == game) lines.AddRange(Up(c));
 			}
 		}
 		return lines;
+	}
+
+	/// <summary>Field names of the world, not the screen: prefabs, layers, gauges, the landscape, clouds, London, the gun.</summary>
+	static readonly string[] world = { "prefab", "layer", "needle", "world", "hud", "landscape", "clouds", "london", "gun", "game" };
+
+	/// <summary>A component's active buttons and panels on one line, and each of its active HUD digit rows.</summary>
+	static IEnumerable<string> Up(Component c)
+	{
+		List<string> up = new List<string>();
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Inspector))
+		{
+			object v = f.GetValue(c);
+			UnityEngine.Object[] all = v is UnityEngine.Object[] a ? a : new[] { v as UnityEngine.Object };
+			GameObject[] held = all.Select(o => o is Component k && (k is Button || k is Canvas) ? k.gameObject : o as GameObject).ToArray();
+			if (f.Name.StartsWith("nr_") && held.Length > 0 && held[0] && held[0].activeInHierarchy) yield return "  hud " + f.Name + ": " + Digits(held[0]);
+			else if (!f.Name.StartsWith("nr_") && !world.Any(w => f.Name.StartsWith(w)))
+				for (int i = 0; i < held.Length; i++)
+					if (held[i] && held[i].activeInHierarchy) up.Add(f.Name + (v is System.Array ? "[" + i + "]" : ""));
+		}
+		if (up.Count > 0) yield return "  up " + c.GetType().Name + ": " + string.Join(" ", up);
+	}
+
+	/// <summary>What a HUD digit row shows: each child's digit (its sprite's frame less one), a space for a child no digit is drawn on.</summary>
+	public static string Digits(GameObject root)
+	{
+		return string.Concat(root.transform.Cast<Transform>().Select(d => d.gameObject.GetComponent<SpriteRenderer>().sprite is Sprite s
+			? (int.Parse(s.name.Substring(s.name.LastIndexOf('_') + 1)) - 1).ToString() : " "));
+	}
+
+	static float[] Numbers(string s)
+	{
+		return s.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
 	}
 
 	/// <summary>Runs one command line; errors are printed, not thrown.</summary>
@@ -227,6 +272,10 @@ public static class Host
 				case "hold": Input.Press(w[1]); break;
 				case "release": Input.Release(w[1]); break;
 				case "axis": Input.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
+				case "stick": float[] p = Numbers(w[2]); UltimateJoystick.SetPosition(w[1], new Vector2(p[0], p[1])); break;
+				case "tilt": float[] a = Numbers(w[1] + " " + w[2]); Input.acceleration = new Vector3(a[0], a[1], a[2]); break;
+				case "background": Engine.Broadcast("OnApplicationFocus", false); Engine.Broadcast("OnApplicationPause", true); break;
+				case "foreground": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); break;
 				case "show": foreach (string s in Show()) Console.WriteLine(s); break;
 				case "get": Console.WriteLine(w[1] + " = " + Format(Get(w[1]))); break;
 				case "quit": quit = true; break;

@@ -13,13 +13,16 @@ public static partial class Scenes
 		GameManagement gm = (GameManagement)root.AddComponent(typeof(GameManagement));
 		gm.camera = cam.GetComponent<Camera>();
 		gm.cv_pausemenu = PauseMenu(root, gm.camera);
+		gm.go_pausemenu = gm.cv_pausemenu.gameObject;
 		Host.Fill(gm);
 		// The level's size is the landscape's scale (LevelManagement.Init); the tutorial's level is 120 by 120.
 		gm.landscape.transform.localScale = new Vector3(120f, 120f, 1f);
+		// The upgrade menu's buttons and points text are on its panel.
+		foreach (Component c in new Component[] { gm.btn_upgrade_hull_strenght, gm.btn_upgrade_hull_regeneration, gm.btn_upgrade_boost_power,
+			gm.btn_upgrade_gun_power, gm.btn_upgrade_gun_overheat, gm.btn_upgrade_missile_capacity, gm.txt_nrupgradepointsleft })
+			c.transform.SetParent(gm.go_upgrades.transform, false);
 		HudDigits(gm.nr_hull, gm.nr_time, gm.nr_london, gm.nr_boost, gm.nr_overheat, gm.nr_score, gm.nr_enemies, gm.nr_allies, gm.nr_rockets, gm.nr_fps);
-		// The touch button sets are hidden until setupTouchButtons shows the one for the device.
-		foreach (GameObject set in new[] { gm.go_touchinput, gm.go_touchinputMirror, gm.go_touchinputTablet, gm.go_touchinputMirrorTablet, gm.go_touchinputTablet9, gm.go_touchinputMirrorTablet9 })
-			set.SetActive(false);
+		Hidden(gm.go_touchinput, gm.go_touchinputMirror, gm.go_touchinputTablet, gm.go_touchinputMirrorTablet, gm.go_touchinputTablet9, gm.go_touchinputMirrorTablet9);
 
 		GameObject sound = Host.Object("AudioManagement", typeof(AudioManagement));
 		Host.Array(sound.GetComponent<AudioManagement>(), "clip_interactions", 15);
@@ -41,6 +44,12 @@ public static partial class Scenes
 		ui.go_continuesession = null;
 		NotTutorial(pm);
 		return g.GetComponent<Canvas>();
+	}
+
+	/// <summary>The touch button sets are hidden until setupTouchButtons shows the one for the device.</summary>
+	static void Hidden(params GameObject[] sets)
+	{
+		foreach (GameObject set in sets) set.SetActive(false);
 	}
 
 	/// <summary>Outside the tutorial the pause screen has no tutorial controls (UIPauseManager tests toggle_camrot_tut).</summary>

@@ -1,10 +1,10 @@
-// The host's table: the Gun Striker mini-game's scene.
+// The host's table: the GunStriker mini-game's scene.
 using UnityEngine;
 
 public static partial class Scenes
 {
 	/// <summary>
-	/// The Gun Striker mini-game: one object with the camera, the music and GunStriker with its helpers; six layers,
+	/// The GunStriker mini-game: one object with the camera, the music and GunStriker with its helpers; six layers,
 	/// the eight london buildings on the city layer across x -10.5..10.5 (the ranges bombHitGround tests), the gun
 	/// in its base, the HUD digit roots with their digits (mm:ss, seven score digits, three fps digits) and the
 	/// settings texts in the options menu.

@@ -18,6 +18,7 @@ public static partial class Scenes
 		menu.transform.SetParent(root.transform, false);
 		gm.go_pausemenu = menu;
 		Host.Fill(gm);
+		Hidden(gm.go_touchinput, gm.go_touchinputMirror, gm.go_touchinputTablet, gm.go_touchinputMirrorTablet, gm.go_touchinputTablet9, gm.go_touchinputMirrorTablet9);
 		HudDigits(gm.nr_hull, gm.nr_time, gm.nr_london, gm.nr_boost, gm.nr_overheat, gm.nr_score, gm.nr_enemies, gm.nr_allies, gm.nr_rockets, gm.nr_fps);
 
 		UIManagement ui = menu.AddComponent<UIManagement>();

@@ -21,12 +21,12 @@ public static partial class Scenes
 	/// <summary>The game-services prompt.</summary>
 	static void GAMESERVICES()
 	{
-		Host.Object("GAMESERVICES", typeof(UIManagement), typeof(UIGameServices));
+		Menu("GAMESERVICES", false, typeof(UIGameServices));
 	}
 
 	/// <summary>The ad screen between levels.</summary>
 	static void ADSENSE()
 	{
-		Host.Object("Adsense", typeof(UIManagement), typeof(Adsense));
+		Menu("Adsense", false, typeof(Adsense));
 	}
 }

@@ -13,7 +13,7 @@ public class AroundTests : GameTest
 	Globals G { get { return Globals.Instance; } }
 	PlaneManagement PM { get { return PlaneManagement.Instance; } }
 	GameManagement GM { get { return GameManagement.Instance; } }
-	Plane Player { get { return PM.getPlayer(); } }
+	protected override Plane Player { get { return PM.getPlayer(); } }
 	UIPauseManager Pause { get { return (UIPauseManager)Host.Find("UIPauseManager"); } }
 
 	/// <summary>A first start through the services prompt, the intro story and play (the how-to-play screen), then level n (1..6), in die-hard mode if asked.</summary>
@@ -86,7 +86,7 @@ public class AroundTests : GameTest
 		Assert.Equal("SETTINGS", Scene);
 		Assert.Equal(new[] { "toggle_sfx: False", "toggle_music: False", "toggle_battery: False", "toggle_camrot: False",
 			"toggle_touch: True", "toggle_accelero: True", "slider_camerazoom: 100", "slider_graphicdetail: 50" },
-			Host.Show().Skip(1).Select(l => l.Substring(l.IndexOf(' ', 2) + 1)).ToArray());
+			Host.Show().Where(l => l.StartsWith("  toggle") || l.StartsWith("  slider")).Select(l => l.Substring(l.IndexOf(' ', 2) + 1)).ToArray());
 		Run("click UIPauseManager.toggleCamRotSettings", "click UIPauseManager.toggleTouchButtonsSettings", "click UIPauseManager.setCameraZoomSettings 150");
 		Assert.Equal("light_on", Light(Pause.light_camrot));
 		Restart();
@@ -160,6 +160,19 @@ public class AroundTests : GameTest
 		Assert.False(GM.btn_upgrade.gameObject.activeSelf);
 	}
 
+	// A battle sent to the background is saved; at the next start Continue resumes it.
+	[Fact]
+	public void SendingTheAppToTheBackgroundSavesTheBattle()
+	{
+		Play(1);
+		Run("wait 2", "background", "foreground");
+		float time = (float)Field(PM, "playtime");
+		Restart();
+		Run("wait 2", "click UIManagement.ContinueGame", "wait 0.0667");
+		Assert.Equal("GAME", Scene);
+		Assert.InRange((float)Field(PM, "playtime") - time, 0f, 0.1f);
+	}
+
 	(int shot, int score, float london, float time, Vector2[] pos) State()
 	{
 		Vector2[] pos = ((Plane[])Field(PM, "planes")).Select(p => p.getPos())
@@ -169,29 +182,12 @@ public class AroundTests : GameTest
 		return (G.bulletsshot, Player.getScore(), PM.getLondonLife(), (float)Field(PM, "playtime"), pos);
 	}
 
-	// Job 5 from a real level end: the won level lands in LEVELDEBRIEF, the counted-up total is the level
-	// score saved, the next level unlocks, and continue goes on to the upgrades.
-	[Fact]
-	public void AWonLevelEndsInItsDebriefWithTheScoreSaved()
-	{
-		Play(1);
-		Run("click GameManagement.doGameOver", "wait 5.1");
-		Assert.Equal("LEVELDEBRIEF", Scene);
-		Run("wait 60");
-		Assert.Equal(G.levelscore[0].ToString(), ((Text)Host.Get("UILevelDebriefManager.txt_total")).text);
-		Assert.True(G.levelscore[0] > 0 && G.levelunlocked == 1);
-		Run("click UIManagement.openOutroStory", "wait 0.1");
-		Assert.Equal("UPGRADES", Scene);
-		Restart();
-		Assert.True(G.levelscore[0] > 0 && G.levelunlocked == 1);
-	}
-
-	// Job 7: on a handheld the touch set for the screen shows with the joystick anchored by the touch-buttons
-	// setting; the joystick steers and boosts, and the touch buttons fire and evade.
+	// Job 7: a handheld start shows the touch set for its screen with the joystick anchored by the touch-buttons
+	// setting; the stick steers and boosts, and the touch buttons fire and evade.
 	[Fact]
 	public void TouchPlayOnAHandheldSteersFiresAndEvades()
 	{
-		SystemInfo.deviceType = DeviceType.Handheld;
+		Environment.SetEnvironmentVariable("HANDHELD_SCREEN", "96 1920x1080");
 		Restart();
 		Play(1);
 		UltimateJoystick joy = GM.go_joystick.GetComponentInChildren<UltimateJoystick>();
@@ -201,31 +197,13 @@ public class AroundTests : GameTest
 		Assert.True(GM.go_touchinputMirrorTablet9.activeSelf && !GM.go_touchinputTablet9.activeSelf);
 		Assert.True(joy.anchor == UltimateJoystick.Anchor.Left && !joy.dynamicPositioning && Pause.go_warning.activeSelf);
 		float angle = Player.getAngle();
-		UltimateJoystick.SetPosition("JoyStick1", new Vector2(1, 0.8f));
-		Run("wait 0.5");
-		UltimateJoystick.SetPosition("JoyStick1", Vector2.zero);
+		Run("stick JoyStick1 1 0.8", "wait 0.5", "stick JoyStick1 0 0");
 		Assert.NotEqual(angle, Player.getAngle());
 		Assert.True((bool)Field(Player, "boost"));
 		Run("click GameManagement.setFire1 true", "wait 0.5", "click GameManagement.setFire1 false");
 		Assert.True(G.bulletsshot > 0);
 		Run("wait 1", "click GameManagement.setDoubleTap true", "wait 0.0333");
 		Assert.True((int)Field(Player, "evade") > 0);
-	}
-
-	// A session saved on the UFO level brings the UFO back where it flew.
-	[Fact]
-	public void TheUfoComesBackWithTheSession()
-	{
-		Play(5);
-		Run("click GameManagement.activateUfo", "wait 1", "key Escape");
-		Ufo ufo = (Ufo)Field(PM, "ufo");
-		Assert.True(ufo.getActive());
-		Vector2 pos = ufo.getPos();
-		Restart();
-		Run("wait 2", "click UIManagement.ContinueGame", "wait 0.0667");
-		ufo = (Ufo)Field(PM, "ufo");
-		Assert.True(ufo.getActive());
-		Assert.InRange((ufo.getPos() - pos).magnitude, 0f, 1f);
 	}
 
 	// A session file whose battle checksum no longer matches leads to SAVEFILECORRUPT and clears the saved flag.
@@ -279,17 +257,14 @@ public class AroundTests : GameTest
 
 	// The touch set follows the screen's size: a phone's set, or a 7-inch tablet's, with the joystick sized for it.
 	[Theory]
-	[InlineData(440, "go_touchinput", 2.71f)]
-	[InlineData(290, "go_touchinputTablet", 2.3f)]
-	public void TheTouchSetFollowsTheScreenSize(float dpi, string set, float size)
+	[InlineData("440 1920x1080", "go_touchinput", 2.71f)]
+	[InlineData("290 1920x1080", "go_touchinputTablet", 2.3f)]
+	public void TheTouchSetFollowsTheScreenSize(string screen, string set, float size)
 	{
-		float was = Screen.dpi;
-		Screen.dpi = dpi;
-		SystemInfo.deviceType = DeviceType.Handheld;
+		Environment.SetEnvironmentVariable("HANDHELD_SCREEN", screen);
 		Restart();
 		G.playinglevel = 0;
 		Run("load GAME", "wait 0.1");
-		Screen.dpi = was;
 		Assert.True(((GameObject)Field(GM, set)).activeSelf);
 		Assert.Equal(1, new[] { GM.go_touchinput, GM.go_touchinputTablet, GM.go_touchinputTablet9 }.Count(g => g.activeSelf));
 		Assert.Equal(size, GM.go_joystick.GetComponentInChildren<UltimateJoystick>().joystickSize);

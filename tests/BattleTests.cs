@@ -12,7 +12,8 @@ using Xunit;
 public class BattleTests : GameTest
 {
 	PlaneManagement PM { get { return PlaneManagement.Instance; } }
-	Plane Player { get { return PM.getPlayer(); } }
+	protected override Plane Player { get { return PM.getPlayer(); } }
+	protected override Plane[] Planes { get { return (Plane[])Field(PM, "planes"); } }
 	AudioManagement Sound { get { return AudioManagement.Instance; } }
 
 	/// <summary>Starts level n (1..6) as the level select does: the level chosen, then the GAME scene.</summary>
@@ -25,43 +26,6 @@ public class BattleTests : GameTest
 	IEnumerable<ShipPart> Parts(object ship)
 	{
 		return ((ShipPart[])Field(ship, "engine")).Concat((ShipPart[])Field(ship, "gun"));
-	}
-
-	Vector2? Nearest(IEnumerable<Vector2> targets)
-	{
-		Vector2 me = Player.getPos();
-		return targets.Select(v => (Vector2?)v).OrderBy(v => (v.Value - me).magnitude).FirstOrDefault();
-	}
-
-	Vector2? AxisPlane()
-	{
-		return Nearest(((Plane[])Field(PM, "planes")).Where(p => p.isAxis && p.isActive && p.isAlive() && !p.isCrashed()).Select(p => p.getPos()));
-	}
-
-	/// <summary>
-	/// Flies as a player: steers with the Horizontal axis towards the target seen on screen (a rocket in
-	/// flight takes the steering) and holds the weapon's button while the target is ahead and near, until
-	/// the condition holds or time runs out.
-	/// </summary>
-	void Fight(float seconds, Func<Vector2?> target, Func<bool> until, string weapon = "Fire1")
-	{
-		for (int i = 0; i < seconds * 30 && Scene == "GAME" && !until(); i++)
-		{
-			Vector2? t = target();
-			if (t != null)
-			{
-				Rocket r = Player.getRocket();
-				bool steersrocket = r.isActive;
-				Vector2 d = t.Value - (steersrocket ? r.getPos() : Player.getPos());
-				float diff = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg - (steersrocket ? r.getAngle() : Player.getAngle());
-				while (diff > 180) diff -= 360;
-				while (diff < -180) diff += 360;
-				Run("axis Horizontal " + Mathf.Clamp(-diff / 20f, -1, 1).ToString(CultureInfo.InvariantCulture));
-				Run(!steersrocket && Mathf.Abs(diff) < 15 && d.magnitude < 12 ? "hold " + weapon : "release " + weapon);
-			}
-			Run("wait 0.0333");
-		}
-		Run("axis Horizontal 0", "release " + weapon);
 	}
 
 	// Job 1: each level's forces and music, as PlaneManagement's level table says.

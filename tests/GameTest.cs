@@ -2,6 +2,7 @@
 // persistentDataPath and a seeded Random, and reads what the host printed.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +21,7 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(dir, "prefs.txt"));
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-		SystemInfo.deviceType = DeviceType.Desktop;
+		Environment.SetEnvironmentVariable("HANDHELD_SCREEN", null);
 		Start();
 	}
 
@@ -41,16 +42,52 @@ public abstract class GameTest : IDisposable
 
 	protected void Run(params string[] commands) { foreach (string c in commands) Host.Run(c); }
 	protected object Get(string spec) { return Host.Get(spec); }
-	/// <summary>A number on the HUD, read from its digit sprites (frame = digit + 1).</summary>
+	/// <summary>A number on the HUD: count digits from digit start of the row whose root is digits[0], as the host shows it.</summary>
 	protected static int Hud(GameObject[] digits, int start, int count)
 	{
-		int value = 0;
-		for (int i = 1; i <= count; i++)
+		return int.Parse(Host.Digits(digits[0]).Substring(start, count));
+	}
+
+	/// <summary>The player's plane and all planes of the scene's (Tutorial)PlaneManagement, for Fight and AxisPlane.</summary>
+	protected virtual Plane Player { get { return null; } }
+	protected virtual Plane[] Planes { get { return null; } }
+
+	protected Vector2? Nearest(IEnumerable<Vector2> targets)
+	{
+		Vector2 me = Player.getPos();
+		return targets.Select(v => (Vector2?)v).OrderBy(v => (v.Value - me).magnitude).FirstOrDefault();
+	}
+
+	protected Vector2? AxisPlane()
+	{
+		return Nearest(Planes.Where(p => p.isAxis && p.isActive && p.isAlive() && !p.isCrashed()).Select(p => p.getPos()));
+	}
+
+	/// <summary>
+	/// Flies as a player: steers with the Horizontal axis towards the target seen on screen (a rocket in
+	/// flight takes the steering) and holds the weapon's button while the target is ahead and near, until
+	/// the condition holds, the scene changes or time runs out.
+	/// </summary>
+	protected void Fight(float seconds, Func<Vector2?> target, Func<bool> until, string weapon = "Fire1")
+	{
+		string scene = Scene;
+		for (int i = 0; i < seconds * 30 && Scene == scene && !until(); i++)
 		{
-			string name = digits[start + i].GetComponent<SpriteRenderer>().sprite.name;
-			value = value * 10 + int.Parse(name.Substring(name.LastIndexOf('_') + 1)) - 1;
+			Vector2? t = target();
+			if (t != null)
+			{
+				Rocket r = Player.getRocket();
+				bool steersrocket = r.isActive;
+				Vector2 d = t.Value - (steersrocket ? r.getPos() : Player.getPos());
+				float diff = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg - (steersrocket ? r.getAngle() : Player.getAngle());
+				while (diff > 180) diff -= 360;
+				while (diff < -180) diff += 360;
+				Run("axis Horizontal " + Mathf.Clamp(-diff / 20f, -1, 1).ToString(CultureInfo.InvariantCulture));
+				Run(!steersrocket && Mathf.Abs(diff) < 15 && d.magnitude < 12 ? "hold " + weapon : "release " + weapon);
+			}
+			Run("wait 0.0333");
 		}
-		return value;
+		Run("axis Horizontal 0", "release " + weapon);
 	}
 
 	/// <summary>A field of the game's object, private ones included.</summary>

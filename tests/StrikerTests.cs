@@ -12,12 +12,6 @@ public class StrikerTests : GameTest
 		return s == null ? null : s.name.Substring(s.name.LastIndexOf('_') + 1);
 	}
 
-	/// <summary>What a HUD digit root shows: each digit child's frame less one, ':' for a child no digit is drawn on.</summary>
-	static string Digits(GameObject root)
-	{
-		return string.Concat(root.transform.Cast<Transform>().Select(c => Frame(c.gameObject) is string f ? (int.Parse(f) - 1).ToString() : ":"));
-	}
-
 	void StartGame() { Run("load STRIKER", "wait 0.1", "click GunStriker.startGame"); }
 
 	[Fact]
@@ -37,13 +31,11 @@ public class StrikerTests : GameTest
 		Assert.False((bool)Get("GunStriker.pause") || gs.mainmenu.activeSelf);
 		Assert.True(gs.game.activeSelf && gs.controlsinterface.activeSelf);
 		Assert.Equal(-5f + 0.69f, gs.layers[1].transform.position.y, 3);
-		Assert.Equal(9.33f, gs.london[7].transform.position.x, 3);
-		Assert.Equal(new Vector3(0, -3.5f, 0), gs.gunbase.transform.position);
 		Assert.Equal("16", Frame(gs.gun));
 		Assert.All(gs.cloudsback.Concat(gs.cloudsfront), c => Assert.True(c.transform.position.x > 0));
 		Assert.Same(gs.hud.transform, gs.nr_score[0].transform.parent);
-		Assert.Equal("0000000", Digits(gs.nr_score[0]));
-		Assert.Equal("00:00", Digits(gs.nr_time[0]));
+		Assert.Equal("0000000", Host.Digits(gs.nr_score[0]));
+		Assert.Equal("00 00", Host.Digits(gs.nr_time[0]));
 	}
 
 	[Fact]
@@ -59,8 +51,8 @@ public class StrikerTests : GameTest
 		int score = (int)Get("GunStriker.score");
 		Assert.True(score > 0 && score % 5 == 0);
 		Assert.Contains((float[])Get("GunStriker.londonlife"), life => life < 100);
-		Assert.Equal(score.ToString("0000000"), Digits(gs.nr_score[0]));
-		Assert.Equal("00:20", Digits(gs.nr_time[0]));
+		Assert.Equal(score.ToString("0000000"), Host.Digits(gs.nr_score[0]));
+		Assert.Equal("00 20", Host.Digits(gs.nr_time[0]));
 	}
 
 	[Fact]

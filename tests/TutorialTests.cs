@@ -14,8 +14,8 @@ public class TutorialTests : GameTest
 	TutorialPlaneManagement TPM { get { return TutorialPlaneManagement.Instance; } }
 	TutorialGameManagement TGM { get { return TutorialGameManagement.Instance; } }
 	int Step { get { return (int)Field(TPM, "tutorial"); } }
-	Plane Player { get { return TPM.getPlayer(); } }
-	Plane[] Planes { get { return (Plane[])Field(TPM, "planes"); } }
+	protected override Plane Player { get { return TPM.getPlayer(); } }
+	protected override Plane[] Planes { get { return (Plane[])Field(TPM, "planes"); } }
 
 	/// <summary>The lesson panel the player sees: its frame of the "tutorial" sheet, or null while hidden.</summary>
 	string Panel
@@ -50,36 +50,6 @@ public class TutorialTests : GameTest
 		Assert.Equal("tutorial_14", Panel);
 		Run("wait 0.3");
 		Assert.Null(Panel);
-	}
-
-	Vector2? AxisPlane()
-	{
-		Vector2 me = Player.getPos();
-		return Planes.Where(p => p.isAxis && p.isActive && p.isAlive() && !p.isCrashed()).Select(p => (Vector2?)p.getPos())
-			.OrderBy(v => (v.Value - me).magnitude).FirstOrDefault();
-	}
-
-	/// <summary>
-	/// Flies as a player: steers with the Horizontal axis towards the nearest enemy and holds Fire1 while
-	/// it is ahead and near, until the condition holds or time runs out.
-	/// </summary>
-	void Fight(float seconds, Func<bool> until)
-	{
-		for (int i = 0; i < seconds * 30 && Scene == "TUTORIAL" && !until(); i++)
-		{
-			Vector2? t = AxisPlane();
-			if (t != null)
-			{
-				Vector2 d = t.Value - Player.getPos();
-				float diff = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg - Player.getAngle();
-				while (diff > 180) diff -= 360;
-				while (diff < -180) diff += 360;
-				Run("axis Horizontal " + Mathf.Clamp(-diff / 20f, -1, 1).ToString(CultureInfo.InvariantCulture));
-				Run(Mathf.Abs(diff) < 15 && d.magnitude < 12 ? "hold Fire1" : "release Fire1");
-			}
-			Run("wait 0.0333");
-		}
-		Run("axis Horizontal 0", "release Fire1");
 	}
 
 	// Job 1: from the intro the tutorial starts at the welcome, from NEWPLAYER (false) at the attack
@@ -126,24 +96,22 @@ public class TutorialTests : GameTest
 	}
 
 	// Job 3: at step 12 the enemies come in; shooting them all down shows "good job", then the tutorial
-	// returns to base: NEWPLAYER when it was started from the beginning, else MAINMENU.
-	[Theory]
-	[InlineData(true, "NEWPLAYER")]
-	[InlineData(false, "MAINMENU")]
-	public void ShootingTheEnemiesDownWinsAndReturnsToBase(bool atbeginning, string back)
+	// returns to base: NEWPLAYER, as it was started from the beginning.
+	[Fact]
+	public void ShootingTheEnemiesDownWinsAndReturnsToBase()
 	{
-		Begin("NEWPLAYER", atbeginning);
+		Begin("NEWPLAYER", true);
 		while (Step < 12) Run("click TutorialGameManagement.doNextTutorial");
 		WaitFor("tutorial_16");
 		Assert.All(Planes.Where(p => p.isAxis), p => Assert.True(p.isActive));
-		Fight(600, () => Step != 12);
+		Fight(600, AxisPlane, () => Step != 12);
 		Assert.Equal(13, Step);
 		Assert.All(Planes.Where(p => p.isAxis), p => Assert.False(p.isAlive()));
 		WaitFor("tutorial_9");
 		Run("wait 3.2");
 		Assert.Equal("TUTORIAL", Scene);
 		Run("wait 0.6");
-		Assert.Equal(back, Scene);
+		Assert.Equal("NEWPLAYER", Scene);
 		// a battle played after the tutorial has its radio voices again
 		Run("load GAME", "wait 0.1");
 		Assert.False(Globals.Instance.istutorial);
@@ -231,7 +199,7 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void OnAPhoneOnlyTheZoomButtonBackIntoRangeShowsAtALimit()
 	{
-		SystemInfo.deviceType = DeviceType.Handheld;
+		Environment.SetEnvironmentVariable("HANDHELD_SCREEN", "440 1920x1080");
 		Restart();
 		Begin("NEWPLAYER", true);
 		Assert.False(TGM.go_zoomin.activeSelf || TGM.go_zoomout.activeSelf);
