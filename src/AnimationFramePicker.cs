@@ -16,14 +16,11 @@ public class AnimationFramePicker
 	}
 
 	/// <summary>
-	/// Loads the sheet's frames; with load false the frames already loaded are kept.
+	/// Loads the sheet's frames.
 	/// </summary>
 	public void Init(bool load)
 	{
-		if (load || sprites == null)
-		{
-			sprites = Resources.LoadAll<Sprite>(sheetname);
-		}
+		sprites = Resources.LoadAll<Sprite>(sheetname);
 	}
 
 	public void setSpriteRenderer(SpriteRenderer sr)

@@ -11,10 +11,8 @@ using System.IO;
 public class ShipPart : IShootable
 {
 	const int SHIPPART_GUN = 1;
-	const int SHIPPART_ENGINE = 2;
 
 	const int PARENTTYPE_XB35 = 1;
-	const int PARENTTYPE_ZEPPELIN = 2;
 
 	const int AXIS_BULLET = 4;
 	const int PARTICLE_PLANEEXPLOSION = 1;

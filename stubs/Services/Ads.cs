@@ -6,7 +6,7 @@ namespace GoogleMobileAds.Api
 {
 	public class AdRequest { }
 	public class AdSize { }
-	public class AdFailedToLoadEventArgs : EventArgs { public string Message; }
+	public class AdFailedToLoadEventArgs : EventArgs { }
 	public class CustomNativeEventArgs : EventArgs { }
 
 	public class InterstitialAd

@@ -8,22 +8,16 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-	public class Graphic : Behaviour
-	{
-		public Color color = Color.white;
-		public Material material;
-	}
+	public class Graphic : Behaviour { }
 
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 	}
 
 	public class Selectable : Behaviour
@@ -43,9 +37,6 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float minValue = 0;
-		public float maxValue = 1;
-		public bool wholeNumbers;
 		public float value;
 	}
 

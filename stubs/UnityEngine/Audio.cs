@@ -16,8 +16,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake;
 		public float time;
 		bool isplaying;
 		bool paused;
@@ -35,7 +33,6 @@ namespace UnityEngine
 		}
 		public void Stop() { isplaying = false; paused = false; time = 0; playing.Remove(this); }
 		public void Pause() { if (isplaying) { isplaying = false; paused = true; playing.Remove(this); } }
-		public void UnPause() { if (paused) Play(); }
 		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
 		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
 

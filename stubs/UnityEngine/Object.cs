@@ -24,7 +24,6 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 		internal object Copy() { return MemberwiseClone(); }
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object o = Engine.Clone(original, null);
@@ -33,7 +32,6 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return o;
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
 		public static void Destroy(Object o) { Engine.QueueDestroy(o); }
 		public static void DontDestroyOnLoad(Object o) { Engine.KeepOnLoad(o); }
 	}
@@ -47,7 +45,6 @@ namespace UnityEngine
 		public bool placeholder;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -104,12 +101,6 @@ namespace UnityEngine
 			if (activeInHierarchy) Engine.Awaken(this);
 			return c;
 		}
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Engine.objects)
-				if (g.name == name && g.activeInHierarchy) return g;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -118,9 +109,7 @@ namespace UnityEngine
 		internal bool awoken;
 		public GameObject gameObject { get { return go; } internal set { go = value; name = value.name; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 	}
 
 	public class Behaviour : Component
@@ -140,9 +129,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
-		public void print(object message) { Debug.Log(message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -154,14 +140,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction

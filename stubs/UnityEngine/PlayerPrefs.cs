@@ -60,7 +60,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float v) { Prefs[key] = new KeyValuePair<char, string>('f', v.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string v) { Prefs[key] = new KeyValuePair<char, string>('s', v ?? ""); }
 		public static void DeleteAll() { Prefs.Clear(); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
 
 		public static void Save()
 		{

@@ -8,8 +8,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public bool orthographic = true;
-		public Color backgroundColor;
 		/// <summary>The scene's camera: the first enabled one on an active object.</summary>
 		public static Camera main
 		{
@@ -26,18 +24,14 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		Material mat;
 		public Material material { get { return mat ?? (mat = new Material(Shader.Find("Sprites/Default"))); } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public int sortingOrder;
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class Texture : Object { public int width, height; }
@@ -69,11 +63,9 @@ namespace UnityEngine
 		public Color color = Color.white;
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "Material" : shader.name; }
-		public Material(Material m) { shader = m.shader; color = m.color; name = m.name; }
 		public void SetColor(string prop, Color c) { values[prop] = c; if (prop == "_Color") color = c; }
 		public void SetFloat(string prop, float f) { values[prop] = f; }
 		public void SetTextureOffset(string prop, Vector2 offset) { values[prop + "_offset"] = offset; }
-		public float GetFloat(string prop) { return values.TryGetValue(prop, out object v) && v is float f ? f : 0; }
 	}
 
 	/// <summary>

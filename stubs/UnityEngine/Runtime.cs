@@ -13,11 +13,11 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum KeyCode { None, Escape, KeypadPlus, KeypadMinus, Space, Return, LeftArrow, RightArrow, UpArrow, DownArrow }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum CursorMode { Auto, ForceSoftware }
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public enum KeyCode { None, Escape, KeypadPlus, KeypadMinus }
+	public enum DeviceType { Unknown, Handheld, Desktop }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft }
+	public enum CursorMode { Auto }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	/// <summary>Keys, buttons and axes are set by the host; a press counts as "down" for the one frame that follows it.</summary>
 	public static class Input
@@ -36,10 +36,8 @@ namespace UnityEngine
 		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); acceleration = Vector3.zero; }
 
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k.ToString()); }
-		public static bool GetKey(KeyCode k) { return held.Contains(k.ToString()); }
 		public static bool GetButtonDown(string b) { return down.Contains(b); }
 		public static bool GetButtonUp(string b) { return up.Contains(b); }
-		public static bool GetButton(string b) { return held.Contains(b); }
 		public static float GetAxis(string a) { return axes.TryGetValue(a, out float v) ? v : 0; }
 	}
 
@@ -61,7 +59,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
 	}
 
-	public class AsyncOperation : YieldInstruction { public bool isDone; }
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Screen
 	{
@@ -91,7 +89,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Engine.Print("[error] " + message); }
-		public static void LogWarning(object message) { Engine.Print("[warning] " + message); }
 	}
 }
 
@@ -106,7 +103,6 @@ namespace UnityEngine.SceneManagement
 	{
 		/// <summary>The scene changes after the current frame.</summary>
 		public static AsyncOperation LoadSceneAsync(string name) { Engine.RequestScene(name); return new AsyncOperation(); }
-		public static void LoadScene(string name) { Engine.RequestScene(name); }
 		public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
 	}
 }
