@@ -24,8 +24,7 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 		/// <summary>Stand-in only: the control that last took focus.</summary>
-		public static Selectable selected;
-		public void Select() { selected = this; }
+		public void Select() { }
 	}
 
 	public class Button : Selectable { }

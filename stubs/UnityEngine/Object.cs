@@ -43,7 +43,6 @@ namespace UnityEngine
 		internal bool keep;
 		/// <summary>Stand-in only: a placeholder hands out engine and plug-in components on request.</summary>
 		public bool placeholder;
-		public string tag = "Untagged";
 
 		public GameObject(string name)
 		{
