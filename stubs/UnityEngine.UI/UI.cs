@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		/// <summary>Stand-in only: the control that last took focus.</summary>
+		/// <summary>Takes focus; no focus is kept, as nothing is drawn.</summary>
 		public void Select() { }
 	}
 
