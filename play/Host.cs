@@ -244,11 +244,17 @@ public static class Host
 		if (up.Count > 0) yield return "  up " + c.GetType().Name + ": " + string.Join(" ", up);
 	}
 
+	/// <summary>The frame of its sheet that an object's sprite shows, or null when none is drawn.</summary>
+	public static string Frame(GameObject g)
+	{
+		Sprite s = g.GetComponent<SpriteRenderer>().sprite;
+		return s == null ? null : s.name.Substring(s.name.LastIndexOf('_') + 1);
+	}
+
 	/// <summary>What a HUD digit row shows: each child's digit (its sprite's frame less one), a space for a child no digit is drawn on.</summary>
 	public static string Digits(GameObject root)
 	{
-		return string.Concat(root.transform.Cast<Transform>().Select(d => d.gameObject.GetComponent<SpriteRenderer>().sprite is Sprite s
-			? (int.Parse(s.name.Substring(s.name.LastIndexOf('_') + 1)) - 1).ToString() : " "));
+		return string.Concat(root.transform.Cast<Transform>().Select(d => Frame(d.gameObject) is string f ? (int.Parse(f) - 1).ToString() : " "));
 	}
 
 	static float[] Numbers(string s)

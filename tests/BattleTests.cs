@@ -2,7 +2,6 @@
 // with the keyboard, London's life, zoom, the end of a level, and the rules these rest on.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;

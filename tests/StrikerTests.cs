@@ -6,12 +6,6 @@ public class StrikerTests : GameTest
 {
 	GunStriker gs { get { return GunStriker.Instance; } }
 
-	static string Frame(GameObject g)
-	{
-		Sprite s = g.GetComponent<SpriteRenderer>().sprite;
-		return s == null ? null : s.name.Substring(s.name.LastIndexOf('_') + 1);
-	}
-
 	void StartGame() { Run("load STRIKER", "wait 0.1", "click GunStriker.startGame"); }
 
 	[Fact]
@@ -31,7 +25,7 @@ public class StrikerTests : GameTest
 		Assert.False((bool)Get("GunStriker.pause") || gs.mainmenu.activeSelf);
 		Assert.True(gs.game.activeSelf && gs.controlsinterface.activeSelf);
 		Assert.Equal(-5f + 0.69f, gs.layers[1].transform.position.y, 3);
-		Assert.Equal("16", Frame(gs.gun));
+		Assert.Equal("16", Host.Frame(gs.gun));
 		Assert.All(gs.cloudsback.Concat(gs.cloudsfront), c => Assert.True(c.transform.position.x > 0));
 		Assert.Same(gs.hud.transform, gs.nr_score[0].transform.parent);
 		Assert.Equal("0000000", Host.Digits(gs.nr_score[0]));
@@ -44,8 +38,8 @@ public class StrikerTests : GameTest
 		StartGame();
 		Run("axis Horizontal 1", "wait 0.5", "axis Horizontal 0", "axis Horizontal2 1", "wait 0.1");
 		Assert.InRange(gs.gunbase.transform.position.x, 1f, 6.33f);
-		Assert.Equal("22", Frame(gs.gun));
-		Assert.Contains(gs.layers[0].transform.Cast<Transform>(), c => c.gameObject.activeSelf && Frame(c.gameObject) == "50");
+		Assert.Equal("22", Host.Frame(gs.gun));
+		Assert.Contains(gs.layers[0].transform.Cast<Transform>(), c => c.gameObject.activeSelf && Host.Frame(c.gameObject) == "50");
 		// The player sweeps the aim to and fro, which keeps the bursts coming.
 		for (int i = 0; i < 100; i++) Run("axis Horizontal2 " + (i % 8 < 4 ? i % 4 * 0.5f - 1 : 1 - i % 4 * 0.5f), "wait 0.2");
 		int score = (int)Get("GunStriker.score");
@@ -89,11 +83,11 @@ public class StrikerTests : GameTest
 		Run("wait 0.1");
 		Assert.Equal(Color.white, gs.london[0].GetComponent<SpriteRenderer>().material.color);
 		gs.bombHitGround(new Vector2(-5.95f, 0));
-		Assert.Null(Frame(gs.london[0]));
+		Assert.Null(Host.Frame(gs.london[0]));
 		gs.bombHitGround(new Vector2(-5.95f, 0));
 		gs.bombHitGround(new Vector2(-5.95f, 0));
 		Assert.Equal(new[] { -2f, -2f, 100f }, ((float[])Get("GunStriker.londonlife")).Take(3));
-		Assert.Equal(new[] { "39", "40", null }, gs.london.Take(3).Select(Frame));
+		Assert.Equal(new[] { "39", "40", null }, gs.london.Take(3).Select(Host.Frame));
 	}
 
 	[Fact]
@@ -106,7 +100,7 @@ public class StrikerTests : GameTest
 		for (int i = 0; i < 40 && (i == 0 || slot.activeSelf); i++)
 		{
 			Run("wait 0.0333");
-			if (slot.activeSelf && !shown.EndsWith(Frame(slot) + " ")) shown += Frame(slot) + " ";
+			if (slot.activeSelf && !shown.EndsWith(Host.Frame(slot) + " ")) shown += Host.Frame(slot) + " ";
 		}
 		Assert.StartsWith("74 75 76 77 78 79 80 81 82 83 84 85 ", shown);
 		Assert.False(slot.activeSelf);

@@ -2,7 +2,6 @@
 // with the player's keys, the attack with its win and loss, pause, zoom and settings, and the rules these
 // rest on.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
