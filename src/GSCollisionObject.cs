@@ -1,15 +1,12 @@
 using UnityEngine;
 
-/// <summary>
-/// The singleton constructor calls Destroy(gameObject), which uses Unity's object on a
-/// MonoBehaviour.
-/// </summary>
 public class GSCollisionObject : MonoBehaviour {
 	public static GSCollisionObject Instance { get; private set;}
 
-	public GSCollisionObject(){
+	void Awake(){
 		if ((Instance != null)&&(Instance!=this)) {
 			Destroy(gameObject);
+			return;
 		}
 		Instance = this;
 	}
@@ -41,16 +38,9 @@ public class GSCollisionObject : MonoBehaviour {
 		return false;
 	}
 
-	/// <summary>
-	/// Only the four corners of the first square are tested against the second, so a first square
-	/// that fully encloses the second reports no hit.
-	/// </summary>
 	public bool SquareOverlap(float radius, float xpoint, float ypoint, float radius2, float xpoint2, float ypoint2){
-		//if any angle intersects, then its a hit
-		if(PointInSquare(xpoint+radius, ypoint+radius, radius2, xpoint2, ypoint2) //top right
-		   || PointInSquare(xpoint+radius, ypoint-radius, radius2, xpoint2, ypoint2) //bottom right
-		   || PointInSquare(xpoint-radius, ypoint-radius, radius2, xpoint2, ypoint2)// bottom left
-		   || PointInSquare(xpoint-radius, ypoint+radius, radius2, xpoint2, ypoint2)){ //top left
+		//the squares overlap when the first centre lies in the second square grown by the first half side
+		if(PointInSquare(xpoint, ypoint, radius+radius2, xpoint2, ypoint2)){
 			return true;
 		}
 		return false;

@@ -269,7 +269,8 @@ public class GSParticle {
 	}
 
 	public void collisionBulletEnemy(GSIKillable enemy, GSCollisionObject gscollision){
-		if(active && doesharm>DOESHARM) {
+		// Once animated, a bullet is in its impact animation and hits no more enemies.
+		if(animated==false && active && doesharm>DOESHARM) {
 			if(gscollision.CircleCircle(0.5f,position.x,position.y ,0.5f,enemy.getPos().x,enemy.getPos().y)
 			   && enemy.doHit(owner)) {
 				owner.addScore(5);

@@ -94,18 +94,14 @@ public class GunStriker : MonoBehaviour
 
 
     //*******************************************************
-    public GunStriker()
-    {
-        // A second instance destroys its own object, but Instance is still reassigned to it on the
-        // next line.
-        if( Instance != null && Instance != this )
-            GameObject.Destroy( this.gameObject );
-
-        Instance = this;
-    }
-
     void Awake()
     {
+        if( Instance != null && Instance != this ){
+            GameObject.Destroy( this.gameObject );
+            return;
+        }
+        Instance = this;
+
         gsaudio = this.gameObject.GetComponent<GSAudio>();
         gsutility = this.gameObject.GetComponent<GSUtility>();
         gscamera  = this.gameObject.GetComponent<GSCamera>();

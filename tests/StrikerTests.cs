@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -112,5 +113,56 @@ public class StrikerTests : GameTest
 		Run("load STRIKER", "wait 0.1", "click GunStriker.openOptions", "key Escape", "click GunStriker.backToGame", "wait 0.1");
 		Assert.True(gs.mainmenu.activeSelf && (bool)Get("GunStriker.pause"));
 		Assert.False(gs.optionsmenu.activeSelf || gs.game.activeSelf);
+	}
+
+	[Fact]
+	public void ASecondStrikerMadeInPlayRemovesItselfAndTheFirstStaysTheInstance()
+	{
+		StartGame();
+		GunStriker first = gs;
+		GSCollisionObject collision = GSCollisionObject.Instance;
+		GameObject second = new GameObject("GunStriker");
+		first.StartCoroutine(AddStriker(second));
+		Run("wait 0.0333");
+		Assert.Same(first, GunStriker.Instance);
+		Assert.Same(collision, GSCollisionObject.Instance);
+		Assert.False(second);
+	}
+
+	static IEnumerator AddStriker(GameObject g)
+	{
+		yield return null;
+		g.AddComponent<GunStriker>();
+		g.AddComponent<GSCollisionObject>();
+	}
+
+	class Target : GSIKillable
+	{
+		public int hits;
+		public bool doHit(GSIKillable enemy) { hits++; return true; }
+		public void addScore(int val) { }
+		public Vector3 getPos() { return new Vector3(0, 3, 0); }
+		public float getVelocity() { return 0; }
+		public float getAngle() { return 0; }
+		public bool isAlive() { return true; }
+		public bool getActive() { return true; }
+		public bool isThePlayer() { return false; }
+		public void hasKilled(bool bighit = false) { }
+		public float getBulletDamage() { return 1; }
+	}
+
+	[Fact]
+	public void ABulletHitsAnEnemyOnceAndNotOnEachFrameOfItsImpact()
+	{
+		StartGame();
+		Target target = new Target();
+		GSParticleManagement.Instance.newParticle(GSUtility.Instance, (GSGun)Field(gs, "gsgun"), 3, Vector2.zero, Vector2.zero, 1f, 90f);
+		for (int i = 0; i < 15; i++)
+		{
+			Run("wait 0.0333");
+			GSParticleManagement.Instance.checkAlliesBullets(target, GSCollisionObject.Instance);
+		}
+		Assert.Equal(1, target.hits);
+		Assert.Equal(5, (int)Get("GunStriker.score"));
 	}
 }
