@@ -311,10 +311,9 @@ public class Particle {
         return active;
     }
     public void collisionBulletEnemy(IKillable enemy) {
-        // Checks only that the bullet is live and armed; a bullet already playing its hit
-        // animation stays active and can be reported as hitting again, although doBulletHit will
-        // not restart the animation or count it twice.
-        if (active && doesharm > DOESHARM) {
+        // Only a live, armed bullet that has not hit yet can hit; one playing its hit animation
+        // stays active but does no further damage.
+        if (active && !animated && doesharm > DOESHARM) {
             // Both bodies use radius 0.5, so a hit means centres closer than 1 unit.
             if (CollisionObject.Instance.CircleCircle(0.5f,position.x,position.y,0.5f ,enemy.getPos().x,enemy.getPos().y)) {
                 if (enemy.doHit(owner)) {
@@ -326,7 +325,7 @@ public class Particle {
         }
     }
     public void collisionBulletEnemy(IShootable enemy) {
-        if (active && doesharm > DOESHARM) {
+        if (active && !animated && doesharm > DOESHARM) {
             if (CollisionObject.Instance.CircleCircle(0.5f, position.x, position.y, 0.5f, enemy.getPos().x, enemy.getPos().y)) {
                 if (enemy.doHit(owner)) {
                     owner.addScore(5);

@@ -287,15 +287,15 @@ public class ParticleManagement {
             }
         }
         // Axis bullets continue with the same stop4 flag and counter, so when allied bullets fill
-        // the render pool, axis bullets are neither drawn nor updated.
+        // the render pool, axis bullets are not drawn; they still fly on and expire.
         for (int i = 0; i < axisbullets.aparticles; i++)
         {
-            if (stop4 && axisbullets.particle[i].isActive())
+            if (axisbullets.particle[i].isActive())
             {
                 Particle p = axisbullets.particle[i];
                 p.update(timespeed);
                 Vector2 newpos = CameraManagement.Instance.getRelativePos(p.getPos());
-                if (CameraManagement.Instance.onCamera(newpos, OFFSET_BULLET))
+                if (stop4 && CameraManagement.Instance.onCamera(newpos, OFFSET_BULLET))
                 {
                     bulletpool[abulletactive].SetActive(true);
                     bulletpool[abulletactive].transform.position = new Vector3(newpos.x, newpos.y, bulletposz);

@@ -703,11 +703,11 @@ public class Plane : IKillable, IMovable
 
     public void doLaunch(int intellevel, int xb35idval, IKillable enemy)
     {
+        isActive = true;
         doIntelLevel(intellevel);
         firstencounter = false;
         launching = true;
         launch = 0;
-        isActive = true;
         xb35id = xb35idval;
         currentenemy = enemy;
         intel_state = INTEL_PURSUIT;
@@ -1004,9 +1004,8 @@ public class Plane : IKillable, IMovable
 
                                 if (onCamera && rand > 65f && globals.showinteraction == 0)
                                 {
-                                    // Axis mayday interactions alternate between two entries. The
-                                    // "last" value is always recorded as the first entry, so the
-                                    // choice depends only on whether that entry was shown last.
+                                    // Axis mayday interactions alternate between two entries; the
+                                    // one shown is recorded as the last.
                                     if (globals.lastaxisinteraction == INTERACTION_MAYDAYAXIS1)
                                     {
                                         globals.showinteraction = INTERACTION_MAYDAYAXIS2;
@@ -1015,7 +1014,7 @@ public class Plane : IKillable, IMovable
                                     {
                                         globals.showinteraction = INTERACTION_MAYDAYAXIS1;
                                     }
-                                    globals.lastaxisinteraction = INTERACTION_MAYDAYAXIS1;
+                                    globals.lastaxisinteraction = globals.showinteraction;
                                     if (!globals.nosfx && !globals.istutorial)
                                     {
                                         // Random.Range with float bounds returns a float, and the
@@ -3695,13 +3694,13 @@ public class Plane : IKillable, IMovable
                                                     if (!PlaneManagement.Instance.getZepAlive(protectid))
                                                     {
                                                         // The search advances the shared counter, wrapping
-                                                        // at 8, and takes the next zeppelin still alive.
-                                                        // Counter values 6 and 7 are also passed to
-                                                        // getZepAlive.
+                                                        // at 8, and takes the next zeppelin still alive;
+                                                        // eight steps visit every slot. Counter values 6
+                                                        // and 7 are also passed to getZepAlive.
                                                         globals.protectcounter++;
                                                         bool found = false;
                                                         // straight in front from protectid 0 through 5
-                                                        for (int u = 0; u < 6; u++)
+                                                        for (int u = 0; u < 8; u++)
                                                         {
                                                             globals.protectcounter++;
                                                             if (globals.protectcounter >= 8)
@@ -3742,7 +3741,7 @@ public class Plane : IKillable, IMovable
                                                         else
                                                         {
                                                             // straight in front from protectid 0 through 5
-                                                            for (int u = 0; u < 6; u++)
+                                                            for (int u = 0; u < 8; u++)
                                                             {
                                                                 globals.protectcounter++;
                                                                 if (globals.protectcounter >= 8)
@@ -3846,11 +3845,11 @@ public class Plane : IKillable, IMovable
 
                 if ((!getbackinfield) && getbackinfieldcooldown < 0)
                 {
-                    // An axis plane whose target lies almost directly behind (160..200 degrees)
-                    // starts a half turn with a 5% chance per frame, instead of only steering
-                    // round. This is not done while returning to the field or during the return
-                    // cooldown.
-                    if (isAxis && (angletowaypoint > 160) && (angletowaypoint < 200) && (randomNumber(0, 100) > 95))
+                    // An axis plane whose target lies almost directly behind (160..200 degrees
+                    // from its heading) starts a half turn with a 5% chance per frame, instead of
+                    // only steering round. This is not done while returning to the field or during
+                    // the return cooldown.
+                    if (isAxis && ((angletowaypoint - angle + 360) % 360 > 160) && ((angletowaypoint - angle + 360) % 360 < 200) && (randomNumber(0, 100) > 95))
                     {
                         doTurn();
                     }
@@ -3866,7 +3865,8 @@ public class Plane : IKillable, IMovable
                 if (d2 > 360) d2 -= 360;
 
                 // s1 and s2 form a ±2 degree window around the target heading; inside it the plane
-                // counts as already facing the waypoint.
+                // counts as already facing the waypoint. A window that wraps past 0/360 leaves s1..s2
+                // as the headings outside it, so the test is turned round.
                 float s1 = angletowaypoint + 2;
                 if (s1 > 360) s1 -= 360;
 
@@ -3881,7 +3881,7 @@ public class Plane : IKillable, IMovable
                     s2 = swap;
                 }
 
-                bool infront = (angle > s1) && (angle < s2);
+                bool infront = ((angle > s1) && (angle < s2)) != (s2 - s1 > 180);
 
                 // A positive value makes addAngle decrease angle, so the plane turns toward the
                 // target through the smaller gap. With the numbers above, d1 < d2 takes the other

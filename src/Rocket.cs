@@ -907,7 +907,8 @@ public class Rocket : IKillable, IMovable
         int l2diff = (int) (angle - edif_angle); if (l2diff < 0) l2diff += 360; if (l2diff > 360) l2diff -=360;
 
         // This builds a ±2 degree band around the target bearing. After the swap, edif_anglep2 is
-        // the lower edge: a target at 90 gives 88 to 92.
+        // the lower edge: a target at 90 gives 88 to 92. A band that wraps past 0/360 (a target
+        // at 1 gives 3 to 359) holds the headings outside it, so the test is turned round.
         float edif_anglep2 = edif_angle + 2; if (edif_anglep2 > 360) edif_anglep2 -= 360;
         float edif_anglem2 = edif_angle - 2; if (edif_anglem2 < 0) edif_anglem2 += 360;
         if (edif_anglep2 > edif_anglem2)
@@ -916,11 +917,12 @@ public class Rocket : IKillable, IMovable
             edif_anglep2 = edif_anglem2;
             edif_anglem2 = tmp;
         }
+        bool inband = (angle > edif_anglep2 && angle < edif_anglem2) != (edif_anglem2 - edif_anglep2 > 180);
 
         // Turning stops inside the band, so the heading does not jitter across the target.
         if (l2diff < l1diff)
         {
-            if (angle > edif_anglep2 && angle < edif_anglem2) { }
+            if (inband) { }
             else
             {
                 addAngle(timespeed, (Time.deltaTime * 50));
@@ -929,7 +931,7 @@ public class Rocket : IKillable, IMovable
         }
         if (l2diff > l1diff)
         {
-            if (angle > edif_anglep2 && angle < edif_anglem2) { }
+            if (inband) { }
             else
             {
                 addAngle(timespeed, -(Time.deltaTime * 50));

@@ -391,6 +391,7 @@ public class Ufo : IKillable, IMovable {
 		achievement6 = false;
 		achievement7 = false;
 		achievement8 = false;
+		achievement9 = false;
 		
 		intel_level = intellevel;
 		
@@ -544,13 +545,13 @@ public class Ufo : IKillable, IMovable {
 	}
 	
 	public void doLaunch(int intellevel, int xb35idval, IKillable enemy) {
+		isActive = true;
 		doIntelLevel(intellevel);
 		
 		firstencounter = false;
 		
 		launching = true;
 		launch = 0;
-		isActive = true;
 		
 		xb35id = xb35idval;
 		
@@ -687,6 +688,37 @@ public class Ufo : IKillable, IMovable {
 			if (isPlayer) {
 				CameraManagement.Instance.setPos(this);
 			}
+			
+			// Loops and half turns step every animdelaymax units and evades every animdelayfastmax;
+			// a finished half turn adds 180 degrees, as the camera lead in addAngle expects.
+			if (animdelay > animdelaymax) {
+				if (looping >= loopinganim)
+					looping = 0;
+				else if (looping > 0)
+					looping++;
+				
+				if (turning >= turninganim) {
+					angle += spriteRotationOffset;
+					turning = 0;
+				} else if (turning > 0)
+					turning++;
+				
+				animdelay = 0;
+			} else
+				animdelay += addanimdelay;
+			
+			if (animdelayfast > animdelayfastmax) {
+				if (evaderight == 1) {
+					if (evade > 0)
+						evade--;
+				} else if (evade >= evadeanim)
+					evade = 0;
+				else if (evade > 0)
+					evade++;
+				
+				animdelayfast = 0;
+			} else
+				animdelayfast += addanimdelay;
 			
 			// The gun fires only when not crashing, looping or turning. Each shot drains the
 			// overheat counter, and when it runs out gunready stays false until it has fully
@@ -1728,8 +1760,9 @@ public class Ufo : IKillable, IMovable {
 		fire = false;
 		boost = false;
 		
-		// Lock-on is never cleared in this method, so a locked-on saucer stops thinking until
-		// something else resets lockedon, for example activateUfo.
+		// A locked-on saucer stops thinking until its target is dead or gone, which ends the lock.
+		if (lockedon && (currentenemy == null || !currentenemy.isAlive() || !currentenemy.getActive()))
+			lockedon = false;
 		if (crashed || lockedon)
 			return;
 		
@@ -1916,8 +1949,8 @@ public class Ufo : IKillable, IMovable {
 				leftturn = leftturn - 360;
 			
 			// A ±2° dead band around the bearing stops the saucer oscillating. When the band wraps
-			// past 0/360 the bounds are swapped; for example, bearing 359 gives ww1=1, ww2=357.
-			// The angle test then treats almost everything as inside the band.
+			// past 0/360, ww1..ww2 holds the headings outside it; for example, bearing 359 gives
+			// ww1=1, ww2=357, so the test is turned round.
 			float ww1 = ww + 2;
 			if (ww1 > 360)
 				ww1 -= 360;
@@ -1929,9 +1962,10 @@ public class Ufo : IKillable, IMovable {
 				ww1 = ww2;
 				ww2 = ts;
 			}
+			bool inband = (angle > ww1 && angle < ww2) != (ww2 - ww1 > 180);
 			
 			if (leftturn < rightturn) {
-				if (angle > ww1 && angle < ww2) {
+				if (inband) {
 					
 				} else {
 					addAngle(timespeed, Time.deltaTime * 50 * turnangle);
@@ -1940,7 +1974,7 @@ public class Ufo : IKillable, IMovable {
 			}
 			
 			if (leftturn > rightturn) {
-				if (angle > ww1 && angle < ww2) {
+				if (inband) {
 					
 				} else {
 					addAngle(timespeed, -(Time.deltaTime * 50) * turnangle);

@@ -535,11 +535,11 @@ public class V2rocket : IKillable
     public bool doRocketHit(IKillable enemy)
     {
         bool crashedOldTwat = false;
-        if (life > 0f)
+        if (life > 0f && crashing == 0f)
         {
-            // Rocket damage is multiplied by 7.5 compared with bullet damage. The life > 0 guard
-            // stops a rocket that is already dead from being killed or scored a second time. This
-            // method always returns false.
+            // Rocket damage is multiplied by 7.5 compared with bullet damage. As for bullets, the
+            // guard stops a rocket that is already dead or going down from being killed or scored
+            // again. This method always returns false.
             life -= enemy.getRocketDamage() * 7.5f;
             if (life <= 0f)
             {
@@ -960,6 +960,8 @@ public class V2rocket : IKillable
                 angled2 -= 360;
             }
             ///
+            // A ±2 degree band that wraps past 0/360 leaves limit1..limit2 as the headings outside
+            // it, so the test is turned round.
             float limit1 = angle1 + 2f;
             if (limit1 > 360f)
                 limit1 -= 360f;
@@ -972,15 +974,16 @@ public class V2rocket : IKillable
                 limit1 = limit2;
                 limit2 = swap;
             }
+            bool inband = (angle > limit1 && angle < limit2) != (limit2 - limit1 > 180f);
 
             bool turned = false;
-            if (angled2 < angled1 && !(angle > limit1 && angle < limit2))
+            if (angled2 < angled1 && !inband)
             {
                 addAngle(timespeed, UnityEngine.Time.deltaTime * 50f);
                 turned = true;
             }
             else
-                 if (angled2 > angled1 && !(angle > limit1 && angle < limit2))
+                 if (angled2 > angled1 && !inband)
             {
                 addAngle(timespeed, -UnityEngine.Time.deltaTime * 50f);
                 turned = true;

@@ -1411,19 +1411,21 @@ public class Xb35 : IKillable, IMovable
                 anglediff2 += 360f;
             }
             // Near the 0/360 wrap the two bounds can swap places. Ordering them keeps the deadband
-            // test valid.
+            // test valid, and a band that wraps leaves anglediff1..anglediff2 as the headings
+            // outside it, so the test is turned round.
             if (anglediff1 > anglediff2)
             {
                 float swap = anglediff1;
                 anglediff1 = anglediff2;
                 anglediff2 = swap;
             }
+            bool inband = (angle > anglediff1 && angle < anglediff2) != (anglediff2 - anglediff1 > 180f);
 
-            if (angleleft < angleright && !(angle > anglediff1 && angle < anglediff2))
+            if (angleleft < angleright && !inband)
             {
                 addAngle(timespeed, UnityEngine.Time.deltaTime * turnangle);
             }
-            else if (angleleft > angleright && !(angle > anglediff1 && angle < anglediff2))
+            else if (angleleft > angleright && !inband)
             {
                 addAngle(timespeed, -UnityEngine.Time.deltaTime * turnangle);
             }

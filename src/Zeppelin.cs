@@ -203,7 +203,7 @@ public class Zeppelin : IKillable, IMovable
             else if (id == 1) waypointx = 0.0f;
             else if (id == 2) waypointx = 10.0f;
 
-            waypointy = -77.0f + randomNumber(-6.0f, -6.0f);
+            waypointy = -77.0f + randomNumber(-6.0f, 6.0f);
         }
         else if (Globals.Instance.playinglevel == Globals.Instance.LEVEL_2_FIRSTGLIMPSE)
         {
@@ -1226,7 +1226,8 @@ public class Zeppelin : IKillable, IMovable
             if (par2 > 360) par2 -= 360;
 
             // The ±2° window is wrapped into 0..360 and then ordered so that ang1 <= ang2 for the
-            // range test below.
+            // range test below; a window that wraps leaves ang1..ang2 as the headings outside it,
+            // so the test is turned round.
             float ang1 = ang + 2.0f;
             if (ang1 > 360.0f) ang1 -= 360.0f;
 
@@ -1240,17 +1241,18 @@ public class Zeppelin : IKillable, IMovable
                 ang1 = ang2;
                 ang2 = dang;
             }
+            bool inwindow = (angle > ang1 && angle < ang2) != (ang2 - ang1 > 180.0f);
 
             // par1 is the counter-clockwise gap from the heading to the waypoint bearing, and par2
             // is the clockwise gap, each in 0..360. The shorter gap picks the turn direction.
             // Inside the ±2° window around the bearing, no steering correction is applied.
             // Example: angle 270 and bearing 300 give par1 30 and par2 330, so the ship turns
             // counter-clockwise toward 300.
-            if (par2 < par1 && !(angle > ang1 && angle < ang2))
+            if (par2 < par1 && !inwindow)
             {
                 addAngle(timespeed, Time.deltaTime * turnangle);
             }
-            else if (par2 > par1 && !(angle > ang1 && angle < ang2))
+            else if (par2 > par1 && !inwindow)
             {
                 addAngle(timespeed, -Time.deltaTime * turnangle);
             }

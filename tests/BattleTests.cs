@@ -284,4 +284,67 @@ public class BattleTests : GameTest
 		Zeppelin[] zep = (Zeppelin[])Field(PM, "zep");
 		Assert.Equal(new[] { -30f, 0f, 10f }, zep.Select(z => (float)Field(z, "waypointx")).ToArray());
 	}
+
+	// A bullet that hits a plane scores and damages once, not again on each frame of its hit spark.
+	[Fact]
+	public void ABulletHitsItsTargetOnce()
+	{
+		Play(1);
+		Player.setImmortal();
+		Plane e = null;
+		Fight(60, AxisPlane, () => (e = Planes.FirstOrDefault(p => p.isAxis && p.isAlive() && (p.getPos() - Player.getPos()).magnitude < 5
+			&& (int)Field(p, "turning") + (int)Field(p, "looping") + (int)Field(p, "evade") == 0)) != null, "Jump");
+		Vector2 back = new Vector2(Mathf.Cos(e.getAngle() * Mathf.Deg2Rad), Mathf.Sin(e.getAngle() * Mathf.Deg2Rad)) * 1.5f;
+		ParticleManagement.Instance.newParticle(3, Player, 3, e.getPos() - back, Vector2.zero, 1, e.getAngle());
+		Run("wait 0.5");
+		Assert.Equal(1, Globals.Instance.bulletshit);
+		Assert.Equal(5, Player.getScore());
+	}
+
+	// A parked saucer or fighter that is launched takes the intelligence level it is launched with.
+	[Fact]
+	public void ALaunchedParkedCraftTakesItsIntelligence()
+	{
+		Play(5);
+		Ufo ufo = (Ufo)Field(PM, "ufo");
+		Assert.True(ufo.availableForLaunch());
+		ufo.doLaunch(0, 0, Player);
+		Assert.Equal(0, (int)Field(ufo, "intel_level"));
+		Play(6);
+		Plane plane = Planes.First(p => p.availableForLaunch());
+		plane.doLaunch(5, 0, Player);
+		Assert.Equal(5, (int)Field(plane, "intel_level"));
+	}
+
+	// A saucer flown by a human finishes its loop and its evade, and can then fire and be hit again.
+	[Fact]
+	public void AHumanSaucerFinishesItsManoeuvres()
+	{
+		Play(5);
+		Run("click GameManagement.activateUfo", "wait 0.1");
+		Ufo ufo = (Ufo)Field(PM, "ufo");
+		ufo.isHuman = true;
+		ufo.doLooping();
+		Run("wait 3");
+		Assert.Equal(0, (int)Field(ufo, "looping"));
+		ufo.doEvasiveRight();
+		Run("wait 2");
+		Assert.False(ufo.isEvading());
+		Assert.True(ufo.doHit(Player));
+	}
+
+	// The saucer's lock on the player ends when the player's plane is destroyed.
+	[Fact]
+	public void TheSaucerLetsGoOfADestroyedTarget()
+	{
+		Play(5);
+		Run("click GameManagement.activateUfo");
+		Ufo ufo = (Ufo)Field(PM, "ufo");
+		for (int i = 0; i < 1800 && !ufo.getLockedOnEnemy(); i++)
+			Run("wait 0.0333");
+		Assert.True(ufo.getLockedOnEnemy());
+		Player.doExplode();
+		Run("wait 0.2");
+		Assert.False(ufo.getLockedOnEnemy());
+	}
 }
