@@ -73,8 +73,8 @@ public class MusicManagement : MonoBehaviour {
   }
 
   public void setVolume(float volume) {
-    // Only the stored value changes; the AudioSource volume is not updated here.
     musicvolume = volume;
+    audio.volume = musicvolume;
   }
 
 	public void playNumb() {

@@ -1087,10 +1087,10 @@ public class PlaneManagement
 					} else {
 						if(globals.diehardunlocked && globals.diehardmode)	{
 							if(globals.playinglevel == globals.LEVEL_6_MAINBATTLE)	{
-								if(aaxisctr > A_ROCKETS_POOL)	{
-									planes[ctr].doIntelLevel(5);
-								} else if(aaxisctr > 23)	{
+								if(aaxisctr > 23)	{
 									planes[ctr].doIntelLevel(6);
+								} else if(aaxisctr > A_ROCKETS_POOL)	{
+									planes[ctr].doIntelLevel(5);
 								} else {
 									planes[ctr].doIntelLevel(3);
 								}
@@ -2553,9 +2553,13 @@ public class PlaneManagement
 				}
 				int nrofv2crashed = 0;
 				if(v2interaction==2)	{
-					nrofv2crashed = getV2Exploded();
-					// The finale achievement requires all 8 finale V2s exploded. The count runs
-					// over every V2, so earlier explosions count too.
+					// The finale achievement requires all 8 finale V2s (indices 24..31) exploded;
+					// only those are counted, so earlier waves' explosions do not count.
+					for(int ctr2 = av2s-A_V2_POOL ; ctr2 < av2s ; ctr2++)	{
+						if(v2rockets[ctr2].isExploded())	{
+							nrofv2crashed++;
+						}
+					}
 					if(nrofv2crashed == A_V2_POOL)	{
 						v2interaction = 3;
 						if(globals.diehardmode)	{
@@ -3628,6 +3632,7 @@ public class PlaneManagement
             bw = new BinaryWriter(new FileStream(Application.persistentDataPath + Path.DirectorySeparatorChar + "wow.dat", FileMode.Create));
         } catch (IOException e) {
             Debug.Log(e.Message + "\n Cannot create file.");
+            savingstate = false;
             return false;
         }
         try {
@@ -3656,6 +3661,8 @@ public class PlaneManagement
 			}
         } catch (IOException e) {
             Debug.Log(e.Message + "\n Cannot write to file.");
+            savingstate = false;
+            try { bw.Close(); } catch (IOException) { }
             return false;
         }
         bw.Close();
@@ -3680,6 +3687,7 @@ public class PlaneManagement
             br = new BinaryReader(new FileStream(Application.persistentDataPath + Path.DirectorySeparatorChar + "wow.dat", FileMode.Open));
         } catch (IOException e) {
             Debug.Log(e.Message + "\n Cannot open file.");
+            loadingstate = false;
             return false;
         }
         try {
@@ -3744,9 +3752,10 @@ public class PlaneManagement
         } catch (IOException e) {
             Debug.Log(e.Message + "\n Cannot read from file.");
             return false;
+        } finally {
+            br.Close();
+            loadingstate = false;
         }
-        br.Close();
-		loadingstate = false;
 		return true;
     }
 

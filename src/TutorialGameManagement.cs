@@ -271,7 +271,7 @@ public class TutorialGameManagement : MonoBehaviour {
 			else if(Globals.Instance.screensize >= 6.5f) {
 				joystick.joystickSize = 2.3f;
 				joystick.customSpacing_X = 9;
-				joystick.customTouchSizePos_Y = 16;
+				joystick.customSpacing_Y = 16;
 			}
 			else {
 				joystick.joystickSize = 2.71f;

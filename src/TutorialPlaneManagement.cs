@@ -842,9 +842,10 @@ public class TutorialPlaneManagement {
 				}
 				break;
 			case TUTORIAL_BACKTOBASE:
-				// Only this case loads a scene, once its delay has passed. The load is issued on
-				// every frame after that until the scene changes.
-				if(tutorialstart > TUTORIALSTART) {
+				// Only this case loads a scene, once its delay has passed. The load is issued once;
+				// inittutorialsegment keeps the frames until the scene changes from issuing it again.
+				if(tutorialstart > TUTORIALSTART && inittutorialsegment==false) {
+					inittutorialsegment=true;
 					if(Globals.Instance.startatbeginning) {
 						Application.LoadLevelAsync( "NEWPLAYER" );
 					} else {

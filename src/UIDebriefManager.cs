@@ -682,7 +682,7 @@ public class UIDebriefManager : MonoBehaviour
                 int max = nicknames.GetLength(0) / 2;
                 // The random pair number is doubled so that it always lands on a nickname, never a
                 // description.
-                int i = (int)(randomNumber(0, max)) * 2;
+                int i = (int)Mathf.Min(randomNumber(0, max), max - 1) * 2;
                 txt_nick.text = nicknames[i];
 
                 // The flawless (no deaths) and up-to-five-deaths awards are exclusive, so one run
@@ -715,8 +715,9 @@ public class UIDebriefManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows every final value at once and fires the same achievements as the animated path. The
-    /// quickshow flag makes repeated taps do nothing and stops Update from animating afterwards.
+    /// Shows every final value at once and fires the same achievements as the animated path, less
+    /// those whose line Update has already shown. The quickshow flag makes repeated taps do nothing
+    /// and stops Update from animating afterwards.
     /// </summary>
     public void quickShow()
     {
@@ -742,7 +743,7 @@ public class UIDebriefManager : MonoBehaviour
         lbl_time.gameObject.SetActive(true);
         txt_time.gameObject.SetActive(true);
         lbl_pts3.gameObject.SetActive(true);
-        if ((g.victory) && (Globals.Instance.playtime < 900))
+        if ((g.victory) && (Globals.Instance.playtime < 900) && ctrbonustime == 0)
         {
             if (Globals.Instance.diehardmode)
             {
@@ -759,7 +760,7 @@ public class UIDebriefManager : MonoBehaviour
         nr_london.gameObject.SetActive(true);
         txt_london.gameObject.SetActive(true);
         lbl_pts4.gameObject.SetActive(true);
-        if ((g.victory) && (londonsaved >= 75))
+        if ((g.victory) && (londonsaved >= 75) && ctrlondonbonus == 0)
         {
             if (Globals.Instance.diehardmode)
             {
@@ -777,7 +778,7 @@ public class UIDebriefManager : MonoBehaviour
         lbl_hit.gameObject.SetActive(true);
         lbl_hit.text = hit.ToString() + "/" + shot.ToString();
         lbl_pts5.gameObject.SetActive(true);
-        if (shot > 100)
+        if (shot > 100 && ctracbonus == 0)
         {
             if (accuracypercentage >= 70)
             {
@@ -912,14 +913,15 @@ public class UIDebriefManager : MonoBehaviour
         txt_nick.gameObject.SetActive(true);
         // Setting shownick keeps Update's nickname step from running again if this object keeps
         // updating.
+        bool nickshown = shownick;
         shownick = true;
         int max = nicknames.GetLength(0) / 2;
         // Same pair-based pick as Update, so only even indices are used and the result is always a
         // nickname.
-        int i = (int)(randomNumber(0, max)) * 2;
+        int i = (int)Mathf.Min(randomNumber(0, max), max - 1) * 2;
         txt_nick.text = nicknames[i];
 
-        if ((g.victory) && (Globals.Instance.playerdied == 0))
+        if ((g.victory) && (Globals.Instance.playerdied == 0) && !nickshown)
         {
             if (Globals.Instance.diehardmode)
             {
@@ -930,7 +932,7 @@ public class UIDebriefManager : MonoBehaviour
                 gps.doAchievementAndEvent("CgkIpMrLtsMbEAIQQw", "CgkIpMrLtsMbEAIQjwE");
             }
         }
-        else if ((g.victory) && (Globals.Instance.playerdied <= 5))
+        else if ((g.victory) && (Globals.Instance.playerdied <= 5) && !nickshown)
         {
             if (Globals.Instance.diehardmode)
             {

@@ -390,9 +390,10 @@ public class UILevelDebriefManager : MonoBehaviour
 				txt_nick.gameObject.SetActive(true);
                 shownick =true;
 				// Number of pairs; for example 150 entries give 75 pairs, and Range(0, 75) as a
-				// float returns at most 75, so the cast keeps the index at or below 148.
+				// float returns at most 75, which Mathf.Min takes to 74, so the index stays at or
+				// below 148.
 				int max = nicknames.GetLength(0)/2;
-				int id =(int)randomNumber(0,max)*2;
+				int id =(int)Mathf.Min(randomNumber(0,max),max-1)*2;
 				txt_nick.text=nicknames[id];
 			}
 		}
@@ -427,7 +428,7 @@ public class UILevelDebriefManager : MonoBehaviour
         lbl_hit.gameObject.SetActive(true);
         lbl_hit.text = hit.ToString() + "/" + shot.ToString();
 		   lbl_pts5.gameObject.SetActive(true);
-        if (shot > 100)
+        if (shot > 100 && ctracbonus == 0)
         {
             if (accuracypercentage >= 70)
             {
@@ -482,7 +483,7 @@ public class UILevelDebriefManager : MonoBehaviour
         // returns early.
         shownick = true;
         int max = nicknames.GetLength(0) / 2;
-        int id = (int)randomNumber(0, max) * 2;
+        int id = (int)Mathf.Min(randomNumber(0, max), max - 1) * 2;
         txt_nick.text = nicknames[id];
     }
 

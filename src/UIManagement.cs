@@ -407,7 +407,7 @@ public class UIManagement : MonoBehaviour
 
 	/// <summary>
 	/// Goes back to the main menu when rating was opened from there. Otherwise it marks the
-	/// matching prompt as asked and continues the game or the outro.
+	/// victory prompt, the one openOutroStory shows, as asked and continues the game or the outro.
 	/// </summary>
 	public void nextRateApp(){
 		if (Globals.Instance.ratefrommainmenu) {
@@ -415,8 +415,8 @@ public class UIManagement : MonoBehaviour
 			SceneManager.LoadSceneAsync ("MAINMENU");
 		} else {
 			if (Globals.Instance.startgameafterrating) {
-				Globals.Instance.rateappdefeatasked = true;
-				Globals.Instance.SetPlayerPrefBool ("AskedRateAppDefeat", Globals.Instance.rateappdefeatasked);
+				Globals.Instance.rateappvictoryasked = true;
+				Globals.Instance.SetPlayerPrefBool ("AskedRateAppVictory", Globals.Instance.rateappvictoryasked);
 				Globals.Instance.SavePlayerPrefs ();
 			} else {
 				Globals.Instance.rateappvictoryasked = true;

@@ -226,6 +226,39 @@ public class AroundTests : GameTest
 		Assert.False(G.gamesaved);
 	}
 
+	// A session file that fails to load leaves the battle free to load one again.
+	[Fact]
+	public void AFailedLoadDoesNotBlockTheNextLoad()
+	{
+		Play(1);
+		Run("key Escape");
+		string save = Path.Combine(Application.persistentDataPath, "wow.dat");
+		byte[] bytes = File.ReadAllBytes(save);
+		// the player's plane block ends with its MD5 string, the file's last one
+		int at = Enumerable.Range(0, bytes.Length - 33).Last(i => bytes[i] == 32 && bytes.Skip(i + 1).Take(32).All(b => Uri.IsHexDigit((char)b)));
+		bytes[at + 1] ^= 1;
+		File.WriteAllBytes(save, bytes);
+		Assert.False(PM.loadState());
+		bytes[at + 1] ^= 1;
+		File.WriteAllBytes(save, bytes);
+		Assert.True(PM.loadState());
+	}
+
+	// A save that fails on a full disk leaves the battle free to save at the next pause (the main battle's
+	// session is long enough to reach the disk while it is written).
+	[Fact]
+	public void ASaveThatFailsOnAFullDiskDoesNotBlockTheNextSave()
+	{
+		Play(6);
+		string save = Path.Combine(Application.persistentDataPath, "wow.dat");
+		File.CreateSymbolicLink(save, "/dev/full");
+		Run("key Escape", "key Escape");
+		Assert.True(Logged("Cannot write to file") && !G.gamesaved);
+		File.Delete(save);
+		Run("key Escape");
+		Assert.True(G.gamesaved && File.Exists(save));
+	}
+
 	// Pausing after the level is decided saves nothing and clears the saved flag.
 	[Fact]
 	public void PausingAfterTheEndSavesNothing()

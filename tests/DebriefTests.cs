@@ -79,6 +79,24 @@ public class DebriefTests : GameTest
 		Assert.Equal("OUTRO", Scene);
 	}
 
+	// Each counted line sends its achievement's event once, however many frames it counts up for.
+	[Fact]
+	public void DebriefLinesSendTheirEventsOnceWhileTheyCountUp()
+	{
+		Run("wait 2.7", "click UIGameServices.choiseHandler true");
+		Result(0, true, 5000, 300, 150, 200);
+		Run("load LEVELDEBRIEF", "wait 60");
+		Assert.Equal(1u, PlayGamesPlatform.Instance.events["EVENT_ACCURACY70"]);
+		Assert.Equal(1u, PlayGamesPlatform.Instance.events["EVENT_ACCURACY50"]);
+		Result(5, true, 5000, 300, 150, 200);
+		Globals.Instance.londonlife = 80;
+		Run("load DEBRIEF", "wait 60");
+		// London at least 75% saved, and the accuracy tiers 70 and 50
+		Assert.Equal(1u, PlayGamesPlatform.Instance.events["CgkIpMrLtsMbEAIQgwE"]);
+		Assert.Equal(1u, PlayGamesPlatform.Instance.events["CgkIpMrLtsMbEAIQiwE"]);
+		Assert.Equal(1u, PlayGamesPlatform.Instance.events["CgkIpMrLtsMbEAIQhwE"]);
+	}
+
 	[Fact]
 	public void FinalDebriefAfterDefeatShowsTheDefeatScreen()
 	{

@@ -43,6 +43,8 @@ public class MenuTests : GameTest
 		Assert.True(PlayerPrefs.GetInt("NoSfx") == 1 && PlayerPrefs.GetInt("NoMusic") == 1);
 		Run("click UIManagement.toggleMusic");
 		Assert.True(Music.isPlaying);
+		Run("click MusicManagement.setVolume 0.3");
+		Assert.Equal(0.3f, Music.volume);
 
 		Image[] texts = { m.episode2text2, m.episode2text3, m.episode2text4 };
 		List<string> states = new List<string>();
@@ -303,7 +305,7 @@ public class MenuTests : GameTest
 		Assert.Equal("RATEAPP", Scene);
 		Run("click UIManagement.nextRateApp", "wait 0.1");
 		Assert.Equal("UPGRADES", Scene);
-		Assert.True(PlayerPrefs.GetInt("AskedRateAppVictory") == 1 && PlayerPrefs.GetInt("AskedRateAppDefeat") == 1);
+		Assert.True(PlayerPrefs.GetInt("AskedRateAppVictory") == 1 && !PlayerPrefs.HasKey("AskedRateAppDefeat"));
 		G.playinglevel = 5;
 		Run("click UIManagement.openOutroStory", "wait 0.1");
 		Assert.Equal("OUTRO", Scene);

@@ -116,6 +116,24 @@ public class TutorialTests : GameTest
 		Assert.False(Globals.Instance.istutorial);
 	}
 
+	// Back at base the next screen's load starts once: Unity loads it over some frames, in which the
+	// tutorial goes on, and those frames start no second load.
+	[Fact]
+	public void BackAtBaseTheNextScreenIsLoadedOnce()
+	{
+		Begin("NEWPLAYER", false);
+		WaitFor("tutorial_16");
+		foreach (Plane enemy in Planes.Where(p => p.isAxis))
+			for (int i = 0; i < 300 && enemy.isAlive(); i++) { enemy.doHit(Player); Run("wait 0.0333"); }
+		WaitFor("tutorial_9", 20);
+		TutorialPlaneManagement tutorial = TPM;
+		for (int i = 0; i < 300 && Scene == "TUTORIAL"; i++) Run("wait 0.0333");
+		Assert.Equal("MAINMENU", Scene);
+		tutorial.doTutorial(0);
+		Run("wait 0.1");
+		Assert.Equal(1, log.Count(l => l == "[scene] MAINMENU"));
+	}
+
 	// Job 4: Escape pauses (menu shown, engine stopped, lessons held, nothing saved); the tutorial's own
 	// toggles and slider change the settings and the view; zoom keeps within 0..500; QuitGame leaves.
 	[Fact]
