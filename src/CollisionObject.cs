@@ -64,16 +64,13 @@ public class CollisionObject {
 
 
 	/// <summary>
-	/// Tests only the first square's corners inside the second, so a second square lying entirely
-	/// inside the first is not detected.
+	/// The squares overlap when the first centre lies inside the second square grown by the first
+	/// half side, so enclosing and crossing squares are found too.
 	/// </summary>
 	public bool SquareOverlap(float radius, float xpoint , float ypoint , float radius2, float xpoint2 , float ypoint2)
 	{   
 
-		if(PointInSquare(xpoint+radius , ypoint+radius , radius2 , xpoint2 , ypoint2) ||
-		   PointInSquare(xpoint+radius , ypoint-radius , radius2 , xpoint2 , ypoint2) ||
-		   PointInSquare(xpoint-radius , ypoint-radius , radius2 , xpoint2 , ypoint2) ||
-		   PointInSquare(xpoint-radius , ypoint+radius , radius2 , xpoint2 , ypoint2))
+		if(PointInSquare(xpoint , ypoint , radius+radius2 , xpoint2 , ypoint2))
 			return true;
 		return false;
 	}

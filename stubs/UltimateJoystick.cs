@@ -13,7 +13,6 @@ public class UltimateJoystick : MonoBehaviour
 	public float joystickSize;
 	public float customSpacing_X;
 	public float customSpacing_Y;
-	public float customTouchSizePos_Y;
 
 	public static Vector2 GetPosition(string name) { return positions.TryGetValue(name, out Vector2 p) ? p : Vector2.zero; }
 	/// <summary>Stand-in only: where the player holds the named joystick (zero when released).</summary>
