@@ -1,6 +1,7 @@
 // Around the battle: pause and the pause menu's settings, the SETTINGS screen, upgrades during the battle,
 // saving and continuing a session from the main menu, a level played to its debrief, touch play.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -206,6 +207,12 @@ public class AroundTests : GameTest
 		Assert.True((int)Field(Player, "evade") > 0);
 	}
 
+	/// <summary>Where each MD5 string of a session file starts: its length byte 32, then 32 hex digits.</summary>
+	static IEnumerable<int> Checksums(byte[] bytes)
+	{
+		return Enumerable.Range(0, bytes.Length - 33).Where(i => bytes[i] == 32 && bytes.Skip(i + 1).Take(32).All(b => Uri.IsHexDigit((char)b)));
+	}
+
 	// A session file whose battle checksum no longer matches leads to SAVEFILECORRUPT and clears the saved flag.
 	[Fact]
 	public void AnAlteredSessionFileIsRefusedAndForgotten()
@@ -214,8 +221,8 @@ public class AroundTests : GameTest
 		Run("key Escape");
 		string save = Path.Combine(Application.persistentDataPath, "wow.dat");
 		byte[] bytes = File.ReadAllBytes(save);
-		// the battle's block ends with its MD5 string: length 32, then 32 hex digits
-		int at = Enumerable.Range(0, bytes.Length - 33).First(i => bytes[i] == 32 && bytes.Skip(i + 1).Take(32).All(b => Uri.IsHexDigit((char)b)));
+		// the battle's block ends with the first MD5 string
+		int at = Checksums(bytes).First();
 		bytes[at + 1] = (byte)(bytes[at + 1] == (byte)'0' ? '1' : '0');
 		File.WriteAllBytes(save, bytes);
 		Restart();
@@ -235,7 +242,7 @@ public class AroundTests : GameTest
 		string save = Path.Combine(Application.persistentDataPath, "wow.dat");
 		byte[] bytes = File.ReadAllBytes(save);
 		// the player's plane block ends with its MD5 string, the file's last one
-		int at = Enumerable.Range(0, bytes.Length - 33).Last(i => bytes[i] == 32 && bytes.Skip(i + 1).Take(32).All(b => Uri.IsHexDigit((char)b)));
+		int at = Checksums(bytes).Last();
 		bytes[at + 1] ^= 1;
 		File.WriteAllBytes(save, bytes);
 		Assert.False(PM.loadState());
