@@ -302,19 +302,19 @@ public class GSParticleManagement
         // Types with no case here, such as 1, are ignored and no particle is created.
         switch (type)
         {
-            case PARTICLE_EXPLOSION:    // PARTICLE_EXPLOSION
+            case PARTICLE_EXPLOSION:
                 explosion.makeParticle(gsutitlity, owner, type, pos, vel, scaleval, angleval, onlayerval, scalemaxval);
                 break;
-            case PARTICLE_SMOKE:    // PARTICLE_SMOKE
+            case PARTICLE_SMOKE:
                 smoke.makeParticle(gsutitlity, owner, type, pos, vel, scaleval, angleval, onlayerval, scalemaxval);
                 break;
-            case ALLIES_BULLET:    // ALLIES_BULLET
+            case ALLIES_BULLET:
                 alliesbullets.makeParticle(gsutitlity, owner, type, pos, vel, scaleval, angleval, onlayerval, scalemaxval);
                 break;
-            case AXIS_SMALLBOMB: //AXIS_SMALLBOMB
-            case AXIS_MEDIUMBOMB: //AXIS_MEDIUMBOMB
-            case AXIS_BIGBOMB: //AXIS_BIGBOMB
-            case AXIS_HUGEBOMB: //HUGE BOMB
+            case AXIS_SMALLBOMB:
+            case AXIS_MEDIUMBOMB:
+            case AXIS_BIGBOMB:
+            case AXIS_HUGEBOMB:
                 axisbullets.makeParticle(gsutitlity, owner, type, pos, vel, scaleval, angleval, onlayerval, scalemaxval);
                 break;
         }
