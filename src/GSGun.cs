@@ -75,9 +75,9 @@ public class GSGun : GSIKillable {
 		if(gunframe>30) gunframe=30;
 		else if(gunframe<1) gunframe=1;
 
-		int a=(int)gunframe;
-		gunangle=GUNANGLE[a-1];
-		Debug.Log(shoot_horizontal+" "+gunframe+" "+a+" "+gunangle);
+		int frame=(int)gunframe;
+		gunangle=GUNANGLE[frame-1];
+		Debug.Log(shoot_horizontal+" "+gunframe+" "+frame+" "+gunangle);
 
 		float rad=gunangle*DEG2RAD;
 		bulletvelocity.x=Mathf.Cos(rad);
