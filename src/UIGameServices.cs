@@ -28,10 +28,10 @@ public class UIGameServices : MonoBehaviour {
     /// Hides the prompt and shows loading while the sign-in runs; the chosen answer is passed
     /// through.
     /// </summary>
-    public void choiseHandler(bool a) {
+    public void choiseHandler(bool connect) {
         go_connect2gameservices.SetActive(false);
         go_loading.SetActive(true);
-        gameObject.GetComponent<UIManagement>().loginToGameServices(a);
+        gameObject.GetComponent<UIManagement>().loginToGameServices(connect);
     }
 
 }

@@ -347,9 +347,9 @@ public class UIManagement : MonoBehaviour
 		}
 	}
 		
-	public void loginToGameServices(bool a){
+	public void loginToGameServices(bool connect){
 		playOneShot (buttonclick);
-		GooglePlayServicesManagement.Instance.login2GS(a);
+		GooglePlayServicesManagement.Instance.login2GS(connect);
 		// Waits 3 seconds before loading the intro story, whatever the login result.
 		StartCoroutine (continueAfterLoggingIn (3));
 	}
