@@ -652,15 +652,15 @@ public class UIManagement : MonoBehaviour
 		playOneShot (buttonslide);
 	}
 
-	public void updateAxis(string a){
+	public void updateAxis(string text){
 		// Text that is not a whole number sets the count to 10.
-		if (!int.TryParse(a,out Globals.Instance.aaxis)) {
+		if (!int.TryParse(text,out Globals.Instance.aaxis)) {
 			Globals.Instance.aaxis = 10;
 		}
 	}
 
-	public void updateAllies(string a){
-		if (!int.TryParse(a,out Globals.Instance.aallies)) {
+	public void updateAllies(string text){
+		if (!int.TryParse(text,out Globals.Instance.aallies)) {
 			Globals.Instance.aallies = 10;
 		}
 	}
