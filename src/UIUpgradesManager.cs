@@ -116,10 +116,10 @@ public class UIUpgradesManager : MonoBehaviour {
 	/// Bonus points go to the diehard pool only when diehard is both unlocked and active; each pool
 	/// is clamped to 24, so a bonus at 24 is lost, and the result is saved right away.
 	/// </summary>
-	private void addUpgradePoints(int a){
+	private void addUpgradePoints(int points){
 		if (Globals.Instance.diehardunlocked && Globals.Instance.diehardmode)
 		{
-			Globals.Instance.unlockedupgradepointdiehardmode = Globals.Instance.unlockedupgradepointdiehardmode + a;
+			Globals.Instance.unlockedupgradepointdiehardmode = Globals.Instance.unlockedupgradepointdiehardmode + points;
 			if (Globals.Instance.unlockedupgradepointdiehardmode > 24)
 			{
 				Globals.Instance.unlockedupgradepointdiehardmode = 24;
@@ -127,7 +127,7 @@ public class UIUpgradesManager : MonoBehaviour {
 		}
 		else
 		{
-			Globals.Instance.unlockedupgradepoint = Globals.Instance.unlockedupgradepoint + a;
+			Globals.Instance.unlockedupgradepoint = Globals.Instance.unlockedupgradepoint + points;
 			if (Globals.Instance.unlockedupgradepoint > 24)
 			{
 				Globals.Instance.unlockedupgradepoint = 24;
