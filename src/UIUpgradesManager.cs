@@ -43,7 +43,7 @@ public class UIUpgradesManager : MonoBehaviour {
 	/// Only a finished video grants the point; skipped or failed views give nothing and leave cta
 	/// at 0 so the offer can stay visible.
 	/// </summary>
-	void HandleShowResult2 (ShowResult result){
+	void HandleShowResult (ShowResult result){
 		switch (result)
 		{
 		case ShowResult.Finished:
@@ -61,7 +61,7 @@ public class UIUpgradesManager : MonoBehaviour {
 		if (Advertisement.IsReady("rewardedVideo"))
 		{
 			ShowOptions options = new ShowOptions();
-			options.resultCallback = HandleShowResult2;
+			options.resultCallback = HandleShowResult;
 			Advertisement.Show("rewardedVideo", options);
 		}
 		// change random vid
