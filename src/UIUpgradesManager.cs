@@ -43,7 +43,7 @@ public class UIUpgradesManager : MonoBehaviour {
 	/// Only a finished video grants the point; skipped or failed views give nothing and leave cta
 	/// at 0 so the offer can stay visible.
 	/// </summary>
-	void HandleShowResult2 (ShowResult result){
+	void HandleShowResult (ShowResult result){
 		switch (result)
 		{
 		case ShowResult.Finished:
@@ -61,7 +61,7 @@ public class UIUpgradesManager : MonoBehaviour {
 		if (Advertisement.IsReady("rewardedVideo"))
 		{
 			ShowOptions options = new ShowOptions();
-			options.resultCallback = HandleShowResult2;
+			options.resultCallback = HandleShowResult;
 			Advertisement.Show("rewardedVideo", options);
 		}
 		// change random vid
@@ -116,10 +116,10 @@ public class UIUpgradesManager : MonoBehaviour {
 	/// Bonus points go to the diehard pool only when diehard is both unlocked and active; each pool
 	/// is clamped to 24, so a bonus at 24 is lost, and the result is saved right away.
 	/// </summary>
-	private void addUpgradePoints(int a){
+	private void addUpgradePoints(int points){
 		if (Globals.Instance.diehardunlocked && Globals.Instance.diehardmode)
 		{
-			Globals.Instance.unlockedupgradepointdiehardmode = Globals.Instance.unlockedupgradepointdiehardmode + a;
+			Globals.Instance.unlockedupgradepointdiehardmode = Globals.Instance.unlockedupgradepointdiehardmode + points;
 			if (Globals.Instance.unlockedupgradepointdiehardmode > 24)
 			{
 				Globals.Instance.unlockedupgradepointdiehardmode = 24;
@@ -127,7 +127,7 @@ public class UIUpgradesManager : MonoBehaviour {
 		}
 		else
 		{
-			Globals.Instance.unlockedupgradepoint = Globals.Instance.unlockedupgradepoint + a;
+			Globals.Instance.unlockedupgradepoint = Globals.Instance.unlockedupgradepoint + points;
 			if (Globals.Instance.unlockedupgradepoint > 24)
 			{
 				Globals.Instance.unlockedupgradepoint = 24;
