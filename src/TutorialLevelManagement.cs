@@ -78,7 +78,7 @@ public class TutorialLevelManagement {
 		int superhealthmodifier = 0;
 
 		// Picks FIELDSIZE[2], a factor of 1, the full field height.
-		levelSize = 2;
+		levelSize = SIZE_LARGE;
 		planescoremodifier = 1;
 		enemiesscoremodifier = 2;
 		// When not starting at the beginning, the enemy modifier goes from 2 to 3.
