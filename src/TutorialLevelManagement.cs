@@ -42,7 +42,7 @@ public class TutorialLevelManagement {
 	/// reached through Instance.
 	/// </summary>
 	public TutorialLevelManagement() {
-		if( Instance != null && (object)Instance != this ) {
+		if( Instance != null && Instance != this ) {
 
 		}
 		
