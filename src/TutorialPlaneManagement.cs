@@ -598,8 +598,7 @@ public class TutorialPlaneManagement {
 	}
 	
 	private float randomNumber(float low=0, float high=1) {
-		float ret = UnityEngine.Random.Range(low, high);
-		return(ret);
+		return UnityEngine.Random.Range(low, high);
 	}
 	
 	/// <summary>
