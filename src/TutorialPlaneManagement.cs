@@ -1572,7 +1572,7 @@ public class TutorialPlaneManagement {
 			afpnumbers.setSpriteRenderer(go[start+digits].GetComponent<SpriteRenderer>());
 			afpnumbers.ChangeSprite(onedigit+1);
 			digits--;
-			value=(int)(value/10);
+			value=value/10;
 		}
 	}
 	
