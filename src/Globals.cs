@@ -415,8 +415,8 @@ public class Globals : MonoBehaviour
 	
 	public float screenInch()
 	{
-		float screenPhysicalWidthInInch;
-		float screenPhysicalHeightInInch;		
+		float widthsquared;
+		float heightsquared;		
         float resarealpixel;
         float screenInch;
                 
@@ -430,12 +430,12 @@ public class Globals : MonoBehaviour
 			dpi = 150;
 		}
                         
-        // Despite the names, these hold squared pixel counts. The diagonal in pixels divided by
+        // The diagonal in pixels divided by
         // dpi gives inches. For example, 1920x1080 at 440 dpi: sqrt(3686400 + 1166400) ≈ 2203
         // pixels, and 2203 / 440 ≈ 5.0 inches.
-        screenPhysicalWidthInInch = Screen.width * Screen.width;
-        screenPhysicalHeightInInch = Screen.height * Screen.height;
-        resarealpixel = screenPhysicalWidthInInch + screenPhysicalHeightInInch;
+        widthsquared = Screen.width * Screen.width;
+        heightsquared = Screen.height * Screen.height;
+        resarealpixel = widthsquared + heightsquared;
         resarealpixel = Mathf.Sqrt(resarealpixel);
         screenInch = resarealpixel / dpi;
         
