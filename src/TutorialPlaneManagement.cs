@@ -444,7 +444,7 @@ public class TutorialPlaneManagement {
 		screenorient = Input.deviceOrientation;
 		
 		// Screens with a size below 8 in portrait, or with unknown orientation, use a smaller
-		// panel placed 1 unit higher. Every other case uses a 1.25 scale with a 0.5 offset.
+		// panel offset 1 unit down. Every other case uses a 1.25 scale with a 0.5 offset.
 		if(globals.screensize < 8) {
 			if(screenorient == DeviceOrientation.Portrait || screenorient == DeviceOrientation.PortraitUpsideDown || screenorient == DeviceOrientation.Unknown) {
 				go_interaction.transform.localScale=new Vector3(1f,1f,1f);
