@@ -92,7 +92,7 @@ public class TutorialGameManagement : MonoBehaviour {
 	//Initalization
 	void Start() {
 		// Must run before SetupLevel, which relies on the managers this call initialises and on
-		// the level size it leaves unset until then.
+		// the level width and height it sets.
 		levelmanagement.Init(prefab_plane, layer_planes, layer_shadows, layer_shadows_gr, layer_explosions, layer_planeexplosions, layer_smoke, layer_crash, layer_bullets, prefab_explosion, prefab_smoke, prefab_bullet, landscape, clouds, clouds2, cloudsmaterial, prefab_locator, layer_locator, go_hud, go_time, go_london, go_message, go_warning, go_eofleft, go_eofright, go_eoftop, go_eofbottom, go_interaction, prefab_rockets, layer_rockets, nr_hull, nr_time, nr_london, nr_boost, nr_overheat, nr_score, nr_enemies, nr_allies, nr_rockets, nr_fps, world, hud, camera);
 
 		levelmanagement.SetupLevel();
