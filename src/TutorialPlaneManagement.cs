@@ -444,7 +444,7 @@ public class TutorialPlaneManagement {
 		screenorient = Input.deviceOrientation;
 		
 		// Screens with a size below 8 in portrait, or with unknown orientation, use a smaller
-		// panel placed 1 unit higher. Every other case uses a 1.25 scale with a 0.5 offset.
+		// panel offset 1 unit down. Every other case uses a 1.25 scale with a 0.5 offset.
 		if(globals.screensize < 8) {
 			if(screenorient == DeviceOrientation.Portrait || screenorient == DeviceOrientation.PortraitUpsideDown || screenorient == DeviceOrientation.Unknown) {
 				go_interaction.transform.localScale=new Vector3(1f,1f,1f);
@@ -598,8 +598,7 @@ public class TutorialPlaneManagement {
 	}
 	
 	private float randomNumber(float low=0, float high=1) {
-		float ret = UnityEngine.Random.Range(low, high);
-		return(ret);
+		return UnityEngine.Random.Range(low, high);
 	}
 	
 	/// <summary>
@@ -1573,7 +1572,7 @@ public class TutorialPlaneManagement {
 			afpnumbers.setSpriteRenderer(go[start+digits].GetComponent<SpriteRenderer>());
 			afpnumbers.ChangeSprite(onedigit+1);
 			digits--;
-			value=(int)(value/10);
+			value=value/10;
 		}
 	}
 	
