@@ -984,7 +984,7 @@ public class Plane : IKillable, IMovable
                 {
                     if (crashing >= crashinganim)
                     {
-                        ParticleManagement.Instance.newParticle(0, this, 0, pos, new Vector2(velocityx, velocityy), 2f, 1, 1, 2f);
+                        ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, PARTICLE_EXPLOSION, pos, new Vector2(velocityx, velocityy), 2f, 1, 1, 2f);
                         smoking = false;
                         crashed = true;
                     }
@@ -1181,11 +1181,11 @@ public class Plane : IKillable, IMovable
                 {
                     if (isAxis)
                     {
-                        ParticleManagement.Instance.newParticle(AXIS_BULLET, this, 3, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
+                        ParticleManagement.Instance.newParticle(AXIS_BULLET, this, PARTICLE_BULLET, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
                     }
                     else if (electrickshock)
                     {
-                        ParticleManagement.Instance.newParticle(ALLIES_BULLET, this, 7, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
+                        ParticleManagement.Instance.newParticle(ALLIES_BULLET, this, PARTICLE_ELECTRICBULLET, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
 
                     }
                     else
@@ -1242,7 +1242,7 @@ public class Plane : IKillable, IMovable
                 else if (planeframe >= (10 + axisoffset) && planeframe < (24 + axisoffset)) smoketype = 3;
 
                 // Smoke size grows with crash depth through usesmokemax: 1 + 0.025 × crashing.
-                ParticleManagement.Instance.newParticle(2, this, 2, pos, new Vector2(velocityx, velocityy), usesmokemax, angle, smoketype, 2f);
+                ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new Vector2(velocityx, velocityy), usesmokemax, angle, smoketype, 2f);
                 smokedelay = 0;
             }
         }
@@ -3051,7 +3051,7 @@ public class Plane : IKillable, IMovable
             hullregenerationspeed = 1 * upgradescale[uregspeed];
         }
 
-        mybulletcolor = 3;
+        mybulletcolor = PARTICLE_BULLET;
         if (dh)
         {
             if (globals.playinglevel == globals.LEVEL_5_BLITZ)
@@ -3085,11 +3085,11 @@ public class Plane : IKillable, IMovable
             // level sets the damage.
             if (globals.upgrade_gunpower > 7)
             {
-                mybulletcolor = 8;
+                mybulletcolor = PARTICLE_GREENBULLET;
             }
             else if (globals.upgrade_gunpower > 5)
             {
-                mybulletcolor = 9;
+                mybulletcolor = PARTICLE_REDBULLET;
             }
         }
         else if (!isAxis)
@@ -3097,7 +3097,7 @@ public class Plane : IKillable, IMovable
             bulletdamage = 8 * upgradescale[ugun];
             if (globals.upgrade_gunpower > 5)
             {
-                mybulletcolor = 9;
+                mybulletcolor = PARTICLE_REDBULLET;
             }
         }
         if (!isAxis)
