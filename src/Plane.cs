@@ -497,7 +497,7 @@ public class Plane : IKillable, IMovable
         // ENCOUNTERAT is static, so the last plane reset sets the engage distance for every plane.
         if (globals.playinglevel == globals.LEVEL_6_MAINBATTLE)
         {
-            ENCOUNTERAT = NORENDERTIME;
+            ENCOUNTERAT = 15;
         }
         else
         {
@@ -811,7 +811,7 @@ public class Plane : IKillable, IMovable
 
             if (boost && (boosttank > 0))
             {
-                boosttankspeedup = playinghitdelaymax;
+                boosttankspeedup = 30;
                 boosttank -= useBoost;
                 if (boostspeed < boostmaxspeed)
                     boostspeed += boostacceleration * speedval;
@@ -831,14 +831,14 @@ public class Plane : IKillable, IMovable
                         // boosttankregenerationspeed per second up to 250. Boosting or a full tank
                         // resets it to 30. Example: after 10 s idle with a regeneration speed of
                         // 1, the tank refills at 40 per second.
-                        if (boosttankspeedup < DISABLEFIELDCHECK)
+                        if (boosttankspeedup < 250)
                         {
                             boosttankspeedup += Time.deltaTime * boosttankregenerationspeed;
                         }
                         boosttank += Time.deltaTime * boosttankspeedup;
                         if (boosttank > boosttankstart)
                         {
-                            boosttankspeedup = playinghitdelaymax;
+                            boosttankspeedup = 30;
                             boosttank = boosttankstart;
                         }
                     }
@@ -1611,8 +1611,8 @@ public class Plane : IKillable, IMovable
             {
                 return false;
             }
-            // The score penalty is the value of that field (10), clamped at 0.
-            score -= SFX_INTERACTION_11NeinneinneinAaah;
+            // The score penalty is 10, clamped at 0.
+            score -= 10;
             if (score < 0)
             {
                 score = 0;
@@ -2141,7 +2141,7 @@ public class Plane : IKillable, IMovable
                 turning = 1;
             }
         }
-        else if (overridecheck || ((crashing == 0) && ((looping == 0) || (looping > 18)) && ((turning == 0) || (turning > evadeanim)) && ((evade == 0) || (evade > SFX_INTERACTION_11NeinneinneinAaah))))
+        else if (overridecheck || ((crashing == 0) && ((looping == 0) || (looping > 18)) && ((turning == 0) || (turning > 20)) && ((evade == 0) || (evade > 10))))
         {
             // Restarting a half turn while already in one first applies the pending 180-degree
             // flip, so the heading stays consistent.
@@ -2176,9 +2176,9 @@ public class Plane : IKillable, IMovable
             {
                 if ((looping == 0) || (looping > 18))
                 {
-                    if ((turning == 0) || (turning > evadeanim))
+                    if ((turning == 0) || (turning > 20))
                     {
-                        if ((evade == 0) || (evade > SFX_INTERACTION_11NeinneinneinAaah))
+                        if ((evade == 0) || (evade > 10))
                         {
                             if (turning > 0)
                             {
@@ -2208,12 +2208,12 @@ public class Plane : IKillable, IMovable
             {
                 if ((looping == 0) || (looping > 18))
                 {
-                    if ((turning == 0) || (turning > evadeanim))
+                    if ((turning == 0) || (turning > 20))
                     {
                         // On mobile a roll can be restarted at any point. Elsewhere a right roll
                         // can only interrupt an evade in its later part when no right roll is
                         // already in progress.
-                        if (globals.ismobile || ((evade == 0) || ((evade > SFX_INTERACTION_11NeinneinneinAaah) && (evaderight == 0))))
+                        if (globals.ismobile || ((evade == 0) || ((evade > 10) && (evaderight == 0))))
                         {
                             if (turning > 0)
                             {
@@ -2247,11 +2247,11 @@ public class Plane : IKillable, IMovable
             {
                 if ((looping == 0) || (looping > 18))
                 {
-                    if ((turning == 0) || (turning > evadeanim))
+                    if ((turning == 0) || (turning > 20))
                     {
                         // This mirrors the right roll: a left roll may cut into a right roll only
                         // after that roll has counted below 10.
-                        if (globals.ismobile || ((evade == 0) || ((evade < SFX_INTERACTION_11NeinneinneinAaah) && (evaderight == 1))))
+                        if (globals.ismobile || ((evade == 0) || ((evade < 10) && (evaderight == 1))))
                         {
                             if (turning > 0)
                             {
@@ -2903,7 +2903,7 @@ public class Plane : IKillable, IMovable
         }
         if (boosttank < boosttankstart)
         {
-            boosttank += DISABLEFIELDCHECK;
+            boosttank += 250;
         }
         if (boosttank > boosttankstart)
         {
@@ -3176,7 +3176,7 @@ public class Plane : IKillable, IMovable
             intelligence += 1;
             if (intelligence > 100) intelligence = 100;
             responsedtohit += 1;
-            if (responsedtohit > SFX_INTERACTION_11NeinneinneinAaah) responsedtohit = SFX_INTERACTION_11NeinneinneinAaah;
+            if (responsedtohit > 10) responsedtohit = 10;
         }
         // The firing range is held within 65% of the screen's half-width and 50% of its
         // half-height.
@@ -3221,7 +3221,7 @@ public class Plane : IKillable, IMovable
         if (globals.storymode && !isAxis)
         {
             intel_level = 3;
-            if (myid > SFX_INTERACTION_11NeinneinneinAaah) intel_level = 4;
+            if (myid > 10) intel_level = 4;
             if (myid > 13) intel_level = 5;
             if (intel > intel_level) intel_level = intel;
         }
