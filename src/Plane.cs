@@ -1764,7 +1764,7 @@ public class Plane : IKillable, IMovable
             {
                 life -= enemy.getBulletDamage();
             }
-            int sound = 0;
+            int shockwave = 0;
             bool applyDifficulty = enemy.isThePlayer();
             if (applyDifficulty)
             {
@@ -1781,13 +1781,13 @@ public class Plane : IKillable, IMovable
                     {
                         PlaneManagement.Instance.changeGameDifficulty(true);
                     }
-                    sound = 0;
+                    shockwave = 0;
                     globals.cta = 0;
                     // With the UFO upgrade, a player kill explodes the plane with a 60% chance
                     // instead of letting it crash.
                     if (enemy.hasUfoUpgrade() && randomNumber(0, 10) > 3)
                     {
-                        sound = 2;
+                        shockwave = 2;
                         doExplode();
                     }
                     // One upgrade-point track is kept per mode. Kill progress toward the next
@@ -1873,7 +1873,7 @@ public class Plane : IKillable, IMovable
             }
             else if (onCamera)
             {
-                CameraManagement.Instance.setRumble(1, sound);
+                CameraManagement.Instance.setRumble(1, shockwave);
             }
             if (!globals.nosfx)
             {
@@ -2572,12 +2572,11 @@ public class Plane : IKillable, IMovable
         kill4 = kill3;
         kill3 = kill2;
         kill2 = kill1;
-        // Despite its name, this value holds milliseconds. kill1..kill5 keep the last five kill
-        // times, newest first, so kill1-kill3 < 60000 means three kills within 60 seconds. The
-        // cast to int wraps the value, but the differences between kills close together stay
-        // correct.
-        long seconds = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
-        kill1 = (int)seconds;
+        // kill1..kill5 keep the last five kill times in milliseconds, newest first, so
+        // kill1-kill3 < 60000 means three kills within 60 seconds. The cast to int wraps the
+        // value, but the differences between kills close together stay correct.
+        long milliseconds = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
+        kill1 = (int)milliseconds;
 
         // The time test only runs once there are enough kills, so the -1 starting values in the
         // history are never compared.
