@@ -3419,13 +3419,12 @@ public class Plane : IKillable, IMovable
     /// </summary>
     public void playerFocus(float timespeed, IKillable[] enemies, int[] axisPID)
     {
-        int[] plist = axisPID;
         int counter = 0;
         float checkrange = 10;
         focus.x = 0;
         focus.y = 0;
 
-        foreach (int u in plist)
+        foreach (int u in axisPID)
         {
             if (enemies[u].isAlive() && !enemies[u].isLaunching())
             {
