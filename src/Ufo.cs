@@ -798,7 +798,7 @@ public class Ufo : IKillable, IMovable {
 				else if (planeframe >= 10 + axisoffset && planeframe < 24 + axisoffset)
 					pcol = 3;
 				
-				ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, 2, pos, new Vector2(velocityx, velocityy), deep, angle, pcol, 2);
+				ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new Vector2(velocityx, velocityy), deep, angle, pcol, 2);
 				
 				smokedelay = 0;
 			}
