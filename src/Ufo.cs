@@ -626,9 +626,9 @@ public class Ufo : IKillable, IMovable {
 			}
 			
 			if (boost && boosttank > 0) {
-				// This reuses the hit-delay constant, 30, as the refill rate after boosting ends.
-				// The rate then climbs by deltaTime up to 250.
-				boosttankspeedup = playinghitdelaymax;
+				// Boosting resets the refill rate to 30; once boosting ends it climbs by deltaTime
+				// up to 250.
+				boosttankspeedup = 30;
 				
 				boosttank -= animspeed;
 				
@@ -927,7 +927,7 @@ public class Ufo : IKillable, IMovable {
 	
 	public bool beingHit() {
 		// This reports true only during the first 3 units of the 30-unit hit window.
-		return (playinghitdelay > 0 && playinghitdelay < (playinghitdelaymax - 27.0f));
+		return (playinghitdelay > 0 && playinghitdelay < 3);
 	}
 	
 	public int myId() {
@@ -1001,7 +1001,7 @@ public class Ufo : IKillable, IMovable {
 			if (isHuman)
 				CameraManagement.Instance.setRumble(3, 1);
 			else if (onCamera)
-				CameraManagement.Instance.setRumble(2, HIT_SHIPPART);
+				CameraManagement.Instance.setRumble(2, 2);
 		}
 		
 		return killedenemy;
@@ -1021,12 +1021,12 @@ public class Ufo : IKillable, IMovable {
 				life -= enemy.getBulletDamage();
 				
 				// Same rule as rocket hits: without missionaccomplished the saucer survives at
-				// life 1. The rumble kind only changes to HIT_SHIPPART on a real kill.
+				// life 1. The rumble kind only changes to 2 on a real kill.
 				if (life < 0) {
 					if (missionaccomplished) {
 						enemy.hasKilled();
 						enemy.addExperience(1);
-						rumblevalue = HIT_SHIPPART;
+						rumblevalue = 2;
 					} else {
 						life = 1;
 					}
@@ -1037,7 +1037,7 @@ public class Ufo : IKillable, IMovable {
 				if (isHuman)
 					CameraManagement.Instance.setRumble(3, 1);
 				else if (onCamera)
-					CameraManagement.Instance.setRumble(HIT_PLANE,rumblevalue);
+					CameraManagement.Instance.setRumble(1,rumblevalue);
 				
 				if (!globals.nosfx && !isAxis && enemy.isBoss() && onCamera) {
 					AudioManagement.Instance.playExplosion();
@@ -1280,17 +1280,16 @@ public class Ufo : IKillable, IMovable {
 			firstkillhelptimer = 0;
 		
 		kills++;
-		// The rank thresholds reuse constants by value: evadeanim is 20 and INTERACTION_UFO2 is
-		// 50. So ranks fall at 5, 10, 20, 35, 50 and 75 kills, and rank 0 adds 50 score.
+		// Ranks fall at 5, 10, 20, 35, 50 and 75 kills.
 		if (kills == 5) {
 			ranktimer = 0;
 			rank = 0;
-			score += INTERACTION_UFO2;
+			score += 50;
 		} else if (kills == 10) {
 			ranktimer = 0;
 			rank = 1;
 			score += 100;
-		} else if (kills == evadeanim) {
+		} else if (kills == 20) {
 			ranktimer = 0;
 			rank = 2;
 			score += 150;
@@ -1298,7 +1297,7 @@ public class Ufo : IKillable, IMovable {
 			ranktimer = 0;
 			rank = 3;
 			score += 200;
-		} else if (kills == INTERACTION_UFO2) {
+		} else if (kills == 50) {
 			ranktimer = 0;
 			rank = 4;
 			score += 250;
@@ -1545,8 +1544,8 @@ public class Ufo : IKillable, IMovable {
 			// afterward.
 			turnangle = 10.0f;
 			
-			// Non-human tank capacity is random in HELP_TIMER..1000, that is 350..1000.
-			boosttankstart = randomNumber(HELP_TIMER, 1000);
+			// Non-human tank capacity is random in 350..1000.
+			boosttankstart = randomNumber(350, 1000);
 			if (isHuman)
 				boosttankstart = 1000;
 			
@@ -1887,7 +1886,7 @@ public class Ufo : IKillable, IMovable {
 					// immediate lock. Up to 30 s the limit stays at whatever it was, 2 s at the
 					// start.
 					if (ufotime > 0) {
-						if ((playtime - ufotime) > RESPONDINGTIMER) {
+						if ((playtime - ufotime) > 60) {
 							lockedontimerlimit = 0;
 						} else if ((playtime - ufotime) > 45) {
 							lockedontimerlimit = 0.5f;
