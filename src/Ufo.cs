@@ -1096,7 +1096,7 @@ public class Ufo : IKillable, IMovable {
 			if (turning > 0) {
 				// During a turn the camera leads by turning × 180/23°; for example, turning 23
 				// adds a full 180°.
-				float addanim = (float)turning * (180.0f / 23.0f);
+				float addanim = turning * (180.0f / 23.0f);
 				
 				camerarot = Mathf.Lerp(camerarot, angle + addanim, 0.1f);
 			} else {
@@ -1314,7 +1314,7 @@ public class Ufo : IKillable, IMovable {
 		// Milliseconds since year 1 are truncated to int. Differences between successive values
 		// stay correct within a session, which is all the 60000 ms window below needs, unless the
 		// wrap lands between two kills.
-		long ts = (long) (System.DateTime.Now.Ticks/ System.TimeSpan.TicksPerMillisecond);
+		long ts = System.DateTime.Now.Ticks/ System.TimeSpan.TicksPerMillisecond;
 		kill1 = (int)ts;
 		
 		if (kills > 2) {
@@ -1535,7 +1535,7 @@ public class Ufo : IKillable, IMovable {
 		lifestart = 500.0f;
 		if (isHuman) {
 			// Human life falls 25 per intel level; for example, level 2 gives 350 - 50 = 300.
-			lifestart = 350.0f - (25.0f * ((float)intel_level));
+			lifestart = 350.0f - (25.0f * intel_level);
 		}
 		if (gamestart)
 			life = lifestart;
