@@ -497,7 +497,7 @@ public class Plane : IKillable, IMovable
         // ENCOUNTERAT is static, so the last plane reset sets the engage distance for every plane.
         if (globals.playinglevel == globals.LEVEL_6_MAINBATTLE)
         {
-            ENCOUNTERAT = NORENDERTIME;
+            ENCOUNTERAT = 15;
         }
         else
         {
@@ -811,7 +811,7 @@ public class Plane : IKillable, IMovable
 
             if (boost && (boosttank > 0))
             {
-                boosttankspeedup = playinghitdelaymax;
+                boosttankspeedup = 30;
                 boosttank -= useBoost;
                 if (boostspeed < boostmaxspeed)
                     boostspeed += boostacceleration * speedval;
@@ -831,14 +831,14 @@ public class Plane : IKillable, IMovable
                         // boosttankregenerationspeed per second up to 250. Boosting or a full tank
                         // resets it to 30. Example: after 10 s idle with a regeneration speed of
                         // 1, the tank refills at 40 per second.
-                        if (boosttankspeedup < DISABLEFIELDCHECK)
+                        if (boosttankspeedup < 250)
                         {
                             boosttankspeedup += Time.deltaTime * boosttankregenerationspeed;
                         }
                         boosttank += Time.deltaTime * boosttankspeedup;
                         if (boosttank > boosttankstart)
                         {
-                            boosttankspeedup = playinghitdelaymax;
+                            boosttankspeedup = 30;
                             boosttank = boosttankstart;
                         }
                     }
@@ -984,7 +984,7 @@ public class Plane : IKillable, IMovable
                 {
                     if (crashing >= crashinganim)
                     {
-                        ParticleManagement.Instance.newParticle(0, this, 0, pos, new Vector2(velocityx, velocityy), 2f, 1, 1, 2f);
+                        ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, PARTICLE_EXPLOSION, pos, new Vector2(velocityx, velocityy), 2f, 1, 1, 2f);
                         smoking = false;
                         crashed = true;
                     }
@@ -1181,11 +1181,11 @@ public class Plane : IKillable, IMovable
                 {
                     if (isAxis)
                     {
-                        ParticleManagement.Instance.newParticle(AXIS_BULLET, this, 3, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
+                        ParticleManagement.Instance.newParticle(AXIS_BULLET, this, PARTICLE_BULLET, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
                     }
                     else if (electrickshock)
                     {
-                        ParticleManagement.Instance.newParticle(ALLIES_BULLET, this, 7, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
+                        ParticleManagement.Instance.newParticle(ALLIES_BULLET, this, PARTICLE_ELECTRICBULLET, pos, new Vector2(velocityx, velocityy), 1f, angle, 1, 2f);
 
                     }
                     else
@@ -1242,7 +1242,7 @@ public class Plane : IKillable, IMovable
                 else if (planeframe >= (10 + axisoffset) && planeframe < (24 + axisoffset)) smoketype = 3;
 
                 // Smoke size grows with crash depth through usesmokemax: 1 + 0.025 × crashing.
-                ParticleManagement.Instance.newParticle(2, this, 2, pos, new Vector2(velocityx, velocityy), usesmokemax, angle, smoketype, 2f);
+                ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new Vector2(velocityx, velocityy), usesmokemax, angle, smoketype, 2f);
                 smokedelay = 0;
             }
         }
@@ -1611,8 +1611,8 @@ public class Plane : IKillable, IMovable
             {
                 return false;
             }
-            // The score penalty is the value of that field (10), clamped at 0.
-            score -= SFX_INTERACTION_11NeinneinneinAaah;
+            // The score penalty is 10, clamped at 0.
+            score -= 10;
             if (score < 0)
             {
                 score = 0;
@@ -1764,7 +1764,7 @@ public class Plane : IKillable, IMovable
             {
                 life -= enemy.getBulletDamage();
             }
-            int sound = 0;
+            int shockwave = 0;
             bool applyDifficulty = enemy.isThePlayer();
             if (applyDifficulty)
             {
@@ -1781,13 +1781,13 @@ public class Plane : IKillable, IMovable
                     {
                         PlaneManagement.Instance.changeGameDifficulty(true);
                     }
-                    sound = 0;
+                    shockwave = 0;
                     globals.cta = 0;
                     // With the UFO upgrade, a player kill explodes the plane with a 60% chance
                     // instead of letting it crash.
                     if (enemy.hasUfoUpgrade() && randomNumber(0, 10) > 3)
                     {
-                        sound = 2;
+                        shockwave = 2;
                         doExplode();
                     }
                     // One upgrade-point track is kept per mode. Kill progress toward the next
@@ -1873,7 +1873,7 @@ public class Plane : IKillable, IMovable
             }
             else if (onCamera)
             {
-                CameraManagement.Instance.setRumble(1, sound);
+                CameraManagement.Instance.setRumble(1, shockwave);
             }
             if (!globals.nosfx)
             {
@@ -2141,7 +2141,7 @@ public class Plane : IKillable, IMovable
                 turning = 1;
             }
         }
-        else if (overridecheck || ((crashing == 0) && ((looping == 0) || (looping > 18)) && ((turning == 0) || (turning > evadeanim)) && ((evade == 0) || (evade > SFX_INTERACTION_11NeinneinneinAaah))))
+        else if (overridecheck || ((crashing == 0) && ((looping == 0) || (looping > 18)) && ((turning == 0) || (turning > 20)) && ((evade == 0) || (evade > 10))))
         {
             // Restarting a half turn while already in one first applies the pending 180-degree
             // flip, so the heading stays consistent.
@@ -2176,9 +2176,9 @@ public class Plane : IKillable, IMovable
             {
                 if ((looping == 0) || (looping > 18))
                 {
-                    if ((turning == 0) || (turning > evadeanim))
+                    if ((turning == 0) || (turning > 20))
                     {
-                        if ((evade == 0) || (evade > SFX_INTERACTION_11NeinneinneinAaah))
+                        if ((evade == 0) || (evade > 10))
                         {
                             if (turning > 0)
                             {
@@ -2208,12 +2208,12 @@ public class Plane : IKillable, IMovable
             {
                 if ((looping == 0) || (looping > 18))
                 {
-                    if ((turning == 0) || (turning > evadeanim))
+                    if ((turning == 0) || (turning > 20))
                     {
                         // On mobile a roll can be restarted at any point. Elsewhere a right roll
                         // can only interrupt an evade in its later part when no right roll is
                         // already in progress.
-                        if (globals.ismobile || ((evade == 0) || ((evade > SFX_INTERACTION_11NeinneinneinAaah) && (evaderight == 0))))
+                        if (globals.ismobile || ((evade == 0) || ((evade > 10) && (evaderight == 0))))
                         {
                             if (turning > 0)
                             {
@@ -2247,11 +2247,11 @@ public class Plane : IKillable, IMovable
             {
                 if ((looping == 0) || (looping > 18))
                 {
-                    if ((turning == 0) || (turning > evadeanim))
+                    if ((turning == 0) || (turning > 20))
                     {
                         // This mirrors the right roll: a left roll may cut into a right roll only
                         // after that roll has counted below 10.
-                        if (globals.ismobile || ((evade == 0) || ((evade < SFX_INTERACTION_11NeinneinneinAaah) && (evaderight == 1))))
+                        if (globals.ismobile || ((evade == 0) || ((evade < 10) && (evaderight == 1))))
                         {
                             if (turning > 0)
                             {
@@ -2572,12 +2572,11 @@ public class Plane : IKillable, IMovable
         kill4 = kill3;
         kill3 = kill2;
         kill2 = kill1;
-        // Despite its name, this value holds milliseconds. kill1..kill5 keep the last five kill
-        // times, newest first, so kill1-kill3 < 60000 means three kills within 60 seconds. The
-        // cast to int wraps the value, but the differences between kills close together stay
-        // correct.
-        long seconds = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
-        kill1 = (int)seconds;
+        // kill1..kill5 keep the last five kill times in milliseconds, newest first, so
+        // kill1-kill3 < 60000 means three kills within 60 seconds. The cast to int wraps the
+        // value, but the differences between kills close together stay correct.
+        long milliseconds = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
+        kill1 = (int)milliseconds;
 
         // The time test only runs once there are enough kills, so the -1 starting values in the
         // history are never compared.
@@ -2903,7 +2902,7 @@ public class Plane : IKillable, IMovable
         }
         if (boosttank < boosttankstart)
         {
-            boosttank += DISABLEFIELDCHECK;
+            boosttank += 250;
         }
         if (boosttank > boosttankstart)
         {
@@ -3051,7 +3050,7 @@ public class Plane : IKillable, IMovable
             hullregenerationspeed = 1 * upgradescale[uregspeed];
         }
 
-        mybulletcolor = 3;
+        mybulletcolor = PARTICLE_BULLET;
         if (dh)
         {
             if (globals.playinglevel == globals.LEVEL_5_BLITZ)
@@ -3085,11 +3084,11 @@ public class Plane : IKillable, IMovable
             // level sets the damage.
             if (globals.upgrade_gunpower > 7)
             {
-                mybulletcolor = 8;
+                mybulletcolor = PARTICLE_GREENBULLET;
             }
             else if (globals.upgrade_gunpower > 5)
             {
-                mybulletcolor = 9;
+                mybulletcolor = PARTICLE_REDBULLET;
             }
         }
         else if (!isAxis)
@@ -3097,7 +3096,7 @@ public class Plane : IKillable, IMovable
             bulletdamage = 8 * upgradescale[ugun];
             if (globals.upgrade_gunpower > 5)
             {
-                mybulletcolor = 9;
+                mybulletcolor = PARTICLE_REDBULLET;
             }
         }
         if (!isAxis)
@@ -3176,7 +3175,7 @@ public class Plane : IKillable, IMovable
             intelligence += 1;
             if (intelligence > 100) intelligence = 100;
             responsedtohit += 1;
-            if (responsedtohit > SFX_INTERACTION_11NeinneinneinAaah) responsedtohit = SFX_INTERACTION_11NeinneinneinAaah;
+            if (responsedtohit > 10) responsedtohit = 10;
         }
         // The firing range is held within 65% of the screen's half-width and 50% of its
         // half-height.
@@ -3221,7 +3220,7 @@ public class Plane : IKillable, IMovable
         if (globals.storymode && !isAxis)
         {
             intel_level = 3;
-            if (myid > SFX_INTERACTION_11NeinneinneinAaah) intel_level = 4;
+            if (myid > 10) intel_level = 4;
             if (myid > 13) intel_level = 5;
             if (intel > intel_level) intel_level = intel;
         }
@@ -3420,13 +3419,12 @@ public class Plane : IKillable, IMovable
     /// </summary>
     public void playerFocus(float timespeed, IKillable[] enemies, int[] axisPID)
     {
-        int[] plist = axisPID;
         int counter = 0;
         float checkrange = 10;
         focus.x = 0;
         focus.y = 0;
 
-        foreach (int u in plist)
+        foreach (int u in axisPID)
         {
             if (enemies[u].isAlive() && !enemies[u].isLaunching())
             {
