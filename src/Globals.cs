@@ -309,10 +309,10 @@ public class Globals : MonoBehaviour
 
 		camerarotate = GetPlayerPrefBool ("CameraRotate", true, true);
 		
-		// screensize must be set before setCameraZoom, because that method reads the field rather
+		// screensize must be set before getDefaultCameraZoom, because that method reads the field rather
 		// than taking a parameter.
 		screensize = screenInch();
-		float cameradefault = setCameraZoom();
+		float cameradefault = getDefaultCameraZoom();
 		// Desktop falls back to 500 when no value is stored. Mobile falls back to the size-based
 		// default, for example 200 on a 6-inch screen.
 		camerazoom = GetPlayerPrefFloat("CameraZoom", 500.0f, cameradefault);
@@ -375,7 +375,7 @@ public class Globals : MonoBehaviour
 	/// Maps the screen diagonal in inches to a default zoom on a 0..450 scale. Larger screens get a
 	/// wider view. For example, 7.7 inches gives 350 and 4 inches gives 0.
 	/// </summary>
-	public float setCameraZoom()
+	public float getDefaultCameraZoom()
 	{
 		float defCS;
 		
