@@ -148,7 +148,7 @@ public class LevelManagement {
     int aiplanes = Mathf.RoundToInt(Globals.Instance.aidifficulty / 250f) + 3;
     if(Globals.Instance.storymode) {
       aiplanes = 2;
-      levelSize = 2;
+      levelSize = SIZE_LARGE;
       players = 14;
       pllimit = 130;
     }
