@@ -1608,7 +1608,7 @@ public class PlaneManagement
                                 }
                                 if(relcamera && graphics == 5)	{
                                     planeshadowpool[aplaneactive].SetActive(true);
-                                    planeshadowpool[aplaneactive].transform.position = new Vector3(newpos.x-0.2f+crashwobbx, newpos.y+BOMBSPACE+crashwobby, shadowz);
+                                    planeshadowpool[aplaneactive].transform.position = new Vector3(newpos.x-0.2f+crashwobbx, newpos.y+0.25f+crashwobby, shadowz);
                                     planeshadowpool[aplaneactive].transform.rotation = look;
                                     afpshadow.setSpriteRenderer(sr_planeshadowpool[aplaneactive]);
                                     afpshadow.ChangeSprite(picframe);
@@ -1651,7 +1651,7 @@ public class PlaneManagement
 	                        // frame). Fighters at the edge may still use the reserved slots.
 	                        if(alocatoractive < (A_LOCATOR_POOL-reservedlocators-7) || (atedge && alocatoractive < (A_LOCATOR_POOL-reservedlocators)))	{
 							    int framenr = 1+hudplusframe;
-							    Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+							    Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 								if(upd.isAxisPlane())	{
 									framenr++;
 								}
@@ -1800,7 +1800,7 @@ public class PlaneManagement
 						// V2 locators use at most 12 slots and draw frame +4.
 						if(!relcamera && !crashed && alocatoractive < 12)	{
 							int framenr = 1;
-							Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+							Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 							framenr += 4;
 							locatorpool[alocatoractive].SetActive(true);
 							locatorpool[alocatoractive].transform.position = new Vector3(locatorpos.x, locatorpos.y, locatorposz);
@@ -1878,7 +1878,7 @@ public class PlaneManagement
 							xb35pool[xb35launchctr].SetActive(true);
 							xb35_airstrippool[xb35launchctr].SetActive(true);
 							xb35_airstrippool[xb35launchctr].transform.parent = xb35pool[xb35launchctr].transform;
-							xb35_airstrippool[xb35launchctr].transform.localPosition = new Vector3(0f, -4.25f, BOMBSPACE);
+							xb35_airstrippool[xb35launchctr].transform.localPosition = new Vector3(0f, -4.25f, 0.25f);
 							int ctr2 = xb35launchctr*2;
 							for(int Gun = 0 ; Gun < A_XB35_GUNS ; Gun++)	{
 								float gunpos = 2.2f;
@@ -1993,7 +1993,7 @@ public class PlaneManagement
 					}
 					if(!onscreen && !crashed && alocatoractive < A_LOCATOR_POOL)	{
 						int framenr = 1+hudplusframe;
-						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 						// Bomber locators use frame +2 and sit 0.2 in front of fighter locators.
 						framenr += 2;
 						locatorpool[alocatoractive].SetActive(true);
@@ -2170,7 +2170,7 @@ public class PlaneManagement
 					}
 					if(!onscreen && !crashed && alocatoractive < A_LOCATOR_POOL)	{
 						int framenr = 1+hudplusframe;
-						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 						// Zeppelin locators use frame +3 and sit 0.1 in front of fighter locators.
 						framenr += 3;
 						locatorpool[alocatoractive].SetActive(true);
@@ -2286,7 +2286,7 @@ public class PlaneManagement
 					// velocity * ACHIEVEMENT_TIMER), with up to ±0.5 of random spread around the
 					// screen centre.
 					Vector2 bombpos = bomberpos - bombervel* ACHIEVEMENT_TIMER;
-					Vector2 checkpos = new Vector2(randomNumber(-BOMBSPACE-BOMBSPACE, BOMBSPACE+BOMBSPACE), randomNumber(-BOMBSPACE-BOMBSPACE, BOMBSPACE+BOMBSPACE)) + bomberdiepos;
+					Vector2 checkpos = new Vector2(randomNumber(-0.5f, 0.5f), randomNumber(-0.5f, 0.5f)) + bomberdiepos;
 					Bombing bombing = new Bombing(bombpos, checkpos);
 					ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, bombing, PARTICLE_EXPLOSION, bombpos, new Vector2(), 1f, 1f, 1, 2f);
 					if(!globals.nosfx)	{
@@ -2382,7 +2382,7 @@ public class PlaneManagement
 									lightningangle = ufo.getLightningAngle();
 									lightningscale = ufo.getLightningScale();
 									look = Quaternion.Euler (0f, 0f, lightningangle+90);
-									go_ufo_lighting.transform.position = new Vector3(lightningpos.x, lightningpos.y, planez-BOMBSPACE);
+									go_ufo_lighting.transform.position = new Vector3(lightningpos.x, lightningpos.y, planez-0.25f);
 									go_ufo_lighting.transform.rotation = look;
 									go_ufo_lighting.transform.localScale = new Vector3(1f, lightningscale, 1f);
 									sr = go_ufo_lighting.GetComponent<SpriteRenderer>();
@@ -2396,7 +2396,7 @@ public class PlaneManagement
 								if(ufo_interaction > 1 && ufo_interaction < 5)	{
 									Vector2 electropos = planes[iam].getPos();
 									electropos = cameramanagement.getRelativePos(electropos, 0f, Vector2.zero, false);
-									go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planez-BOMBSPACE);
+									go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planez-0.25f);
 									sr = go_ufo_electrocute_player.GetComponent<SpriteRenderer>();
 									afpufo.setSpriteRenderer(sr);
 									afpufo.ChangeSprite(ufo_electrocute_frame[ufo_electrocute_framectr2]);
@@ -2407,7 +2407,7 @@ public class PlaneManagement
 								}
 								if(ufo_interaction == 4)	{
 									go_ufo_electrocute_ufo.SetActive(true);
-									go_ufo_electrocute_ufo.transform.position = new Vector3(newpos.x, newpos.y, planez-BOMBSPACE);
+									go_ufo_electrocute_ufo.transform.position = new Vector3(newpos.x, newpos.y, planez-0.25f);
 									sr = go_ufo_electrocute_ufo.GetComponent<SpriteRenderer>();
 									afpufo.setSpriteRenderer(sr);
 									afpufo.ChangeSprite(ufo_electrocute_frame[ufo_electrocute_framectr]);
@@ -2452,7 +2452,7 @@ public class PlaneManagement
 					Vector2 electropos = planes[iam].getPos();
 					electropos = cameramanagement.getRelativePos(electropos, 0f, Vector2.zero, false);
 					go_ufo_electrocute_player.SetActive(true);
-					go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planeposz-BOMBSPACE);
+					go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planeposz-0.25f);
 					sr = go_ufo_electrocute_player.GetComponent<SpriteRenderer>();
 					afpufo.setSpriteRenderer(sr);
 					afpufo.ChangeSprite(ufo_electrocute_frame[ufo_electrocute_framectr2]);
@@ -3299,7 +3299,7 @@ public class PlaneManagement
 
         nr_score[0].transform.parent = hud.transform;
         nr_score[0].transform.position = hud.transform.position;
-        nr_score[0].transform.localPosition = new Vector3(onright+BOMBSPACE, ontop-0.6f, locatorposz+0.1f);
+        nr_score[0].transform.localPosition = new Vector3(onright+0.25f, ontop-0.6f, locatorposz+0.1f);
         
         nr_rockets[0].transform.parent = hud.transform;
         nr_rockets[0].transform.position = hud.transform.position;
