@@ -50,10 +50,6 @@ public class PlaneManagement
 	private const int    SIDE_ALLIES = 0;
 	private const int    SIDE_AXIS = 1;
 	
-	/// <summary>
-	/// Also used as the warning blink period and as the bomb lead time in seconds, not only for
-	/// achievements.
-	/// </summary>
 	private const float  ACHIEVEMENT_TIMER = 1.5f;
 	private const int    MSG_EXTRAROCKETS = 22;
 	private const int    MSG_ALLIESWIN = 4;
@@ -1449,11 +1445,11 @@ public class PlaneManagement
 									}
 								}
 							}
-							// Timeline after death: nothing for BOMBING (3 s), then
+							// Timeline after death: nothing for 3 s, then
 							// TAKINGOVER1/2/3 for 1 s each; at 6 s control switches. Example: at
 							// 4.5 s the second message shows. If no candidate was found, the
 							// counter keeps running but nothing switches.
-							float starttime = (float)BOMBING;
+							float starttime = 3f;
 							float duration = 1f;
 							takingoverctr = takingoverctr + refreshtime;
 							if(becomenewplayer && takingoverctr > starttime)	{
@@ -2283,9 +2279,9 @@ public class PlaneManagement
 				}
                 if(graphics > 2 && bombervisible)	{
 					// Bombs land where the visible bomber was 1.5 s earlier (position minus
-					// velocity * ACHIEVEMENT_TIMER), with up to ±0.5 of random spread around the
+					// velocity * 1.5), with up to ±0.5 of random spread around the
 					// screen centre.
-					Vector2 bombpos = bomberpos - bombervel* ACHIEVEMENT_TIMER;
+					Vector2 bombpos = bomberpos - bombervel* 1.5f;
 					Vector2 checkpos = new Vector2(randomNumber(-0.5f, 0.5f), randomNumber(-0.5f, 0.5f)) + bomberdiepos;
 					Bombing bombing = new Bombing(bombpos, checkpos);
 					ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, bombing, PARTICLE_EXPLOSION, bombpos, new Vector2(), 1f, 1f, 1, 2f);
@@ -2898,7 +2894,7 @@ public class PlaneManagement
 			warning = MSG_LOWHEALTH;
 		}
 		if(warning > 0)	{
-		    if(warningtimer > ACHIEVEMENT_TIMER)	{
+		    if(warningtimer > 1.5f)	{
 				go_warning.SetActive(true);
 				go_warning.transform.parent = hud.transform;
 				go_warning.transform.position = hud.transform.position;
@@ -3132,9 +3128,9 @@ public class PlaneManagement
                     interactiontimer = 0f;
 		            alliesinteraction = 2;
                     doplaysfx = true;
-				} else if(alliesinteraction == 0 && playtime > BOMBING*0.6f)	{
+				} else if(alliesinteraction == 0 && playtime > 1.8000001f)	{
                     globals.showinteraction = INTERACTION_ALLIES1;
-	                INTERACTION_TIMER = BOMBING+1.0f;
+	                INTERACTION_TIMER = 4f;
                     interactiontimer = 0f;
                     alliesinteraction = 1;
                     doplaysfx = true;
