@@ -1073,8 +1073,7 @@ public class PlaneManagement
         if(globals.storymode)	{
 			int aaxisctr = 0;
 			// In story mode only the first 30 axis fighters are active; the rest are switched off.
-			// AI level rises with position in the axis order. In the Main Battle thresholds,
-			// A_ROCKETS_POOL and A_LOCATOR_POOL are used only for their values, 15 and 20.
+			// AI level rises with position in the axis order.
 			for(int ctr = 0 ; ctr < aplanes ; ctr++)	{
 				if(planes[ctr].isAxis)	{
 					int locators = 30;
@@ -1085,7 +1084,7 @@ public class PlaneManagement
 							if(globals.playinglevel == globals.LEVEL_6_MAINBATTLE)	{
 								if(aaxisctr > 23)	{
 									planes[ctr].doIntelLevel(6);
-								} else if(aaxisctr > A_ROCKETS_POOL)	{
+								} else if(aaxisctr > 15)	{
 									planes[ctr].doIntelLevel(5);
 								} else {
 									planes[ctr].doIntelLevel(3);
@@ -1095,7 +1094,7 @@ public class PlaneManagement
 							} else if(globals.playinglevel == globals.LEVEL_4_BIGOFFENSE)	{
 								if(aaxisctr > 22)	{
 									planes[ctr].doIntelLevel(5);
-								} else if(aaxisctr > A_ROCKETS_POOL)	{
+								} else if(aaxisctr > 15)	{
 									planes[ctr].doIntelLevel(4);
 								} else {
 									planes[ctr].doIntelLevel(3);
@@ -1123,13 +1122,13 @@ public class PlaneManagement
 							}
 						} else {
 							if(globals.playinglevel == globals.LEVEL_6_MAINBATTLE)	{
-								if(aaxisctr > A_LOCATOR_POOL)	{
+								if(aaxisctr > 20)	{
 									planes[ctr].doIntelLevel(2);
 								}
 							} else if(globals.playinglevel == globals.LEVEL_4_BIGOFFENSE)	{
 								if(aaxisctr > 22)	{
 									planes[ctr].doIntelLevel(3);
-								} else if(aaxisctr > A_ROCKETS_POOL)	{
+								} else if(aaxisctr > 15)	{
 									planes[ctr].doIntelLevel(2);
 								}
 							} else if(globals.playinglevel == globals.LEVEL_3_V2ATTACK)	{
