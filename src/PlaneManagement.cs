@@ -1076,8 +1076,7 @@ public class PlaneManagement
 			// AI level rises with position in the axis order.
 			for(int ctr = 0 ; ctr < aplanes ; ctr++)	{
 				if(planes[ctr].isAxis)	{
-					int locators = 30;
-					if(aaxisctr >= locators)	{
+					if(aaxisctr >= 30)	{
 						planes[ctr].setActive(false);
 					} else {
 						if(globals.diehardunlocked && globals.diehardmode)	{
