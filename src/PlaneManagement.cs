@@ -3572,9 +3572,8 @@ public class PlaneManagement
 	public void giveUpgradePoint()
     {
 		if(globals.diehardunlocked && globals.diehardmode)	{
-	        // MSG_TAKINGOVER3 (24) is used here only as the cap on unlocked upgrade points. At the
-	        // cap, only the achievement is sent.
-	        if(globals.unlockedupgradepointdiehardmode < MSG_TAKINGOVER3)	{
+	        // 24 is the cap on unlocked upgrade points. At the cap, only the achievement is sent.
+	        if(globals.unlockedupgradepointdiehardmode < 24)	{
 	            globals.unlockedupgradepointdiehardmode++;
 	            planes[iam].queuAchievement(18);
 	            upgradepointsleft++;
@@ -3585,7 +3584,7 @@ public class PlaneManagement
 	        } else {
 				gps.doAchievementAndEvent("ACHIEVEMENT_ID_17", "EVENT_ID_31");
 	        }
-	    } else if(globals.unlockedupgradepoint < MSG_TAKINGOVER3)	{
+	    } else if(globals.unlockedupgradepoint < 24)	{
             globals.unlockedupgradepoint++;
             planes[iam].queuAchievement(18);
             upgradepointsleft++;
