@@ -1687,7 +1687,7 @@ public class PlaneManagement
         if(planes[iam].showIndicator() && arocketsactive < A_ROCKETS_POOL)	{
 			rocketspool[arocketsactive].SetActive(true);
 			afprockets.setSpriteRenderer(sr_rocketspool[arocketsactive]);
-            afprockets.ChangeSprite(INTERACTION_ALLIES3);
+            afprockets.ChangeSprite(33);
             Vector2 rocketpos = planes[iam].getPos();
             Vector2 newrocketpos = cameramanagement.getRelativePos(rocketpos, 0f, Vector2.zero, true);
 			rocketspool[arocketsactive].transform.position = new Vector3(newrocketpos.x, newrocketpos.y, rocketsposz);
