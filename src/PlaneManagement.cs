@@ -3320,7 +3320,7 @@ public class PlaneManagement
 			afpnumbers.setSpriteRenderer(go[start+digits].GetComponent<SpriteRenderer>());
 			afpnumbers.ChangeSprite(ones+1);
 			digits--;
-			value = (int)(value/10);
+			value = value/10;
 		}
 	}
     
