@@ -2739,7 +2739,7 @@ public class PlaneManagement
 		if(indicator != -1)	{
 			showachievement = indicator;
 		} else if(showachievement == -1)	{
-			int languish = aallies - deadallies;
+			int alliesalive = aallies - deadallies;
 			if(!achievement_hindenburgdown && azepdead >=1)	{
 				showachievement = 15;
 				achievement_timer = 0f;
@@ -2814,7 +2814,7 @@ public class PlaneManagement
 				} else {
 					gps.doAchievementAndEvent("ACHIEVEMENT_ID_08", "EVENT_ID_08");
 				}
-			} else if(!achievement_only10alliesleft && languish == 10 && aallies > 10)	{
+			} else if(!achievement_only10alliesleft && alliesalive == 10 && aallies > 10)	{
 				showachievement = 19;
 				achievement_timer = 0f;
 				achievement_only10alliesleft = true;
@@ -2823,7 +2823,7 @@ public class PlaneManagement
 				} else {
 					gps.incrementEvent("EVENT_ID_24");
 				}
-			} else if(!achievement_only5alliesleft && languish == 5 && aallies > 5)	{
+			} else if(!achievement_only5alliesleft && alliesalive == 5 && aallies > 5)	{
 				showachievement = 20;
 				achievement_timer = 0f;
 				achievement_only5alliesleft = true;
@@ -2832,7 +2832,7 @@ public class PlaneManagement
 				} else {
 					gps.incrementEvent("EVENT_ID_26");
 				}
-			} else if(!achievement_lastmanstanding && languish == 1 && aallies > 1)	{
+			} else if(!achievement_lastmanstanding && alliesalive == 1 && aallies > 1)	{
 				showachievement = 21;
 				achievement_timer = 0f;
 				achievement_lastmanstanding = true;
@@ -3244,23 +3244,23 @@ public class PlaneManagement
         }
         fillDigits(rocketsleft, nr_rockets, 0, 2);
         
-        int enemyalive;
-        int otheralive = enemiesinlevel;
+        int enemiesdown;
+        int enemiestotal = enemiesinlevel;
         // The first number is kills by the player's side, the second the enemies counted this
         // frame.
         if(!pu.isAxis)	{
-            enemyalive = deadaxis;
+            enemiesdown = deadaxis;
         } else {
-            enemyalive = deadallies;
+            enemiesdown = deadallies;
         }
-        if(enemyalive < 0)	{
-        	enemyalive = 0;
+        if(enemiesdown < 0)	{
+        	enemiesdown = 0;
         }
-        if(otheralive < 0)	{
-        	otheralive = 0;
+        if(enemiestotal < 0)	{
+        	enemiestotal = 0;
         }
-        fillDigits(enemyalive, nr_enemies, 0, 3);
-        fillDigits(otheralive, nr_enemies, 4, 3);
+        fillDigits(enemiesdown, nr_enemies, 0, 3);
+        fillDigits(enemiestotal, nr_enemies, 4, 3);
         
         int alliesleft = aallies-deadallies;
         int numberofallies = aallies;
