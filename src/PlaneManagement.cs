@@ -973,8 +973,8 @@ public class PlaneManagement
 			if(players[ctr].side == SIDE_ALLIES)	{
                 listalliesplanes++;
 			} else {
-				// Marks that the local player is on the axis side. The assignment loop below sets
-				// playerisaxis again for every player.
+				// Marks that the local player is on the axis side; nothing reads playerfound. The
+				// assignment loop below sets playerisaxis for the local player.
 				if(ctr == iam)	{
 					playerfound = true;
 				}
