@@ -50,10 +50,6 @@ public class PlaneManagement
 	private const int    SIDE_ALLIES = 0;
 	private const int    SIDE_AXIS = 1;
 	
-	/// <summary>
-	/// Also used as the warning blink period and as the bomb lead time in seconds, not only for
-	/// achievements.
-	/// </summary>
 	private const float  ACHIEVEMENT_TIMER = 1.5f;
 	private const int    MSG_EXTRAROCKETS = 22;
 	private const int    MSG_ALLIESWIN = 4;
@@ -977,8 +973,8 @@ public class PlaneManagement
 			if(players[ctr].side == SIDE_ALLIES)	{
                 listalliesplanes++;
 			} else {
-				// Marks that the local player is on the axis side. The assignment loop below sets
-				// playerisaxis again for every player.
+				// Marks that the local player is on the axis side; nothing reads playerfound. The
+				// assignment loop below sets playerisaxis for the local player.
 				if(ctr == iam)	{
 					playerfound = true;
 				}
@@ -1077,19 +1073,17 @@ public class PlaneManagement
         if(globals.storymode)	{
 			int aaxisctr = 0;
 			// In story mode only the first 30 axis fighters are active; the rest are switched off.
-			// AI level rises with position in the axis order. In the Main Battle thresholds,
-			// A_ROCKETS_POOL and A_LOCATOR_POOL are used only for their values, 15 and 20.
+			// AI level rises with position in the axis order.
 			for(int ctr = 0 ; ctr < aplanes ; ctr++)	{
 				if(planes[ctr].isAxis)	{
-					int locators = 30;
-					if(aaxisctr >= locators)	{
+					if(aaxisctr >= 30)	{
 						planes[ctr].setActive(false);
 					} else {
 						if(globals.diehardunlocked && globals.diehardmode)	{
 							if(globals.playinglevel == globals.LEVEL_6_MAINBATTLE)	{
 								if(aaxisctr > 23)	{
 									planes[ctr].doIntelLevel(6);
-								} else if(aaxisctr > A_ROCKETS_POOL)	{
+								} else if(aaxisctr > 15)	{
 									planes[ctr].doIntelLevel(5);
 								} else {
 									planes[ctr].doIntelLevel(3);
@@ -1099,7 +1093,7 @@ public class PlaneManagement
 							} else if(globals.playinglevel == globals.LEVEL_4_BIGOFFENSE)	{
 								if(aaxisctr > 22)	{
 									planes[ctr].doIntelLevel(5);
-								} else if(aaxisctr > A_ROCKETS_POOL)	{
+								} else if(aaxisctr > 15)	{
 									planes[ctr].doIntelLevel(4);
 								} else {
 									planes[ctr].doIntelLevel(3);
@@ -1127,13 +1121,13 @@ public class PlaneManagement
 							}
 						} else {
 							if(globals.playinglevel == globals.LEVEL_6_MAINBATTLE)	{
-								if(aaxisctr > A_LOCATOR_POOL)	{
+								if(aaxisctr > 20)	{
 									planes[ctr].doIntelLevel(2);
 								}
 							} else if(globals.playinglevel == globals.LEVEL_4_BIGOFFENSE)	{
 								if(aaxisctr > 22)	{
 									planes[ctr].doIntelLevel(3);
-								} else if(aaxisctr > A_ROCKETS_POOL)	{
+								} else if(aaxisctr > 15)	{
 									planes[ctr].doIntelLevel(2);
 								}
 							} else if(globals.playinglevel == globals.LEVEL_3_V2ATTACK)	{
@@ -1449,11 +1443,11 @@ public class PlaneManagement
 									}
 								}
 							}
-							// Timeline after death: nothing for BOMBING (3 s), then
+							// Timeline after death: nothing for 3 s, then
 							// TAKINGOVER1/2/3 for 1 s each; at 6 s control switches. Example: at
 							// 4.5 s the second message shows. If no candidate was found, the
 							// counter keeps running but nothing switches.
-							float starttime = (float)BOMBING;
+							float starttime = 3f;
 							float duration = 1f;
 							takingoverctr = takingoverctr + refreshtime;
 							if(becomenewplayer && takingoverctr > starttime)	{
@@ -1608,7 +1602,7 @@ public class PlaneManagement
                                 }
                                 if(relcamera && graphics == 5)	{
                                     planeshadowpool[aplaneactive].SetActive(true);
-                                    planeshadowpool[aplaneactive].transform.position = new Vector3(newpos.x-0.2f+crashwobbx, newpos.y+BOMBSPACE+crashwobby, shadowz);
+                                    planeshadowpool[aplaneactive].transform.position = new Vector3(newpos.x-0.2f+crashwobbx, newpos.y+0.25f+crashwobby, shadowz);
                                     planeshadowpool[aplaneactive].transform.rotation = look;
                                     afpshadow.setSpriteRenderer(sr_planeshadowpool[aplaneactive]);
                                     afpshadow.ChangeSprite(picframe);
@@ -1651,7 +1645,7 @@ public class PlaneManagement
 	                        // frame). Fighters at the edge may still use the reserved slots.
 	                        if(alocatoractive < (A_LOCATOR_POOL-reservedlocators-7) || (atedge && alocatoractive < (A_LOCATOR_POOL-reservedlocators)))	{
 							    int framenr = 1+hudplusframe;
-							    Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+							    Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 								if(upd.isAxisPlane())	{
 									framenr++;
 								}
@@ -1693,7 +1687,7 @@ public class PlaneManagement
         if(planes[iam].showIndicator() && arocketsactive < A_ROCKETS_POOL)	{
 			rocketspool[arocketsactive].SetActive(true);
 			afprockets.setSpriteRenderer(sr_rocketspool[arocketsactive]);
-            afprockets.ChangeSprite(INTERACTION_ALLIES3);
+            afprockets.ChangeSprite(33);
             Vector2 rocketpos = planes[iam].getPos();
             Vector2 newrocketpos = cameramanagement.getRelativePos(rocketpos, 0f, Vector2.zero, true);
 			rocketspool[arocketsactive].transform.position = new Vector3(newrocketpos.x, newrocketpos.y, rocketsposz);
@@ -1800,7 +1794,7 @@ public class PlaneManagement
 						// V2 locators use at most 12 slots and draw frame +4.
 						if(!relcamera && !crashed && alocatoractive < 12)	{
 							int framenr = 1;
-							Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+							Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 							framenr += 4;
 							locatorpool[alocatoractive].SetActive(true);
 							locatorpool[alocatoractive].transform.position = new Vector3(locatorpos.x, locatorpos.y, locatorposz);
@@ -1878,7 +1872,7 @@ public class PlaneManagement
 							xb35pool[xb35launchctr].SetActive(true);
 							xb35_airstrippool[xb35launchctr].SetActive(true);
 							xb35_airstrippool[xb35launchctr].transform.parent = xb35pool[xb35launchctr].transform;
-							xb35_airstrippool[xb35launchctr].transform.localPosition = new Vector3(0f, -4.25f, BOMBSPACE);
+							xb35_airstrippool[xb35launchctr].transform.localPosition = new Vector3(0f, -4.25f, 0.25f);
 							int ctr2 = xb35launchctr*2;
 							for(int Gun = 0 ; Gun < A_XB35_GUNS ; Gun++)	{
 								float gunpos = 2.2f;
@@ -1993,7 +1987,7 @@ public class PlaneManagement
 					}
 					if(!onscreen && !crashed && alocatoractive < A_LOCATOR_POOL)	{
 						int framenr = 1+hudplusframe;
-						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 						// Bomber locators use frame +2 and sit 0.2 in front of fighter locators.
 						framenr += 2;
 						locatorpool[alocatoractive].SetActive(true);
@@ -2170,7 +2164,7 @@ public class PlaneManagement
 					}
 					if(!onscreen && !crashed && alocatoractive < A_LOCATOR_POOL)	{
 						int framenr = 1+hudplusframe;
-						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, BOMBSPACE, ref framenr);
+						Vector2 locatorpos = cameramanagement.getCirclePos(newpos, 0f, 0.25f, ref framenr);
 						// Zeppelin locators use frame +3 and sit 0.1 in front of fighter locators.
 						framenr += 3;
 						locatorpool[alocatoractive].SetActive(true);
@@ -2283,10 +2277,10 @@ public class PlaneManagement
 				}
                 if(graphics > 2 && bombervisible)	{
 					// Bombs land where the visible bomber was 1.5 s earlier (position minus
-					// velocity * ACHIEVEMENT_TIMER), with up to ±0.5 of random spread around the
+					// velocity * 1.5), with up to ±0.5 of random spread around the
 					// screen centre.
-					Vector2 bombpos = bomberpos - bombervel* ACHIEVEMENT_TIMER;
-					Vector2 checkpos = new Vector2(randomNumber(-BOMBSPACE-BOMBSPACE, BOMBSPACE+BOMBSPACE), randomNumber(-BOMBSPACE-BOMBSPACE, BOMBSPACE+BOMBSPACE)) + bomberdiepos;
+					Vector2 bombpos = bomberpos - bombervel* 1.5f;
+					Vector2 checkpos = new Vector2(randomNumber(-0.5f, 0.5f), randomNumber(-0.5f, 0.5f)) + bomberdiepos;
 					Bombing bombing = new Bombing(bombpos, checkpos);
 					ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, bombing, PARTICLE_EXPLOSION, bombpos, new Vector2(), 1f, 1f, 1, 2f);
 					if(!globals.nosfx)	{
@@ -2382,7 +2376,7 @@ public class PlaneManagement
 									lightningangle = ufo.getLightningAngle();
 									lightningscale = ufo.getLightningScale();
 									look = Quaternion.Euler (0f, 0f, lightningangle+90);
-									go_ufo_lighting.transform.position = new Vector3(lightningpos.x, lightningpos.y, planez-BOMBSPACE);
+									go_ufo_lighting.transform.position = new Vector3(lightningpos.x, lightningpos.y, planez-0.25f);
 									go_ufo_lighting.transform.rotation = look;
 									go_ufo_lighting.transform.localScale = new Vector3(1f, lightningscale, 1f);
 									sr = go_ufo_lighting.GetComponent<SpriteRenderer>();
@@ -2396,7 +2390,7 @@ public class PlaneManagement
 								if(ufo_interaction > 1 && ufo_interaction < 5)	{
 									Vector2 electropos = planes[iam].getPos();
 									electropos = cameramanagement.getRelativePos(electropos, 0f, Vector2.zero, false);
-									go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planez-BOMBSPACE);
+									go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planez-0.25f);
 									sr = go_ufo_electrocute_player.GetComponent<SpriteRenderer>();
 									afpufo.setSpriteRenderer(sr);
 									afpufo.ChangeSprite(ufo_electrocute_frame[ufo_electrocute_framectr2]);
@@ -2407,7 +2401,7 @@ public class PlaneManagement
 								}
 								if(ufo_interaction == 4)	{
 									go_ufo_electrocute_ufo.SetActive(true);
-									go_ufo_electrocute_ufo.transform.position = new Vector3(newpos.x, newpos.y, planez-BOMBSPACE);
+									go_ufo_electrocute_ufo.transform.position = new Vector3(newpos.x, newpos.y, planez-0.25f);
 									sr = go_ufo_electrocute_ufo.GetComponent<SpriteRenderer>();
 									afpufo.setSpriteRenderer(sr);
 									afpufo.ChangeSprite(ufo_electrocute_frame[ufo_electrocute_framectr]);
@@ -2452,7 +2446,7 @@ public class PlaneManagement
 					Vector2 electropos = planes[iam].getPos();
 					electropos = cameramanagement.getRelativePos(electropos, 0f, Vector2.zero, false);
 					go_ufo_electrocute_player.SetActive(true);
-					go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planeposz-BOMBSPACE);
+					go_ufo_electrocute_player.transform.position = new Vector3(electropos.x, electropos.y, planeposz-0.25f);
 					sr = go_ufo_electrocute_player.GetComponent<SpriteRenderer>();
 					afpufo.setSpriteRenderer(sr);
 					afpufo.ChangeSprite(ufo_electrocute_frame[ufo_electrocute_framectr2]);
@@ -2745,7 +2739,7 @@ public class PlaneManagement
 		if(indicator != -1)	{
 			showachievement = indicator;
 		} else if(showachievement == -1)	{
-			int languish = aallies - deadallies;
+			int alliesalive = aallies - deadallies;
 			if(!achievement_hindenburgdown && azepdead >=1)	{
 				showachievement = 15;
 				achievement_timer = 0f;
@@ -2820,7 +2814,7 @@ public class PlaneManagement
 				} else {
 					gps.doAchievementAndEvent("ACHIEVEMENT_ID_08", "EVENT_ID_08");
 				}
-			} else if(!achievement_only10alliesleft && languish == 10 && aallies > 10)	{
+			} else if(!achievement_only10alliesleft && alliesalive == 10 && aallies > 10)	{
 				showachievement = 19;
 				achievement_timer = 0f;
 				achievement_only10alliesleft = true;
@@ -2829,7 +2823,7 @@ public class PlaneManagement
 				} else {
 					gps.incrementEvent("EVENT_ID_24");
 				}
-			} else if(!achievement_only5alliesleft && languish == 5 && aallies > 5)	{
+			} else if(!achievement_only5alliesleft && alliesalive == 5 && aallies > 5)	{
 				showachievement = 20;
 				achievement_timer = 0f;
 				achievement_only5alliesleft = true;
@@ -2838,7 +2832,7 @@ public class PlaneManagement
 				} else {
 					gps.incrementEvent("EVENT_ID_26");
 				}
-			} else if(!achievement_lastmanstanding && languish == 1 && aallies > 1)	{
+			} else if(!achievement_lastmanstanding && alliesalive == 1 && aallies > 1)	{
 				showachievement = 21;
 				achievement_timer = 0f;
 				achievement_lastmanstanding = true;
@@ -2898,7 +2892,7 @@ public class PlaneManagement
 			warning = MSG_LOWHEALTH;
 		}
 		if(warning > 0)	{
-		    if(warningtimer > ACHIEVEMENT_TIMER)	{
+		    if(warningtimer > 1.5f)	{
 				go_warning.SetActive(true);
 				go_warning.transform.parent = hud.transform;
 				go_warning.transform.position = hud.transform.position;
@@ -3132,9 +3126,9 @@ public class PlaneManagement
                     interactiontimer = 0f;
 		            alliesinteraction = 2;
                     doplaysfx = true;
-				} else if(alliesinteraction == 0 && playtime > BOMBING*0.6f)	{
+				} else if(alliesinteraction == 0 && playtime > 1.8000001f)	{
                     globals.showinteraction = INTERACTION_ALLIES1;
-	                INTERACTION_TIMER = BOMBING+1.0f;
+	                INTERACTION_TIMER = 4f;
                     interactiontimer = 0f;
                     alliesinteraction = 1;
                     doplaysfx = true;
@@ -3250,23 +3244,23 @@ public class PlaneManagement
         }
         fillDigits(rocketsleft, nr_rockets, 0, 2);
         
-        int enemyalive;
-        int otheralive = enemiesinlevel;
+        int enemiesdown;
+        int enemiestotal = enemiesinlevel;
         // The first number is kills by the player's side, the second the enemies counted this
         // frame.
         if(!pu.isAxis)	{
-            enemyalive = deadaxis;
+            enemiesdown = deadaxis;
         } else {
-            enemyalive = deadallies;
+            enemiesdown = deadallies;
         }
-        if(enemyalive < 0)	{
-        	enemyalive = 0;
+        if(enemiesdown < 0)	{
+        	enemiesdown = 0;
         }
-        if(otheralive < 0)	{
-        	otheralive = 0;
+        if(enemiestotal < 0)	{
+        	enemiestotal = 0;
         }
-        fillDigits(enemyalive, nr_enemies, 0, 3);
-        fillDigits(otheralive, nr_enemies, 4, 3);
+        fillDigits(enemiesdown, nr_enemies, 0, 3);
+        fillDigits(enemiestotal, nr_enemies, 4, 3);
         
         int alliesleft = aallies-deadallies;
         int numberofallies = aallies;
@@ -3299,7 +3293,7 @@ public class PlaneManagement
 
         nr_score[0].transform.parent = hud.transform;
         nr_score[0].transform.position = hud.transform.position;
-        nr_score[0].transform.localPosition = new Vector3(onright+BOMBSPACE, ontop-0.6f, locatorposz+0.1f);
+        nr_score[0].transform.localPosition = new Vector3(onright+0.25f, ontop-0.6f, locatorposz+0.1f);
         
         nr_rockets[0].transform.parent = hud.transform;
         nr_rockets[0].transform.position = hud.transform.position;
@@ -3326,7 +3320,7 @@ public class PlaneManagement
 			afpnumbers.setSpriteRenderer(go[start+digits].GetComponent<SpriteRenderer>());
 			afpnumbers.ChangeSprite(ones+1);
 			digits--;
-			value = (int)(value/10);
+			value = value/10;
 		}
 	}
     
@@ -3578,9 +3572,8 @@ public class PlaneManagement
 	public void giveUpgradePoint()
     {
 		if(globals.diehardunlocked && globals.diehardmode)	{
-	        // MSG_TAKINGOVER3 (24) is used here only as the cap on unlocked upgrade points. At the
-	        // cap, only the achievement is sent.
-	        if(globals.unlockedupgradepointdiehardmode < MSG_TAKINGOVER3)	{
+	        // 24 is the cap on unlocked upgrade points. At the cap, only the achievement is sent.
+	        if(globals.unlockedupgradepointdiehardmode < 24)	{
 	            globals.unlockedupgradepointdiehardmode++;
 	            planes[iam].queuAchievement(18);
 	            upgradepointsleft++;
@@ -3591,7 +3584,7 @@ public class PlaneManagement
 	        } else {
 				gps.doAchievementAndEvent("ACHIEVEMENT_ID_17", "EVENT_ID_31");
 	        }
-	    } else if(globals.unlockedupgradepoint < MSG_TAKINGOVER3)	{
+	    } else if(globals.unlockedupgradepoint < 24)	{
             globals.unlockedupgradepoint++;
             planes[iam].queuAchievement(18);
             upgradepointsleft++;
