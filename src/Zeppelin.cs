@@ -110,8 +110,8 @@ public class Zeppelin : IKillable, IMovable
     const int SHIPPART_AENGINES = 4;
     const float SELFDESTRUCT = 7f;
 
-    ShipPart[] engine = new ShipPart[4];
-    ShipPart[] gun = new ShipPart[3];
+    ShipPart[] engine = new ShipPart[SHIPPART_AENGINES];
+    ShipPart[] gun = new ShipPart[SHIPPART_AGUNS];
 
     float selfdestruct = 0.0f;
   
@@ -400,14 +400,14 @@ public class Zeppelin : IKillable, IMovable
         switch (type)
         {
             case SHIPPART_GUN:
-                if (id >= 3) break;
+                if (id >= SHIPPART_AGUNS) break;
 
                 gun[id] = new ShipPart();
                 gun[id].Init(type, PARENTTYPE_ZEPPELIN, this, offset, intellevel);
                 break;
 
             case SHIPPART_ENGINE: 
-                if (id >= 4) break;
+                if (id >= SHIPPART_AENGINES) break;
 
                 engine[id] = new ShipPart();
                 engine[id].Init(type, PARENTTYPE_ZEPPELIN, this, offset, intellevel); 
@@ -420,12 +420,12 @@ public class Zeppelin : IKillable, IMovable
         switch (type)
         {
             case SHIPPART_GUN:
-                if (id >= 3) return false;
+                if (id >= SHIPPART_AGUNS) return false;
 
                 return gun[id].isAlive();
 
             case SHIPPART_ENGINE:
-                if (id >= 4) return false;
+                if (id >= SHIPPART_AENGINES) return false;
 
                 return engine[id].isAlive();
         }
@@ -441,7 +441,7 @@ public class Zeppelin : IKillable, IMovable
     {
         bool val = false;
 
-        for (int id = 0; id < 4; id++)
+        for (int id = 0; id < SHIPPART_AENGINES; id++)
         {
             if (engine[id].isAlive())
             {
@@ -458,12 +458,12 @@ public class Zeppelin : IKillable, IMovable
         switch (type)
         {
             case SHIPPART_GUN:
-                if (id >= 3) return false;
+                if (id >= SHIPPART_AGUNS) return false;
 
                 return gun[id].beingHit();
 
             case SHIPPART_ENGINE:
-                if (id >= 4) return false;
+                if (id >= SHIPPART_AENGINES) return false;
 
                 return engine[id].beingHit();
         }
@@ -479,7 +479,7 @@ public class Zeppelin : IKillable, IMovable
     {
         int c = 0;
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < SHIPPART_AENGINES; i++)
         {
             if (engine[i].isAlive())
             { 
@@ -498,14 +498,14 @@ public class Zeppelin : IKillable, IMovable
 
     public float getGunAngle(int id)
     {
-        if (id >= 3) return 0;
+        if (id >= SHIPPART_AGUNS) return 0;
 
         return gun[id].getAngle();
     }
 
     public float getGunRecoil(int id)
     {
-        if (id >= 3) return 0;
+        if (id >= SHIPPART_AGUNS) return 0;
 
         return gun[id].getRecoil();
     }
@@ -713,7 +713,7 @@ public class Zeppelin : IKillable, IMovable
                             ParticleManagement particlemanagement,
                             int arocketsactive, Rocket[] rockets)
     {
-        for (int id = 0; id < 3; ++id)
+        for (int id = 0; id < SHIPPART_AGUNS; ++id)
         {
            gun[id].MUpdate(timespeed, onCamera, pos, new Vector2(velocityx, velocityy), angle, onCamera,
                                                  enemies, aplanes, alliesPID, axisPID,
@@ -725,7 +725,7 @@ public class Zeppelin : IKillable, IMovable
                               ParticleManagement particlemanagement,
                               int arocketsactive, Rocket[] rockets)
     {
-        for (int id = 0; id < 4; ++id)
+        for (int id = 0; id < SHIPPART_AENGINES; ++id)
         {
            engine[id].MUpdate(timespeed, onCamera, pos, new Vector2(velocityx, velocityy), angle, onCamera,
                                                  enemies, aplanes, alliesPID, axisPID,
@@ -1313,12 +1313,12 @@ public class Zeppelin : IKillable, IMovable
 
         bw.Write(tokres);
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SHIPPART_AGUNS; i++)
         {
             gun[i].saveShippartVars(bw);
         }
 
-         for (int i = 0; i < 4; i++)
+         for (int i = 0; i < SHIPPART_AENGINES; i++)
         {
             engine[i].saveShippartVars(bw);
         }
@@ -1364,13 +1364,13 @@ public class Zeppelin : IKillable, IMovable
             return false;
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SHIPPART_AGUNS; i++)
         {
             if (!gun[i].loadShippartVars(br))
                 return false;
         }
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < SHIPPART_AENGINES; i++)
         {
             if (!engine[i].loadShippartVars(br))
                 return false;
