@@ -390,7 +390,7 @@ public class V2rocket : IKillable
                 {
                     if (crashing >= crashinganim)
                     {
-                        ParticleManagement.Instance.newParticle(1, this, 1, pos, new UnityEngine.Vector2(0f, 0f), 5f, 1f, 2, 5f);
+                        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION, pos, new UnityEngine.Vector2(0f, 0f), 5f, 1f, 2, 5f);
 
                         if (PlaneManagement.Instance != null)
                         {
@@ -453,7 +453,7 @@ public class V2rocket : IKillable
                 // type 2.
                 if (crashed || crashing > crashingoffset)
                     type = 2;
-                ParticleManagement.Instance.newParticle(2, this, 2, pos, new UnityEngine.Vector2(velocityx, velocityy), scaleinc, angle, type, 2f);
+                ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new UnityEngine.Vector2(velocityx, velocityy), scaleinc, angle, type, 2f);
                 smokedelay = 0f;
             }
         }
@@ -747,7 +747,7 @@ public class V2rocket : IKillable
         // false, stillRender returns false and doIntelLevel does nothing.
         crashing = 1f;
 
-        ParticleManagement.Instance.newParticle(1, this, 1, pos, new UnityEngine.Vector2(velocityx * 0.1f, velocityy * 0.1f), 7f, 1f, 1, 7f);//PARTICLE_PLANEEXPLOSION
+        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION, pos, new UnityEngine.Vector2(velocityx * 0.1f, velocityy * 0.1f), 7f, 1f, 1, 7f);
 
         smoking = false;
         crashed = true;

@@ -308,11 +308,11 @@ public class Zeppelin : IKillable, IMovable
 
         // Each call fires two bursts. Slot i is one side of the hull and slot i + 18 is the
         // mirrored point on the other side, as laid out by buildExplosions.
-        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, 1, 
+        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION, 
             new Vector2(pos.x + ep[e + explocntr].x, pos.y + ep[e + explocntr].y),
                 new Vector2(0, 0), randomNumber(4.0f, 7.0f), 1.0f, 1, 2.0f);
 
-        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, 1,
+        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
             new Vector2(pos.x + ep[e + explocntr + MAXEXPLOSIONS].x, pos.y + ep[e + explocntr + MAXEXPLOSIONS].y),
                 new Vector2(0, 0), randomNumber(4.0f, 10.0f), 1.0f, 1, 2.0f);
 
@@ -871,7 +871,7 @@ public class Zeppelin : IKillable, IMovable
                 {
                     if (crashing >=  crashinganim)
                     {
-                        ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, 0, pos,
+                        ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, PARTICLE_EXPLOSION, pos,
                                                                     new Vector2(velocityx, velocityy), 1.0f, 1.0f, 1, 2.0f);
                         smoking = false;
                         crashed = true;
