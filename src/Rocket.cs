@@ -533,7 +533,7 @@ public class Rocket : IKillable, IMovable
             }
 
             // Flips between frames 30 and 31 roughly every 2 units of scaled time.
-            if (animdelay > 2)
+            if (animdelay > animdelaymax)
             {
                 animdelay = 0;
 
