@@ -133,8 +133,8 @@ public class Xb35 : IKillable, IMovable
     const int SHIPPART_AGUNS = 2;
     const int SHIPPART_AENGINES = 6;
 
-    ShipPart[] engine = new ShipPart[6];
-    ShipPart[] gun = new ShipPart[2];
+    ShipPart[] engine = new ShipPart[SHIPPART_AENGINES];
+    ShipPart[] gun = new ShipPart[SHIPPART_AGUNS];
 
     const float SELFDESTRUCT = 7f;
     bool render = true;
