@@ -854,7 +854,7 @@ public class Xb35 : IKillable, IMovable
                         {
                             PlaneManagement.Instance.giveUpgradePoint();
                         }
-                        PlaneManagement.Instance.launchsequencedelay[id] = playinghitdelaymax;
+                        PlaneManagement.Instance.launchsequencedelay[id] = 30f;
                     }
                 }
 
@@ -1095,7 +1095,7 @@ public class Xb35 : IKillable, IMovable
     /// </summary>
     public bool beingHit()
     {
-        return playinghitdelay > 0f && playinghitdelay < playinghitdelaymax - 27f;
+        return playinghitdelay > 0f && playinghitdelay < 3f;
     }
 
     public int myId()

@@ -241,9 +241,9 @@ public class Zeppelin : IKillable, IMovable
         {
             bulletdamage -= 2.5f;
 
-            if (canHardcore && bulletdamage < playinghitdelaymax)
+            if (canHardcore && bulletdamage < 30)
             {
-                bulletdamage = playinghitdelaymax;
+                bulletdamage = 30;
             }
             else if (bulletdamage < 2.5f)
             {
