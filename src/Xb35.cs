@@ -316,10 +316,10 @@ public class Xb35 : IKillable, IMovable
 
         ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
             pos + explosion[delay + explocntr], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
-            PARENTTYPE_XB35, 2f);
+            1, 2f);
         ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
             pos + explosion[delay + explocntr + explosions], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
-            PARENTTYPE_XB35, 2f);
+            1, 2f);
 
         explocntr++;
         return true;
@@ -1017,7 +1017,7 @@ public class Xb35 : IKillable, IMovable
                     {
                         ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, PARTICLE_EXPLOSION,
                             pos, new UnityEngine.Vector2(velocityx, velocityy), 1f, 1f,
-                            PARENTTYPE_XB35, 2f);
+                            1, 2f);
                         smoking = false;
                         crashed = true;
                     }
