@@ -1233,11 +1233,11 @@ public class Xb35 : IKillable, IMovable
         {
             return 1;
         }
-        if (a >= 90f && a < spriteRotationOffset)
+        if (a >= 90f && a < 180f)
         {
             return 2;
         }
-        if (a >= spriteRotationOffset && a < 270f)
+        if (a >= 180f && a < 270f)
         {
             return 3;
         }
@@ -1254,8 +1254,7 @@ public class Xb35 : IKillable, IMovable
     }
 
     /// <summary>
-    /// Returns the signed turn from a to b about the origin in (-180, 180]. Here
-    /// spriteRotationOffset only stands for 180.
+    /// Returns the signed turn from a to b about the origin in (-180, 180].
     /// </summary>
     public float getAngleBetween(float ax, float ay, float bx, float by)
     {
@@ -1266,7 +1265,7 @@ public class Xb35 : IKillable, IMovable
         secondAngle *= RAD2DEG;
         float angle = secondAngle - firstAngle;
 
-        if (angle > spriteRotationOffset)
+        if (angle > 180f)
         {
             angle -= 360f;
         }
@@ -1376,7 +1375,7 @@ public class Xb35 : IKillable, IMovable
             // Maps the target heading to 0..360 so it compares with angle.
             if (anglediff < 0f)
             {
-                anglediff += spriteRotationOffset*2;
+                anglediff += 360f;
             }
 
             // Clockwise and counter-clockwise distances in whole degrees. The ship turns the
@@ -1433,7 +1432,7 @@ public class Xb35 : IKillable, IMovable
             {
                 // Inside the deadband, it still nudges toward the waypoint's y, depending on which
                 // half of the circle the heading is in.
-                if (angle >= spriteRotationOffset)
+                if (angle >= 180f)
                 {
                     if (waypointy > pos.y)
                     {
