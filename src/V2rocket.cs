@@ -155,8 +155,8 @@ public class V2rocket : IKillable
         // The start position is spread by id, so rockets with different ids start at different
         // heights and x positions. For example, id 4 starts near x = 80, y = 300, with random
         // jitter added.
-        startpos.y = 300f + ((float)(myid - 4)) * 20f + randomNumber(-20f, 20f);
-        startpos.x = 20f * (float)myid + randomNumber(-10f, 10f);
+        startpos.y = 300f + (myid - 4) * 20f + randomNumber(-20f, 20f);
+        startpos.x = 20f * myid + randomNumber(-10f, 10f);
 
         pos = startpos;
 

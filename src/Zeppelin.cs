@@ -1126,8 +1126,8 @@ public class Zeppelin : IKillable, IMovable
     /// </summary>
     public float getAngleBetween(float ax, float ay, float bx, float by)
     {
-        float aAngleInRadians = (float)Mathf.Atan2(ay, ax);
-        float bAngleInRadians = (float)Mathf.Atan2(by, bx);
+        float aAngleInRadians = Mathf.Atan2(ay, ax);
+        float bAngleInRadians = Mathf.Atan2(by, bx);
 
         aAngleInRadians *= RAD2DEG;
         bAngleInRadians *= RAD2DEG;
