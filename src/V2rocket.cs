@@ -534,7 +534,6 @@ public class V2rocket : IKillable
 
     public bool doRocketHit(IKillable enemy)
     {
-        bool crashedOldTwat = false;
         if (life > 0f && crashing == 0f)
         {
             // Rocket damage is multiplied by 7.5 compared with bullet damage. As for bullets, the
@@ -571,7 +570,7 @@ public class V2rocket : IKillable
                     CameraManagement.Instance.setRumble(2, 3);
             }
         }
-        return crashedOldTwat;
+        return false;
     }
 
     public bool doHit(IKillable enemy)
