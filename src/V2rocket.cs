@@ -340,7 +340,7 @@ public class V2rocket : IKillable
         // not used.
         float  delta = UnityEngine.Time.deltaTime * 50f * timespeed;
         float f11 = delta * 0.5f * timespeed;
-        float f12 = delta * 4.0f;
+        float crashingstep = delta * 4.0f;
         float scaleinc = 1f;
 
         if (!crashed)
@@ -382,7 +382,7 @@ public class V2rocket : IKillable
             pos.y += velocityy * UnityEngine.Time.deltaTime * timespeed;
 
             // Crash sequence: every time crashingdelay passes crashingdelaymax, crashing steps up
-            // by f12 until it reaches crashinganim (36). At that point the city loses life, a
+            // by crashingstep until it reaches crashinganim (36). At that point the city loses life, a
             // sound plays and the rocket is marked crashed.
             if (crashing > 0)
             {
@@ -419,7 +419,7 @@ public class V2rocket : IKillable
                         {
                             if (velocity > 1f)
                                 velocity -= 0.05f;
-                            crashing += f12;
+                            crashing += crashingstep;
                             scaleinc += crashing * 0.025f;
                         }
                     }
@@ -448,12 +448,12 @@ public class V2rocket : IKillable
             smokedelay += delta;
             if (smokedelay > smokedelaymax)
             {
-                int type = 1;
+                int layer = 1;
                 // After the crash or late in the crash sequence, the smoke particle switches to
-                // type 2.
+                // layer 2.
                 if (crashed || crashing > crashingoffset)
-                    type = 2;
-                ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new UnityEngine.Vector2(velocityx, velocityy), scaleinc, angle, type, 2f);
+                    layer = 2;
+                ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new UnityEngine.Vector2(velocityx, velocityy), scaleinc, angle, layer, 2f);
                 smokedelay = 0f;
             }
         }
