@@ -180,12 +180,12 @@ public class ParticleManagement {
                     planeexplosionpool[aplaneexplosionactive].SetActive(true);
                     // The layer chosen at spawn selects the depth; any other value leaves the
                     // position from the previous frame's use of this slot.
-                    int planetype = p.getOnWhatLayer();
-                    if(planetype== SMOKELAYER) {
+                    int layer = p.getOnWhatLayer();
+                    if(layer== SMOKELAYER) {
                         planeexplosionpool[aplaneexplosionactive].transform.position = new Vector3(newpos.x, newpos.y, smokeposz);
-                    } else if(planetype == EXPLOSIONLAYER) {
+                    } else if(layer == EXPLOSIONLAYER) {
                         planeexplosionpool[aplaneexplosionactive].transform.position = new Vector3(newpos.x, newpos.y, explosionposz);
-                    } else if(planetype == PLANEEXPLOSIONLAYER) {
+                    } else if(layer == PLANEEXPLOSIONLAYER) {
                         planeexplosionpool[aplaneexplosionactive].transform.position = new Vector3(newpos.x, newpos.y, planeexplosionposz);
                     }
                         float newscale = p.getScale();
@@ -209,29 +209,29 @@ public class ParticleManagement {
                 Particle p = smoke.particle[i];
                 p.update(timespeed);
                 count++;
-                IKillable parto = p.getOwner();
+                IKillable owner = p.getOwner();
                 Vector2 relEnemyPos = new Vector2(0,0);
                 float relEnemyrash = 0;
-                if (parto != null)
+                if (owner != null)
                 {
-                    relEnemyPos = parto.getDiePos();
-                    relEnemyrash = parto.getChrashing();
+                    relEnemyPos = owner.getDiePos();
+                    relEnemyrash = owner.getChrashing();
                 }
                 // A missing owner is treated as not crashing, located at the origin.
                 Vector2 newpos = CameraManagement.Instance.getRelativePos(p.getPos(), relEnemyrash , relEnemyPos);
                 if (CameraManagement.Instance.onCamera(newpos, OFFSET_SMOKE))
                 {
                     smokepool[asmokeactive].SetActive(true);
-                    int planetype = p.getOnWhatLayer();
-                    if (planetype == SMOKELAYER)
+                    int layer = p.getOnWhatLayer();
+                    if (layer == SMOKELAYER)
                     {
                         smokepool[asmokeactive].transform.position = new Vector3(newpos.x, newpos.y, smokeposz);
                     }
-                    else if (planetype == EXPLOSIONLAYER)
+                    else if (layer == EXPLOSIONLAYER)
                     {
                         smokepool[asmokeactive].transform.position = new Vector3(newpos.x, newpos.y, explosionposz);
                     }
-                    else if (planetype == PLANEEXPLOSIONLAYER)
+                    else if (layer == PLANEEXPLOSIONLAYER)
                     {
                         smokepool[asmokeactive].transform.position = new Vector3(newpos.x, newpos.y, planeexplosionposz);
                     }
