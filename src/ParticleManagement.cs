@@ -144,11 +144,11 @@ public class ParticleManagement {
             bulletpool[j].SetActive(false);
         }
         abulletactive = 0;
-        bool stop = true;
+        bool explosionroom = true;
         for(int i=0; i< explosion.aparticles; i++) {
             // Once the render pool fills, the remaining particles are not only hidden but also not
             // updated that frame, so they freeze until space frees.
-            if(stop && explosion.particle[i].isActive()) {
+            if(explosionroom && explosion.particle[i].isActive()) {
                 Particle p = explosion.particle[i];
                 p.update(timespeed);
                 // Explosion positions are relative to an owner that crashes; a null owner throws
@@ -162,15 +162,15 @@ public class ParticleManagement {
                     afp.ChangeSprite(p.getAnimationFrame());
                     aexplosionactive++;
                     if(aexplosionactive >= A_PARTICLE_EXPLOSION) {
-                        stop = false;
+                        explosionroom = false;
                     }
                 }
             }
         }
-        bool stop2 = true;
+        bool planeexplosionroom = true;
         for (int i = 0; i < planeexplosion.aparticles; i++)
         {
-            if (stop2 && planeexplosion.particle[i].isActive())
+            if (planeexplosionroom && planeexplosion.particle[i].isActive())
             {
                 Particle p = planeexplosion.particle[i];
                 p.update(timespeed);
@@ -195,16 +195,16 @@ public class ParticleManagement {
                     aplaneexplosionactive++;
                     if (aplaneexplosionactive >= A_PARTICLE_PLANEEXPLOSION)
                     {
-                        stop2 = false;
+                        planeexplosionroom = false;
                     }
                 }
             }
         }
-        bool stop3 = true;
+        bool smokeroom = true;
         int count = 0;
         for (int i = 0; i < smoke.aparticles; i++)
         {
-            if (stop3 && smoke.particle[i].isActive())
+            if (smokeroom && smoke.particle[i].isActive())
             {
                 Particle p = smoke.particle[i];
                 p.update(timespeed);
@@ -248,15 +248,15 @@ public class ParticleManagement {
                     asmokeactive++;
                     if (asmokeactive >= A_PARTICLE_SMOKE)
                     {
-                        stop3 = false;
+                        smokeroom = false;
                     }
                 }
 
             }
         }
-        bool stop4 = true;
+        bool bulletroom = true;
         for(int i=0; i< alliesbullets.aparticles; i++) {
-            if(stop4 && alliesbullets.particle[i].isActive()) {
+            if(bulletroom && alliesbullets.particle[i].isActive()) {
                 Particle p = alliesbullets.particle[i];
                 p.update(timespeed);
                 Vector2 newpos = CameraManagement.Instance.getRelativePos(p.getPos());
@@ -272,7 +272,7 @@ public class ParticleManagement {
                     afp.ChangeSprite(p.getAnimationFrame());
                     abulletactive++;
                     if(abulletactive >= A_PARTICLE_BULLET) {
-                            stop4 = false;
+                            bulletroom = false;
                     }
                 }
                 else
@@ -286,7 +286,7 @@ public class ParticleManagement {
                 }
             }
         }
-        // Axis bullets continue with the same stop4 flag and counter, so when allied bullets fill
+        // Axis bullets continue with the same bulletroom flag and counter, so when allied bullets fill
         // the render pool, axis bullets are not drawn; they still fly on and expire.
         for (int i = 0; i < axisbullets.aparticles; i++)
         {
@@ -295,7 +295,7 @@ public class ParticleManagement {
                 Particle p = axisbullets.particle[i];
                 p.update(timespeed);
                 Vector2 newpos = CameraManagement.Instance.getRelativePos(p.getPos());
-                if (stop4 && CameraManagement.Instance.onCamera(newpos, OFFSET_BULLET))
+                if (bulletroom && CameraManagement.Instance.onCamera(newpos, OFFSET_BULLET))
                 {
                     bulletpool[abulletactive].SetActive(true);
                     bulletpool[abulletactive].transform.position = new Vector3(newpos.x, newpos.y, bulletposz);
@@ -306,7 +306,7 @@ public class ParticleManagement {
                     abulletactive++;
                     if (abulletactive >= A_PARTICLE_BULLET)
                     {
-                        stop4 = false;
+                        bulletroom = false;
                     }
                 }
             }
