@@ -435,10 +435,10 @@ public class Xb35 : IKillable, IMovable
     }
 
     /// <summary>
-    /// True when at least one engine is alive, not only when all are. isAlive and getActive depend
+    /// True when at least one engine is alive. isAlive and getActive depend
     /// on this meaning.
     /// </summary>
-    public bool areAllEnginesAlive()
+    public bool isAnyEngineAlive()
     {
         bool atleastoneengine = false;
         for (int i = 0; i < SHIPPART_AENGINES; i++)
@@ -608,7 +608,7 @@ public class Xb35 : IKillable, IMovable
 
     public bool isAlive()
     {
-        return areAllEnginesAlive();
+        return isAnyEngineAlive();
     }
 
     public UnityEngine.Vector2 getPos()

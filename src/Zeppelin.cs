@@ -434,10 +434,10 @@ public class Zeppelin : IKillable, IMovable
     }
 
     /// <summary>
-    /// Despite the name, this returns true while at least one engine is alive. isAlive and
+    /// Returns true while at least one engine is alive. isAlive and
     /// getActive rely on that result.
     /// </summary>
-    public bool areAllEnginesAlive()
+    public bool isAnyEngineAlive()
     {
         bool val = false;
 
@@ -554,7 +554,7 @@ public class Zeppelin : IKillable, IMovable
 
     public bool isAlive()
     {
-        return areAllEnginesAlive();
+        return isAnyEngineAlive();
     }
 
     public Vector2 getPos()
