@@ -227,7 +227,7 @@ public class Particle {
                         animdelay = 0f;
                         anim++;
                         // The test adds animstart to anim, which also begins at animstart, so with
-                        // start 1 and end 23 it ends after anim passes 22, about 21 steps.
+                        // start 1 and end 23 it ends when anim passes 22, after 22 steps.
                         if (animstart + anim > animend) {
                             active = false;
                             anim = animend - 1;
