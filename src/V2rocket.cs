@@ -601,7 +601,6 @@ public class V2rocket : IKillable
                             PlaneManagement.Instance.giveUpgradePoint();
                     }
 
-                    //BT-13
                     globals.aunlockedupgradekills++;
                     // Each time the kill goal is reached, one upgrade point is given, up to 30,
                     // and the goal moves through 3, 5, 10 up to 45. Any other value jumps to 50.
@@ -685,7 +684,6 @@ public class V2rocket : IKillable
 
                         globals.aunlockedupgradekills = 0;
                     }
-                    //BT-13 end
                 }
             }
             return true;
@@ -1052,7 +1050,6 @@ public class V2rocket : IKillable
         bw.Write(norendertime);
         bw.Write(myid);
 
-        //BT-13
         string md5hash = "pr" + crashed + "ot" + exploded + "e" + life + "c" + crashing + "t" + angle +
             "nzi" + isActive + "ez" + waypointx + "mo" + waypointy + "th";
         string md5 = UtilityFunctions.Md5Sum(md5hash);
@@ -1091,7 +1088,6 @@ public class V2rocket : IKillable
         norendertime = br.ReadSingle();
         myid = br.ReadInt32();
 
-        //BT-13
         string md5 = br.ReadString();
         // This string must be built exactly as in saveV2Vars, with the same tags, fields and
         // order, or every load is reported as corrupt.
@@ -1105,7 +1101,6 @@ public class V2rocket : IKillable
             globals.SaveFileCorrupt();
             return false;
         }
-        //BT-13 end
 
         return true;
     }
