@@ -793,8 +793,8 @@ public class Zeppelin : IKillable, IMovable
                 if (selfdestruct > SELFDESTRUCT)
                 {
                     // delta is deltaTime × 50 × timespeed, so a threshold of 1.0 is about one
-                    // fiftieth of a second at timespeed 1. The 36 bursts therefore finish in well
-                    // under a second.
+                    // fiftieth of a second at timespeed 1. A burst needs more than that, so at 50 fps
+                    // one comes every other frame and the 36 bursts take about 1.4 seconds.
                     explosionsdelay += delta;
 
                     if (explosionsdelay > EXPLOSIONSDELAY)
