@@ -760,8 +760,7 @@ public class Zeppelin : IKillable, IMovable
                               ParticleManagement particlemanagement,
                               int arocketsactive, Rocket[] rockets, int currentlevel)
     {    
-        float kp = 50.0f;
-        float delta = Time.deltaTime * kp * timespeed;
+        float delta = Time.deltaTime * 50.0f * timespeed;
 
         float anglescale = 1;
 
