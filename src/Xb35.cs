@@ -257,7 +257,7 @@ public class Xb35 : IKillable, IMovable
     {
         const int explosions = 18;
         UnityEngine.Vector2[] explosion = null;
-        int delay = 0;
+        int offset = 0;
 
         // Each stage's points are rotated into the current heading only on its first step. A stage
         // keeps that rotation even if the ship keeps turning during it.
@@ -284,8 +284,8 @@ public class Xb35 : IKillable, IMovable
 
             doscale = true;
             // The offset keeps the index in 0..17 for the stage. For example, explocntr 20 gives
-            // delay -18, so points 2 and 20 of explosions2 are used.
-            delay = -explosions;
+            // offset -18, so points 2 and 20 of explosions2 are used.
+            offset = -explosions;
             if (scale > 0f)
             {
                 // Shrinks by 0.025 per step in stage two, so 18 steps take the scale from 1 to
@@ -302,7 +302,7 @@ public class Xb35 : IKillable, IMovable
             // The third stage hides the sprite and leaves only the explosions.
             render = false;
             explosion = explosions3;
-            delay = -(explosions + explosions);
+            offset = -(explosions + explosions);
         }
         else
         {
@@ -315,10 +315,10 @@ public class Xb35 : IKillable, IMovable
         }
 
         ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
-            pos + explosion[delay + explocntr], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
+            pos + explosion[offset + explocntr], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
             1, 2f);
         ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
-            pos + explosion[delay + explocntr + explosions], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
+            pos + explosion[offset + explocntr + explosions], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
             1, 2f);
 
         explocntr++;
