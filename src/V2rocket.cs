@@ -155,8 +155,8 @@ public class V2rocket : IKillable
         // The start position is spread by id, so rockets with different ids start at different
         // heights and x positions. For example, id 4 starts near x = 80, y = 300, with random
         // jitter added.
-        startpos.y = 300f + ((float)(myid - 4)) * 20f + randomNumber(-20f, 20f);
-        startpos.x = 20f * (float)myid + randomNumber(-10f, 10f);
+        startpos.y = 300f + (myid - 4) * 20f + randomNumber(-20f, 20f);
+        startpos.x = 20f * myid + randomNumber(-10f, 10f);
 
         pos = startpos;
 
@@ -340,7 +340,7 @@ public class V2rocket : IKillable
         // not used.
         float  delta = UnityEngine.Time.deltaTime * 50f * timespeed;
         float f11 = delta * 0.5f * timespeed;
-        float f12 = delta * 4.0f;
+        float crashingstep = delta * 4.0f;
         float scaleinc = 1f;
 
         if (!crashed)
@@ -382,7 +382,7 @@ public class V2rocket : IKillable
             pos.y += velocityy * UnityEngine.Time.deltaTime * timespeed;
 
             // Crash sequence: every time crashingdelay passes crashingdelaymax, crashing steps up
-            // by f12 until it reaches crashinganim (36). At that point the city loses life, a
+            // by crashingstep until it reaches crashinganim (36). At that point the city loses life, a
             // sound plays and the rocket is marked crashed.
             if (crashing > 0)
             {
@@ -390,7 +390,7 @@ public class V2rocket : IKillable
                 {
                     if (crashing >= crashinganim)
                     {
-                        ParticleManagement.Instance.newParticle(1, this, 1, pos, new UnityEngine.Vector2(0f, 0f), 5f, 1f, 2, 5f);
+                        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION, pos, new UnityEngine.Vector2(0f, 0f), 5f, 1f, 2, 5f);
 
                         if (PlaneManagement.Instance != null)
                         {
@@ -419,7 +419,7 @@ public class V2rocket : IKillable
                         {
                             if (velocity > 1f)
                                 velocity -= 0.05f;
-                            crashing += f12;
+                            crashing += crashingstep;
                             scaleinc += crashing * 0.025f;
                         }
                     }
@@ -448,12 +448,12 @@ public class V2rocket : IKillable
             smokedelay += delta;
             if (smokedelay > smokedelaymax)
             {
-                int type = 1;
+                int layer = 1;
                 // After the crash or late in the crash sequence, the smoke particle switches to
-                // type 2.
+                // layer 2.
                 if (crashed || crashing > crashingoffset)
-                    type = 2;
-                ParticleManagement.Instance.newParticle(2, this, 2, pos, new UnityEngine.Vector2(velocityx, velocityy), scaleinc, angle, type, 2f);
+                    layer = 2;
+                ParticleManagement.Instance.newParticle(PARTICLE_SMOKE, this, PARTICLE_SMOKE, pos, new UnityEngine.Vector2(velocityx, velocityy), scaleinc, angle, layer, 2f);
                 smokedelay = 0f;
             }
         }
@@ -534,7 +534,6 @@ public class V2rocket : IKillable
 
     public bool doRocketHit(IKillable enemy)
     {
-        bool crashedOldTwat = false;
         if (life > 0f && crashing == 0f)
         {
             // Rocket damage is multiplied by 7.5 compared with bullet damage. As for bullets, the
@@ -571,7 +570,7 @@ public class V2rocket : IKillable
                     CameraManagement.Instance.setRumble(2, 3);
             }
         }
-        return crashedOldTwat;
+        return false;
     }
 
     public bool doHit(IKillable enemy)
@@ -602,7 +601,6 @@ public class V2rocket : IKillable
                             PlaneManagement.Instance.giveUpgradePoint();
                     }
 
-                    //BT-13
                     globals.aunlockedupgradekills++;
                     // Each time the kill goal is reached, one upgrade point is given, up to 30,
                     // and the goal moves through 3, 5, 10 up to 45. Any other value jumps to 50.
@@ -686,7 +684,6 @@ public class V2rocket : IKillable
 
                         globals.aunlockedupgradekills = 0;
                     }
-                    //BT-13 end
                 }
             }
             return true;
@@ -747,7 +744,7 @@ public class V2rocket : IKillable
         // false, stillRender returns false and doIntelLevel does nothing.
         crashing = 1f;
 
-        ParticleManagement.Instance.newParticle(1, this, 1, pos, new UnityEngine.Vector2(velocityx * 0.1f, velocityy * 0.1f), 7f, 1f, 1, 7f);//PARTICLE_PLANEEXPLOSION
+        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION, pos, new UnityEngine.Vector2(velocityx * 0.1f, velocityy * 0.1f), 7f, 1f, 1, 7f);
 
         smoking = false;
         crashed = true;
@@ -1053,7 +1050,6 @@ public class V2rocket : IKillable
         bw.Write(norendertime);
         bw.Write(myid);
 
-        //BT-13
         string md5hash = "pr" + crashed + "ot" + exploded + "e" + life + "c" + crashing + "t" + angle +
             "nzi" + isActive + "ez" + waypointx + "mo" + waypointy + "th";
         string md5 = UtilityFunctions.Md5Sum(md5hash);
@@ -1092,7 +1088,6 @@ public class V2rocket : IKillable
         norendertime = br.ReadSingle();
         myid = br.ReadInt32();
 
-        //BT-13
         string md5 = br.ReadString();
         // This string must be built exactly as in saveV2Vars, with the same tags, fields and
         // order, or every load is reported as corrupt.
@@ -1106,7 +1101,6 @@ public class V2rocket : IKillable
             globals.SaveFileCorrupt();
             return false;
         }
-        //BT-13 end
 
         return true;
     }

@@ -133,8 +133,8 @@ public class Xb35 : IKillable, IMovable
     const int SHIPPART_AGUNS = 2;
     const int SHIPPART_AENGINES = 6;
 
-    ShipPart[] engine = new ShipPart[6];
-    ShipPart[] gun = new ShipPart[2];
+    ShipPart[] engine = new ShipPart[SHIPPART_AENGINES];
+    ShipPart[] gun = new ShipPart[SHIPPART_AGUNS];
 
     const float SELFDESTRUCT = 7f;
     bool render = true;
@@ -257,7 +257,7 @@ public class Xb35 : IKillable, IMovable
     {
         const int explosions = 18;
         UnityEngine.Vector2[] explosion = null;
-        int delay = 0;
+        int offset = 0;
 
         // Each stage's points are rotated into the current heading only on its first step. A stage
         // keeps that rotation even if the ship keeps turning during it.
@@ -284,8 +284,8 @@ public class Xb35 : IKillable, IMovable
 
             doscale = true;
             // The offset keeps the index in 0..17 for the stage. For example, explocntr 20 gives
-            // delay -18, so points 2 and 20 of explosions2 are used.
-            delay = -explosions;
+            // offset -18, so points 2 and 20 of explosions2 are used.
+            offset = -explosions;
             if (scale > 0f)
             {
                 // Shrinks by 0.025 per step in stage two, so 18 steps take the scale from 1 to
@@ -302,7 +302,7 @@ public class Xb35 : IKillable, IMovable
             // The third stage hides the sprite and leaves only the explosions.
             render = false;
             explosion = explosions3;
-            delay = -(explosions + explosions);
+            offset = -(explosions + explosions);
         }
         else
         {
@@ -315,11 +315,11 @@ public class Xb35 : IKillable, IMovable
         }
 
         ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
-            pos + explosion[delay + explocntr], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
-            PARENTTYPE_XB35, 2f);
+            pos + explosion[offset + explocntr], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
+            1, 2f);
         ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
-            pos + explosion[delay + explocntr + explosions], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
-            PARENTTYPE_XB35, 2f);
+            pos + explosion[offset + explocntr + explosions], UnityEngine.Vector2.zero, randomNumber(6f, 10f), 1f,
+            1, 2f);
 
         explocntr++;
         return true;
@@ -435,10 +435,10 @@ public class Xb35 : IKillable, IMovable
     }
 
     /// <summary>
-    /// True when at least one engine is alive, not only when all are. isAlive and getActive depend
+    /// True when at least one engine is alive. isAlive and getActive depend
     /// on this meaning.
     /// </summary>
-    public bool areAllEnginesAlive()
+    public bool isAnyEngineAlive()
     {
         bool atleastoneengine = false;
         for (int i = 0; i < SHIPPART_AENGINES; i++)
@@ -608,7 +608,7 @@ public class Xb35 : IKillable, IMovable
 
     public bool isAlive()
     {
-        return areAllEnginesAlive();
+        return isAnyEngineAlive();
     }
 
     public UnityEngine.Vector2 getPos()
@@ -854,7 +854,7 @@ public class Xb35 : IKillable, IMovable
                         {
                             PlaneManagement.Instance.giveUpgradePoint();
                         }
-                        PlaneManagement.Instance.launchsequencedelay[id] = playinghitdelaymax;
+                        PlaneManagement.Instance.launchsequencedelay[id] = 30f;
                     }
                 }
 
@@ -1017,7 +1017,7 @@ public class Xb35 : IKillable, IMovable
                     {
                         ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, PARTICLE_EXPLOSION,
                             pos, new UnityEngine.Vector2(velocityx, velocityy), 1f, 1f,
-                            PARENTTYPE_XB35, 2f);
+                            1, 2f);
                         smoking = false;
                         crashed = true;
                     }
@@ -1095,7 +1095,7 @@ public class Xb35 : IKillable, IMovable
     /// </summary>
     public bool beingHit()
     {
-        return playinghitdelay > 0f && playinghitdelay < playinghitdelaymax - 27f;
+        return playinghitdelay > 0f && playinghitdelay < 3f;
     }
 
     public int myId()
@@ -1233,11 +1233,11 @@ public class Xb35 : IKillable, IMovable
         {
             return 1;
         }
-        if (a >= 90f && a < spriteRotationOffset)
+        if (a >= 90f && a < 180f)
         {
             return 2;
         }
-        if (a >= spriteRotationOffset && a < 270f)
+        if (a >= 180f && a < 270f)
         {
             return 3;
         }
@@ -1254,8 +1254,7 @@ public class Xb35 : IKillable, IMovable
     }
 
     /// <summary>
-    /// Returns the signed turn from a to b about the origin in (-180, 180]. Here
-    /// spriteRotationOffset only stands for 180.
+    /// Returns the signed turn from a to b about the origin in (-180, 180].
     /// </summary>
     public float getAngleBetween(float ax, float ay, float bx, float by)
     {
@@ -1266,7 +1265,7 @@ public class Xb35 : IKillable, IMovable
         secondAngle *= RAD2DEG;
         float angle = secondAngle - firstAngle;
 
-        if (angle > spriteRotationOffset)
+        if (angle > 180f)
         {
             angle -= 360f;
         }
@@ -1376,7 +1375,7 @@ public class Xb35 : IKillable, IMovable
             // Maps the target heading to 0..360 so it compares with angle.
             if (anglediff < 0f)
             {
-                anglediff += spriteRotationOffset*2;
+                anglediff += 360f;
             }
 
             // Clockwise and counter-clockwise distances in whole degrees. The ship turns the
@@ -1433,7 +1432,7 @@ public class Xb35 : IKillable, IMovable
             {
                 // Inside the deadband, it still nudges toward the waypoint's y, depending on which
                 // half of the circle the heading is in.
-                if (angle >= spriteRotationOffset)
+                if (angle >= 180f)
                 {
                     if (waypointy > pos.y)
                     {

@@ -110,8 +110,8 @@ public class Zeppelin : IKillable, IMovable
     const int SHIPPART_AENGINES = 4;
     const float SELFDESTRUCT = 7f;
 
-    ShipPart[] engine = new ShipPart[4];
-    ShipPart[] gun = new ShipPart[3];
+    ShipPart[] engine = new ShipPart[SHIPPART_AENGINES];
+    ShipPart[] gun = new ShipPart[SHIPPART_AGUNS];
 
     float selfdestruct = 0.0f;
   
@@ -241,9 +241,9 @@ public class Zeppelin : IKillable, IMovable
         {
             bulletdamage -= 2.5f;
 
-            if (canHardcore && bulletdamage < playinghitdelaymax)
+            if (canHardcore && bulletdamage < 30)
             {
-                bulletdamage = playinghitdelaymax;
+                bulletdamage = 30;
             }
             else if (bulletdamage < 2.5f)
             {
@@ -308,11 +308,11 @@ public class Zeppelin : IKillable, IMovable
 
         // Each call fires two bursts. Slot i is one side of the hull and slot i + 18 is the
         // mirrored point on the other side, as laid out by buildExplosions.
-        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, 1, 
+        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION, 
             new Vector2(pos.x + ep[e + explocntr].x, pos.y + ep[e + explocntr].y),
                 new Vector2(0, 0), randomNumber(4.0f, 7.0f), 1.0f, 1, 2.0f);
 
-        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, 1,
+        ParticleManagement.Instance.newParticle(PARTICLE_PLANEEXPLOSION, this, PARTICLE_PLANEEXPLOSION,
             new Vector2(pos.x + ep[e + explocntr + MAXEXPLOSIONS].x, pos.y + ep[e + explocntr + MAXEXPLOSIONS].y),
                 new Vector2(0, 0), randomNumber(4.0f, 10.0f), 1.0f, 1, 2.0f);
 
@@ -400,14 +400,14 @@ public class Zeppelin : IKillable, IMovable
         switch (type)
         {
             case SHIPPART_GUN:
-                if (id >= 3) break;
+                if (id >= SHIPPART_AGUNS) break;
 
                 gun[id] = new ShipPart();
                 gun[id].Init(type, PARENTTYPE_ZEPPELIN, this, offset, intellevel);
                 break;
 
             case SHIPPART_ENGINE: 
-                if (id >= 4) break;
+                if (id >= SHIPPART_AENGINES) break;
 
                 engine[id] = new ShipPart();
                 engine[id].Init(type, PARENTTYPE_ZEPPELIN, this, offset, intellevel); 
@@ -420,12 +420,12 @@ public class Zeppelin : IKillable, IMovable
         switch (type)
         {
             case SHIPPART_GUN:
-                if (id >= 3) return false;
+                if (id >= SHIPPART_AGUNS) return false;
 
                 return gun[id].isAlive();
 
             case SHIPPART_ENGINE:
-                if (id >= 4) return false;
+                if (id >= SHIPPART_AENGINES) return false;
 
                 return engine[id].isAlive();
         }
@@ -434,14 +434,14 @@ public class Zeppelin : IKillable, IMovable
     }
 
     /// <summary>
-    /// Despite the name, this returns true while at least one engine is alive. isAlive and
+    /// Returns true while at least one engine is alive. isAlive and
     /// getActive rely on that result.
     /// </summary>
-    public bool areAllEnginesAlive()
+    public bool isAnyEngineAlive()
     {
         bool val = false;
 
-        for (int id = 0; id < 4; id++)
+        for (int id = 0; id < SHIPPART_AENGINES; id++)
         {
             if (engine[id].isAlive())
             {
@@ -458,12 +458,12 @@ public class Zeppelin : IKillable, IMovable
         switch (type)
         {
             case SHIPPART_GUN:
-                if (id >= 3) return false;
+                if (id >= SHIPPART_AGUNS) return false;
 
                 return gun[id].beingHit();
 
             case SHIPPART_ENGINE:
-                if (id >= 4) return false;
+                if (id >= SHIPPART_AENGINES) return false;
 
                 return engine[id].beingHit();
         }
@@ -479,7 +479,7 @@ public class Zeppelin : IKillable, IMovable
     {
         int c = 0;
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < SHIPPART_AENGINES; i++)
         {
             if (engine[i].isAlive())
             { 
@@ -498,14 +498,14 @@ public class Zeppelin : IKillable, IMovable
 
     public float getGunAngle(int id)
     {
-        if (id >= 3) return 0;
+        if (id >= SHIPPART_AGUNS) return 0;
 
         return gun[id].getAngle();
     }
 
     public float getGunRecoil(int id)
     {
-        if (id >= 3) return 0;
+        if (id >= SHIPPART_AGUNS) return 0;
 
         return gun[id].getRecoil();
     }
@@ -554,7 +554,7 @@ public class Zeppelin : IKillable, IMovable
 
     public bool isAlive()
     {
-        return areAllEnginesAlive();
+        return isAnyEngineAlive();
     }
 
     public Vector2 getPos()
@@ -713,7 +713,7 @@ public class Zeppelin : IKillable, IMovable
                             ParticleManagement particlemanagement,
                             int arocketsactive, Rocket[] rockets)
     {
-        for (int id = 0; id < 3; ++id)
+        for (int id = 0; id < SHIPPART_AGUNS; ++id)
         {
            gun[id].MUpdate(timespeed, onCamera, pos, new Vector2(velocityx, velocityy), angle, onCamera,
                                                  enemies, aplanes, alliesPID, axisPID,
@@ -725,7 +725,7 @@ public class Zeppelin : IKillable, IMovable
                               ParticleManagement particlemanagement,
                               int arocketsactive, Rocket[] rockets)
     {
-        for (int id = 0; id < 4; ++id)
+        for (int id = 0; id < SHIPPART_AENGINES; ++id)
         {
            engine[id].MUpdate(timespeed, onCamera, pos, new Vector2(velocityx, velocityy), angle, onCamera,
                                                  enemies, aplanes, alliesPID, axisPID,
@@ -760,8 +760,7 @@ public class Zeppelin : IKillable, IMovable
                               ParticleManagement particlemanagement,
                               int arocketsactive, Rocket[] rockets, int currentlevel)
     {    
-        float kp = 50.0f;
-        float delta = Time.deltaTime * kp * timespeed;
+        float delta = Time.deltaTime * 50.0f * timespeed;
 
         float anglescale = 1;
 
@@ -793,8 +792,8 @@ public class Zeppelin : IKillable, IMovable
                 if (selfdestruct > SELFDESTRUCT)
                 {
                     // delta is deltaTime × 50 × timespeed, so a threshold of 1.0 is about one
-                    // fiftieth of a second at timespeed 1. The 36 bursts therefore finish in well
-                    // under a second.
+                    // fiftieth of a second at timespeed 1. A burst needs more than that, so at 50 fps
+                    // one comes every other frame and the 36 bursts take about 1.4 seconds.
                     explosionsdelay += delta;
 
                     if (explosionsdelay > EXPLOSIONSDELAY)
@@ -871,7 +870,7 @@ public class Zeppelin : IKillable, IMovable
                 {
                     if (crashing >=  crashinganim)
                     {
-                        ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, 0, pos,
+                        ParticleManagement.Instance.newParticle(PARTICLE_EXPLOSION, this, PARTICLE_EXPLOSION, pos,
                                                                     new Vector2(velocityx, velocityy), 1.0f, 1.0f, 1, 2.0f);
                         smoking = false;
                         crashed = true;
@@ -1126,8 +1125,8 @@ public class Zeppelin : IKillable, IMovable
     /// </summary>
     public float getAngleBetween(float ax, float ay, float bx, float by)
     {
-        float aAngleInRadians = (float)Mathf.Atan2(ay, ax);
-        float bAngleInRadians = (float)Mathf.Atan2(by, bx);
+        float aAngleInRadians = Mathf.Atan2(ay, ax);
+        float bAngleInRadians = Mathf.Atan2(by, bx);
 
         aAngleInRadians *= RAD2DEG;
         bAngleInRadians *= RAD2DEG;
@@ -1313,12 +1312,12 @@ public class Zeppelin : IKillable, IMovable
 
         bw.Write(tokres);
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SHIPPART_AGUNS; i++)
         {
             gun[i].saveShippartVars(bw);
         }
 
-         for (int i = 0; i < 4; i++)
+         for (int i = 0; i < SHIPPART_AENGINES; i++)
         {
             engine[i].saveShippartVars(bw);
         }
@@ -1364,13 +1363,13 @@ public class Zeppelin : IKillable, IMovable
             return false;
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SHIPPART_AGUNS; i++)
         {
             if (!gun[i].loadShippartVars(br))
                 return false;
         }
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < SHIPPART_AENGINES; i++)
         {
             if (!engine[i].loadShippartVars(br))
                 return false;
