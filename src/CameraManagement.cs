@@ -110,8 +110,8 @@ public class CameraManagement {
 			fieldylimit = TutorialLevelManagement.Instance.fieldylimit;
 		}
 		
-		speedlandscapex = EnvironmentManagement.Instance.getandscapespeedX();
-		speedlandscapey = EnvironmentManagement.Instance.getandscapespeedY();
+		speedlandscapex = EnvironmentManagement.Instance.getlandscapespeedX();
+		speedlandscapey = EnvironmentManagement.Instance.getlandscapespeedY();
 	}
 	
 	Vector2 pos = new Vector2(0.0F, 0.0F);

@@ -123,11 +123,11 @@ public class EnvironmentManagement {
 		cloudlayer2active=v;
 		clouds2.SetActive(v);
 	}
-	public float getandscapespeedX(){
+	public float getlandscapespeedX(){
 		return speedlandscapex;
 	}
 	
-	public float getandscapespeedY(){
+	public float getlandscapespeedY(){
 		return speedlandscapey;
 	}
 }
