@@ -430,9 +430,8 @@ public class Globals : MonoBehaviour
 			dpi = 150;
 		}
                         
-        // The diagonal in pixels divided by
-        // dpi gives inches. For example, 1920x1080 at 440 dpi: sqrt(3686400 + 1166400) ≈ 2203
-        // pixels, and 2203 / 440 ≈ 5.0 inches.
+        // The diagonal in pixels divided by dpi gives inches. For example, 1920x1080 at 440 dpi:
+        // sqrt(3686400 + 1166400) ≈ 2203 pixels, and 2203 / 440 ≈ 5.0 inches.
         widthsquared = Screen.width * Screen.width;
         heightsquared = Screen.height * Screen.height;
         resarealpixel = widthsquared + heightsquared;
