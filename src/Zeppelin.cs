@@ -792,8 +792,8 @@ public class Zeppelin : IKillable, IMovable
                 if (selfdestruct > SELFDESTRUCT)
                 {
                     // delta is deltaTime × 50 × timespeed, so a threshold of 1.0 is about one
-                    // fiftieth of a second at timespeed 1. A burst needs more than that, so at 50 fps
-                    // one comes every other frame and the 36 bursts take about 1.4 seconds.
+                    // fiftieth of a second at timespeed 1. A step needs more than that, so at 50 fps
+                    // one comes every other frame and the 36 steps take about 1.4 seconds.
                     explosionsdelay += delta;
 
                     if (explosionsdelay > EXPLOSIONSDELAY)
