@@ -1215,14 +1215,14 @@ public class Zeppelin : IKillable, IMovable
 
             if (ang < 0.0f) ang += 360.0f;
 
-            int par1 = (int)(ang - angle);
+            int ccwgap = (int)(ang - angle);
 
-            if (par1 < 0) par1 += 360;
-            if (par1 > 360) par1 -= 360;
+            if (ccwgap < 0) ccwgap += 360;
+            if (ccwgap > 360) ccwgap -= 360;
 
-            int par2 = (int)(angle - ang);
-            if (par2 < 0) par2 += 360;
-            if (par2 > 360) par2 -= 360;
+            int cwgap = (int)(angle - ang);
+            if (cwgap < 0) cwgap += 360;
+            if (cwgap > 360) cwgap -= 360;
 
             // The ±2° window is wrapped into 0..360 and then ordered so that ang1 <= ang2 for the
             // range test below; a window that wraps leaves ang1..ang2 as the headings outside it,
@@ -1242,16 +1242,16 @@ public class Zeppelin : IKillable, IMovable
             }
             bool inwindow = (angle > ang1 && angle < ang2) != (ang2 - ang1 > 180.0f);
 
-            // par1 is the counter-clockwise gap from the heading to the waypoint bearing, and par2
+            // ccwgap is the counter-clockwise gap from the heading to the waypoint bearing, and cwgap
             // is the clockwise gap, each in 0..360. The shorter gap picks the turn direction.
             // Inside the ±2° window around the bearing, no steering correction is applied.
-            // Example: angle 270 and bearing 300 give par1 30 and par2 330, so the ship turns
+            // Example: angle 270 and bearing 300 give ccwgap 30 and cwgap 330, so the ship turns
             // counter-clockwise toward 300.
-            if (par2 < par1 && !inwindow)
+            if (cwgap < ccwgap && !inwindow)
             {
                 addAngle(timespeed, Time.deltaTime * turnangle);
             }
-            else if (par2 > par1 && !inwindow)
+            else if (cwgap > ccwgap && !inwindow)
             {
                 addAngle(timespeed, -Time.deltaTime * turnangle);
             }
