@@ -1783,7 +1783,7 @@ public class Plane : IKillable, IMovable
                     }
                     shockwave = 0;
                     globals.cta = 0;
-                    // With the UFO upgrade, a player kill explodes the plane with a 60% chance
+                    // With the UFO upgrade, a player kill explodes the plane with a 70% chance
                     // instead of letting it crash.
                     if (enemy.hasUfoUpgrade() && randomNumber(0, 10) > 3)
                     {
