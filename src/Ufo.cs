@@ -1775,15 +1775,15 @@ public class Ufo : IKillable, IMovable {
 			Vector2 vel = new Vector2(velocityx, velocityy);
 			vel.Normalize();
 			
-			int intel = 0;
+			int chance = 0;
 			
 			// The roll is compared against intelligence (at most 60), so the chance of fleeing or
 			// re-scanning is about intelligence/2500, or intelligence/15000 for axis saucers in
 			// story mode.
 			if (isAxis && Globals.Instance.storymode)
-				intel = (int)randomNumber(0, 15000);
+				chance = (int)randomNumber(0, 15000);
 			else
-				intel = (int)randomNumber(0, 2500);
+				chance = (int)randomNumber(0, 2500);
 			if (currentenemy != null) {
 				if (!currentenemy.isAlive() || !currentenemy.getActive()) {
 					currentenemy = null;
@@ -1792,7 +1792,7 @@ public class Ufo : IKillable, IMovable {
 				} else {
 					
 					// Do we run?
-					if (intel < intelligence && !respondingtodistresscall) {
+					if (chance < intelligence && !respondingtodistresscall) {
 						intel_state = INTEL_WANDER;
 					} else {
 						float n = 2.5f;
@@ -1830,7 +1830,7 @@ public class Ufo : IKillable, IMovable {
 			// intelligence means faster reactions.
 			if (intelligencecounter > intelligence || respondingtodistresscall) {
 				if (!respondingtodistresscall) {
-					if (intel < intelligence || intel_state == INTEL_WANDER || intel_state == INTEL_UPDOWN) {
+					if (chance < intelligence || intel_state == INTEL_WANDER || intel_state == INTEL_UPDOWN) {
 						int[] pidlist;
 						if (isAxis) {
 							pidlist = alliesPID;
