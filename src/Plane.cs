@@ -3531,7 +3531,7 @@ public class Plane : IKillable, IMovable
                     if (!isAxis)
                     {
                         // Allied AI re-targets only when the roll beats intelligence. It chases
-                        // whatever last shot at the player, or otherwise a point near the player.
+                        // the plane the player last hit, or otherwise a point near the player.
                         if (chance > intelligence)
                         {
 
