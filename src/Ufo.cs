@@ -580,7 +580,7 @@ public class Ufo : IKillable, IMovable {
 		
 		// During launch the saucer rides its carrier: position is the carrier position plus launch
 		// × velocity. Here velocity is reduced by the time left (3 - launch), so it starts
-		// negative and then grows.
+		// 3 lower and then grows.
 		if (launching) {
 			float lt = 3;
 			
