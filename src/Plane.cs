@@ -1783,7 +1783,7 @@ public class Plane : IKillable, IMovable
                     }
                     shockwave = 0;
                     globals.cta = 0;
-                    // With the UFO upgrade, a player kill explodes the plane with a 60% chance
+                    // With the UFO upgrade, a player kill explodes the plane with a 70% chance
                     // instead of letting it crash.
                     if (enemy.hasUfoUpgrade() && randomNumber(0, 10) > 3)
                     {
@@ -3531,7 +3531,7 @@ public class Plane : IKillable, IMovable
                     if (!isAxis)
                     {
                         // Allied AI re-targets only when the roll beats intelligence. It chases
-                        // whatever last shot at the player, or otherwise a point near the player.
+                        // the plane the player last hit, or otherwise a point near the player.
                         if (chance > intelligence)
                         {
 
