@@ -961,8 +961,8 @@ public class TutorialPlaneManagement {
 		
 		bool planeclearoffscreen=true;
 		int planesdown=0;
-		int alliesdown=0;
-		int alliesactive=0;
+		int axisdown=0;
+		int enemiesactive=0;
 		Vector2 currentplanepos=new Vector2();
 		Vector2 currentplanevector=new Vector2();
 		float currentlife=100;
@@ -1048,7 +1048,7 @@ public class TutorialPlaneManagement {
 				bool iscrashed=plane.isCrashed();
 				
 				if(planeisaxis) {
-					if(playerisaxis==false && drawshadowgr) alliesactive++;
+					if(playerisaxis==false && drawshadowgr) enemiesactive++;
 					if(blockdraw) {
 						//plane playing trajectory
 						plane.MUpdate(timespeed,playtime,planes,alliesPID,axisPID);
@@ -1058,7 +1058,7 @@ public class TutorialPlaneManagement {
 					}
 				} else {
 					if(playerisaxis==true && drawshadowgr) {
-						alliesactive++;
+						enemiesactive++;
 					}
 					if(blockdraw) {
 						//plane playing trajectory
@@ -1097,7 +1097,7 @@ public class TutorialPlaneManagement {
 				if(iscrashed) {
 					setz=crashposz;
 					if(planeisaxis) {
-						alliesdown++;
+						axisdown++;
 					} else {
 						planesdown++;
 					}
@@ -1325,10 +1325,10 @@ public class TutorialPlaneManagement {
 			}
 		}
 		
-		// alliesdown and alliesactive both count enemy-side planes from the player's point of
-		// view. When every one is down, the kill flag is set after 2 seconds in story mode. Losing
+		// axisdown counts the axis planes down, enemiesactive the planes of the player's enemy
+		// side. When every one is down, the kill flag is set after 2 seconds in story mode. Losing
 		// all own planes, or london_life reaching 0, sets the killed flag instead.
-		if(alliesdown >=  alliesactive) {
+		if(axisdown >=  enemiesactive) {
 			if(globals.storymode) {
 				gameovertimer+=Time.deltaTime;
 				if(gameovertimer>2f) {
@@ -1479,9 +1479,9 @@ public class TutorialPlaneManagement {
 		fillDigits(intro,nr_rockets,0,2);
 		
 		int playerenemies;
-		int playerallies=alliesactive;
+		int enemiestotal=enemiesactive;
 		if(player.isAxis == false) {
-			playerenemies=alliesdown;
+			playerenemies=axisdown;
 		} else {
 			playerenemies=planesdown;
 		}
@@ -1489,18 +1489,18 @@ public class TutorialPlaneManagement {
 		if(playerenemies < 0) {
 			playerenemies=0;
 		}
-		if(playerallies < 0) {
-			playerallies=0;
+		if(enemiestotal < 0) {
+			enemiestotal=0;
 		}
 		fillDigits(playerenemies,nr_enemies,0,3);
 		// Reuses nr_enemies with start 4, so this count fills slots 5 to 7 while the enemy count
 		// fills slots 1 to 3. Slot 4 is left as it is.
-		fillDigits(playerallies,nr_enemies,4,3);
+		fillDigits(enemiestotal,nr_enemies,4,3);
 		
 		int setallies=planesdown;
-		int setaxis=aallies;
-		if(setaxis < 0) {
-			setaxis=0;
+		int numberofallies=aallies;
+		if(numberofallies < 0) {
+			numberofallies=0;
 		}
 		if(setallies < 0) {
 			setallies=0;
@@ -1508,7 +1508,7 @@ public class TutorialPlaneManagement {
 		fillDigits(setallies,nr_allies,0,2);
 		// Start 3 puts the second two-digit count in slots 4 and 5, after the first count in slots
 		// 1 and 2.
-		fillDigits(setaxis,nr_allies,3,2);
+		fillDigits(numberofallies,nr_allies,3,2);
 		
 		//set up hud
 		nr_hull[0].transform.parent=hud.transform;
