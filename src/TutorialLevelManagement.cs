@@ -67,28 +67,28 @@ public class TutorialLevelManagement {
 
 	public void SetupLevel() {
 		// Both values read from Globals are overwritten below before they are used.
-		int planescoremodifier = Globals.Instance.aallies;
-		int enemiesscoremodifier = Globals.Instance.aaxis;
+		int alliesplanes = Globals.Instance.aallies;
+		int axisplanes = Globals.Instance.aaxis;
 
 		int actplayers = 1;
-		string[] playercolor = new string[] {"player1"};
-		int[] healthmodifier = new int[1];
-		int partnerhealthmodifier = 0;
+		string[] plname = new string[] {"player1"};
+		int[] plside = new int[1];
+		int iam = 0;
 
-		int superhealthmodifier = 0;
+		int intellevel = 0;
 
 		// Picks FIELDSIZE[2], a factor of 1, the full field height.
 		levelSize = SIZE_LARGE;
-		planescoremodifier = 1;
-		enemiesscoremodifier = 2;
-		// When not starting at the beginning, the enemy modifier goes from 2 to 3.
-		if(!Globals.Instance.startatbeginning) enemiesscoremodifier = 3;
+		alliesplanes = 1;
+		axisplanes = 2;
+		// When not starting at the beginning, the axis planes go from 2 to 3.
+		if(!Globals.Instance.startatbeginning) axisplanes = 3;
 
 		// Field limits are set before the planes, so planes are placed within the current limits.
 		setFieldLimits();
 	
 		environmentmanagement.setCloudlayer2active(false);
-		planemanagement.SetupPlanes(planescoremodifier, enemiesscoremodifier, actplayers, playercolor, healthmodifier, partnerhealthmodifier, levelSize, superhealthmodifier);
+		planemanagement.SetupPlanes(alliesplanes, axisplanes, actplayers, plname, plside, iam, levelSize, intellevel);
 
 	}
 
