@@ -127,14 +127,14 @@ public class LevelManagement {
   }
  
   /// <summary>
-  /// storymode is forced true first, so the story branch below always runs: 2 AI planes, size index
-  /// 2, players 14, limit 130, and the fieldsize thresholds are never reached.
+  /// storymode is forced true first, so the story branch below always runs: AI level 2, size index
+  /// 2, 14 allied and 130 axis planes, and the fieldsize thresholds are never reached.
   /// </summary>
   public void SetupLevel() {
     Globals.Instance.storymode = true;
-    int players = Globals.Instance.aallies;
-    int pllimit = Globals.Instance.aaxis;
-    int trlimit = 1;
+    int alliesplanes = Globals.Instance.aallies;
+    int axisplanes = Globals.Instance.aaxis;
+    int actplayers = 1;
     string[] plname = { "player1", "player2", "player3", "player4", "player5", "player6", "player7", "player8", "player9" };
     // Only slot 0 gets a side; the others keep the int default 0, which equals SIDE_ALLIES.
     int[] plside = new int[9];
@@ -142,15 +142,15 @@ public class LevelManagement {
       plside[0] = SIDE_ALLIES;
     else
       plside[0] = SIDE_AXIS;
-    int wptype = 0;
+    int iam = 0;
 
-    // With aidifficulty 500 this gives round(2) + 3 = 5 AI planes.
-    int aiplanes = Mathf.RoundToInt(Globals.Instance.aidifficulty / 250f) + 3;
+    // With aidifficulty 500 this gives AI level round(2) + 3 = 5.
+    int intellevel = Mathf.RoundToInt(Globals.Instance.aidifficulty / 250f) + 3;
     if(Globals.Instance.storymode) {
-      aiplanes = 2;
+      intellevel = 2;
       levelSize = SIZE_LARGE;
-      players = 14;
-      pllimit = 130;
+      alliesplanes = 14;
+      axisplanes = 130;
     }
     else if(Globals.Instance.fieldsize >= 350f) {
       levelSize = SIZE_LARGE;
@@ -165,7 +165,7 @@ public class LevelManagement {
     // Limits must be computed before SetupPlanes, since the plane manager copies them.
     setFieldLimits();
     
-    planemanagement.SetupPlanes(players, pllimit, trlimit, plname, plside, wptype, levelSize, aiplanes);
+    planemanagement.SetupPlanes(alliesplanes, axisplanes, actplayers, plname, plside, iam, levelSize, intellevel);
     // A saved state loads after plane setup so it overwrites the fresh planes.
     if(Globals.Instance.doloadgame) {
       planemanagement.loadState();
