@@ -1533,8 +1533,8 @@ public class PlaneManagement
 						}
 					}
 				}
-				// A fighter still launching from a bomber is drawn just above that bomber's layer
-				// and is not counted as an enemy.
+				// A fighter still launching from a bomber is drawn just above that bomber's layer.
+				// enemy is cleared only after the count above, so it is still counted as an enemy.
 				if(launched)	{
 					planez = xb35posz+upd.getXb35id()+0.1f;
 					shadowz = planez+0.1f;
@@ -3135,7 +3135,7 @@ public class PlaneManagement
                 }
             }
 		    if(doplaysfx && !globals.nosfx)	{
-                // (int) of a float in [6,10) picks clip 6..9.
+                // (int) of a float in [6,10] picks clip 6..9, or 10 when exactly 10 is drawn.
                 int randinteraction = (int)randomNumber(6f, 10f);
 		        AudioManagement.Instance.playInteraction(randinteraction);
 		    }
