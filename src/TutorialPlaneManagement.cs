@@ -1438,45 +1438,45 @@ public class TutorialPlaneManagement {
 		Plane player=planes[iam];
 		
 		// Percentage of starting life, truncated. Example: life 150 out of 200 shows 75.
-		int intro = (int)((player.getLife()/player.getLifestart())*100);
-		if(intro<0) {
-			intro=0;
+		int readout = (int)((player.getLife()/player.getLifestart())*100);
+		if(readout<0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_hull,0,3);
+		fillDigits(readout,nr_hull,0,3);
 		
 		// The cast happens before the division, so the boost shows the whole tank value divided by
 		// 10 with integer division. Example: 873.6 shows 87.
-		intro = (int)player.getBoostTank()/10;
-		if(intro<0) {
-			intro=0;
+		readout = (int)player.getBoostTank()/10;
+		if(readout<0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_boost,0,3);
+		fillDigits(readout,nr_boost,0,3);
 		
-		intro = (int)((player.getOverheat()/player.getOverheatStart())*100);
-		if(intro<0) {
-			intro=0;
+		readout = (int)((player.getOverheat()/player.getOverheatStart())*100);
+		if(readout<0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_overheat,0,3);
+		fillDigits(readout,nr_overheat,0,3);
 		
-		intro = player.getScore();
-		if(intro > 9999999) {
-			intro=0;
+		readout = player.getScore();
+		if(readout > 9999999) {
+			readout=0;
 		}
-		if(intro < 0) {
-			intro=0;
+		if(readout < 0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_score,0,7);
+		fillDigits(readout,nr_score,0,7);
 		
-		intro=player.getRockets();
-		if(intro > 99) {
+		readout=player.getRockets();
+		if(readout > 99) {
 			// A rocket count above 99 is shown as 10 rather than being allowed to overflow the two
 			// digits.
-			intro=10;
+			readout=10;
 		}
-		if(intro < 0) {
-			intro=0;
+		if(readout < 0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_rockets,0,2);
+		fillDigits(readout,nr_rockets,0,2);
 		
 		int playerenemies;
 		int enemiestotal=enemiesactive;
@@ -1551,11 +1551,11 @@ public class TutorialPlaneManagement {
             dt -= 1.0f / updateRate;
         }
 		
-		intro = (int)fps;
-		if(intro>999) {
-			intro=0;
+		readout = (int)fps;
+		if(readout>999) {
+			readout=0;
 		}
-		fillDigits(intro,nr_fps,0,3);
+		fillDigits(readout,nr_fps,0,3);
 	}
 	
 	/// <summary>
