@@ -1142,9 +1142,9 @@ public class TutorialPlaneManagement {
 				
 				if(drawshadow) {
 					//check onscreen
-					Vector2 chrashingpos=plane.getPos();
+					Vector2 planepos=plane.getPos();
 					
-					Vector2 relativepos=CameraManagement.Instance.getRelativePos(chrashingpos, plane.getChrashing(), plane.getDiePos(), true);
+					Vector2 relativepos=CameraManagement.Instance.getRelativePos(planepos, plane.getChrashing(), plane.getDiePos(), true);
 					
 					bool planedrawableoncam;
 					bool planedrawableoncamrumble;
@@ -1275,9 +1275,9 @@ public class TutorialPlaneManagement {
 		for(int id=0; id<arocketsactive; id++) {
 			Rocket r=rockets[id];
 			
-			Vector2 chrashingpos=r.getPos();
+			Vector2 rocketpos=r.getPos();
 			
-			Vector2 relativepos=CameraManagement.Instance.getRelativePos(chrashingpos, 0f, Vector2.zero, true);
+			Vector2 relativepos=CameraManagement.Instance.getRelativePos(rocketpos, 0f, Vector2.zero, true);
 			
 			bool planedrawableoncam;
 			if(globals.camerarotate) {
