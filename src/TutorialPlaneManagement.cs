@@ -961,8 +961,8 @@ public class TutorialPlaneManagement {
 		
 		bool planeclearoffscreen=true;
 		int planesdown=0;
-		int alliesdown=0;
-		int alliesactive=0;
+		int axisdown=0;
+		int enemiesactive=0;
 		Vector2 currentplanepos=new Vector2();
 		Vector2 currentplanevector=new Vector2();
 		float currentlife=100;
@@ -1048,7 +1048,7 @@ public class TutorialPlaneManagement {
 				bool iscrashed=plane.isCrashed();
 				
 				if(planeisaxis) {
-					if(playerisaxis==false && drawshadowgr) alliesactive++;
+					if(playerisaxis==false && drawshadowgr) enemiesactive++;
 					if(blockdraw) {
 						//plane playing trajectory
 						plane.MUpdate(timespeed,playtime,planes,alliesPID,axisPID);
@@ -1058,7 +1058,7 @@ public class TutorialPlaneManagement {
 					}
 				} else {
 					if(playerisaxis==true && drawshadowgr) {
-						alliesactive++;
+						enemiesactive++;
 					}
 					if(blockdraw) {
 						//plane playing trajectory
@@ -1097,7 +1097,7 @@ public class TutorialPlaneManagement {
 				if(iscrashed) {
 					setz=crashposz;
 					if(planeisaxis) {
-						alliesdown++;
+						axisdown++;
 					} else {
 						planesdown++;
 					}
@@ -1142,9 +1142,9 @@ public class TutorialPlaneManagement {
 				
 				if(drawshadow) {
 					//check onscreen
-					Vector2 chrashingpos=plane.getPos();
+					Vector2 planepos=plane.getPos();
 					
-					Vector2 relativepos=CameraManagement.Instance.getRelativePos(chrashingpos, plane.getChrashing(), plane.getDiePos(), true);
+					Vector2 relativepos=CameraManagement.Instance.getRelativePos(planepos, plane.getChrashing(), plane.getDiePos(), true);
 					
 					bool planedrawableoncam;
 					bool planedrawableoncamrumble;
@@ -1275,9 +1275,9 @@ public class TutorialPlaneManagement {
 		for(int id=0; id<arocketsactive; id++) {
 			Rocket r=rockets[id];
 			
-			Vector2 chrashingpos=r.getPos();
+			Vector2 rocketpos=r.getPos();
 			
-			Vector2 relativepos=CameraManagement.Instance.getRelativePos(chrashingpos, 0f, Vector2.zero, true);
+			Vector2 relativepos=CameraManagement.Instance.getRelativePos(rocketpos, 0f, Vector2.zero, true);
 			
 			bool planedrawableoncam;
 			if(globals.camerarotate) {
@@ -1325,10 +1325,10 @@ public class TutorialPlaneManagement {
 			}
 		}
 		
-		// alliesdown and alliesactive both count enemy-side planes from the player's point of
-		// view. When every one is down, the kill flag is set after 2 seconds in story mode. Losing
+		// axisdown counts the axis planes down, enemiesactive the planes of the player's enemy
+		// side. When every one is down, the kill flag is set after 2 seconds in story mode. Losing
 		// all own planes, or london_life reaching 0, sets the killed flag instead.
-		if(alliesdown >=  alliesactive) {
+		if(axisdown >=  enemiesactive) {
 			if(globals.storymode) {
 				gameovertimer+=Time.deltaTime;
 				if(gameovertimer>2f) {
@@ -1438,50 +1438,50 @@ public class TutorialPlaneManagement {
 		Plane player=planes[iam];
 		
 		// Percentage of starting life, truncated. Example: life 150 out of 200 shows 75.
-		int intro = (int)((player.getLife()/player.getLifestart())*100);
-		if(intro<0) {
-			intro=0;
+		int readout = (int)((player.getLife()/player.getLifestart())*100);
+		if(readout<0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_hull,0,3);
+		fillDigits(readout,nr_hull,0,3);
 		
 		// The cast happens before the division, so the boost shows the whole tank value divided by
 		// 10 with integer division. Example: 873.6 shows 87.
-		intro = (int)player.getBoostTank()/10;
-		if(intro<0) {
-			intro=0;
+		readout = (int)player.getBoostTank()/10;
+		if(readout<0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_boost,0,3);
+		fillDigits(readout,nr_boost,0,3);
 		
-		intro = (int)((player.getOverheat()/player.getOverheatStart())*100);
-		if(intro<0) {
-			intro=0;
+		readout = (int)((player.getOverheat()/player.getOverheatStart())*100);
+		if(readout<0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_overheat,0,3);
+		fillDigits(readout,nr_overheat,0,3);
 		
-		intro = player.getScore();
-		if(intro > 9999999) {
-			intro=0;
+		readout = player.getScore();
+		if(readout > 9999999) {
+			readout=0;
 		}
-		if(intro < 0) {
-			intro=0;
+		if(readout < 0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_score,0,7);
+		fillDigits(readout,nr_score,0,7);
 		
-		intro=player.getRockets();
-		if(intro > 99) {
+		readout=player.getRockets();
+		if(readout > 99) {
 			// A rocket count above 99 is shown as 10 rather than being allowed to overflow the two
 			// digits.
-			intro=10;
+			readout=10;
 		}
-		if(intro < 0) {
-			intro=0;
+		if(readout < 0) {
+			readout=0;
 		}
-		fillDigits(intro,nr_rockets,0,2);
+		fillDigits(readout,nr_rockets,0,2);
 		
 		int playerenemies;
-		int playerallies=alliesactive;
+		int enemiestotal=enemiesactive;
 		if(player.isAxis == false) {
-			playerenemies=alliesdown;
+			playerenemies=axisdown;
 		} else {
 			playerenemies=planesdown;
 		}
@@ -1489,18 +1489,18 @@ public class TutorialPlaneManagement {
 		if(playerenemies < 0) {
 			playerenemies=0;
 		}
-		if(playerallies < 0) {
-			playerallies=0;
+		if(enemiestotal < 0) {
+			enemiestotal=0;
 		}
 		fillDigits(playerenemies,nr_enemies,0,3);
 		// Reuses nr_enemies with start 4, so this count fills slots 5 to 7 while the enemy count
 		// fills slots 1 to 3. Slot 4 is left as it is.
-		fillDigits(playerallies,nr_enemies,4,3);
+		fillDigits(enemiestotal,nr_enemies,4,3);
 		
 		int setallies=planesdown;
-		int setaxis=aallies;
-		if(setaxis < 0) {
-			setaxis=0;
+		int numberofallies=aallies;
+		if(numberofallies < 0) {
+			numberofallies=0;
 		}
 		if(setallies < 0) {
 			setallies=0;
@@ -1508,7 +1508,7 @@ public class TutorialPlaneManagement {
 		fillDigits(setallies,nr_allies,0,2);
 		// Start 3 puts the second two-digit count in slots 4 and 5, after the first count in slots
 		// 1 and 2.
-		fillDigits(setaxis,nr_allies,3,2);
+		fillDigits(numberofallies,nr_allies,3,2);
 		
 		//set up hud
 		nr_hull[0].transform.parent=hud.transform;
@@ -1551,11 +1551,11 @@ public class TutorialPlaneManagement {
             dt -= 1.0f / updateRate;
         }
 		
-		intro = (int)fps;
-		if(intro>999) {
-			intro=0;
+		readout = (int)fps;
+		if(readout>999) {
+			readout=0;
 		}
-		fillDigits(intro,nr_fps,0,3);
+		fillDigits(readout,nr_fps,0,3);
 	}
 	
 	/// <summary>
