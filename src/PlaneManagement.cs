@@ -3126,7 +3126,7 @@ public class PlaneManagement
                     interactiontimer = 0f;
 		            alliesinteraction = 2;
                     doplaysfx = true;
-				} else if(alliesinteraction == 0 && playtime > 1.8000001f)	{
+				} else if(alliesinteraction == 0 && playtime > BOMBING*0.6f)	{
                     globals.showinteraction = INTERACTION_ALLIES1;
 	                INTERACTION_TIMER = 4f;
                     interactiontimer = 0f;
